@@ -1,0 +1,8 @@
+[System.Serializable]
+public class BigCoinUpgradeData
+{
+    /// <summary>
+    /// Coins granted on pickup at this upgrade level.
+    /// </summary>
+    public int Coins = 50;
+}

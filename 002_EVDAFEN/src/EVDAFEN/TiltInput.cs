@@ -1,0 +1,87 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace EVDAFEN {
+    public class TiltInput {
+        public float StandupFudgeFactor = 0.3f;
+
+        public virtual float HorizontalAxis {
+            get {
+                float tilt = Input.acceleration.x;
+                
+                // Standup fudge factor
+                if (StandupFudgeFactor < 1) {
+                    if (Input.acceleration.y < 0) {
+                        // When the device is held upright (negative y), tilt is divided by a
+                        // smaller number, so the same tilt steers harder.
+                        tilt /= (1 - StandupFudgeFactor * -Input.acceleration.y);
+                    }
+                }
+
+                // Keyboard shim
+                return Mathf.Clamp(tilt + Input.GetAxis("Horizontal"), -1, 1);
+            }
+        }
+    }
+
+    public class TouchInput : TiltInput {
+        /// <summary>
+        /// Most recent finger first; the newest touch steers.
+        /// </summary>
+        List<int> fingerOrder = new List<int>();
+		
+		public float LatestTouchValue;
+        
+        private void RemoveFingerId(int fingerId) {
+            for (int i = fingerOrder.Count - 1; i >= 0; --i) {
+                if (fingerOrder[i] == fingerId) {
+                    fingerOrder.RemoveAt(i);
+                }
+            }
+        }
+        
+        public override float HorizontalAxis {
+            get {
+                float d = 0f;
+
+                for (int i = 0; i < Input.touchCount; ++i) {
+                    Touch touch = Input.GetTouch(i);
+
+                    switch (touch.phase) {
+						case TouchPhase.Began:
+							// Removing first prevents a duplicate id if Began repeats.
+							RemoveFingerId (touch.fingerId);
+							fingerOrder.Insert (0, touch.fingerId);
+						break;
+						
+						case TouchPhase.Canceled:
+						case TouchPhase.Ended:
+							RemoveFingerId (touch.fingerId);
+						break;
+                    }
+                }
+                
+                d = 0f;
+				
+				if (fingerOrder.Count > 0) {
+					for (int i = 0; i < Input.touchCount; ++i) {
+						if (Input.GetTouch(i).fingerId == fingerOrder [0]) {
+							// Left half of the screen steers left, right half right.
+							if (Input.GetTouch(i).position.x < Screen.width / 2)
+								d = -1f;
+							else
+								d = 1f;
+							
+							break;
+						}
+					}
+				}
+				
+				// Holds touch steering alone, before keyboard input is added.
+				LatestTouchValue = d;
+				d += Input.GetAxis ("Horizontal");
+                return Mathf.Clamp(d, -1, 1);
+            }
+        }
+    }
+}

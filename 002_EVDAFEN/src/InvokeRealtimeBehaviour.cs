@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+
+public class InvokeRealtimeBehaviour : MonoBehaviour
+{
+    public string Message;
+    public MonoBehaviour TargetScript;
+
+    public void InvokeRealtime(MonoBehaviour pTargetScript, string pMessage, float pSeconds)
+    {
+        Message = pMessage;
+        TargetScript = pTargetScript;
+        
+        // Stopping by name means a new call replaces a pending one instead of sending twice.
+        StopCoroutine("InvokeCooroutine");
+        StartCoroutine(InvokeCooroutine(pMessage, pSeconds));
+    }
+
+    private IEnumerator InvokeCooroutine(string pMessage, float pSeconds)
+    {
+        // Real time is used, so the wait is unaffected by Time.timeScale.
+        float timeToCall = Time.realtimeSinceStartup + pSeconds;
+        while (timeToCall > Time.realtimeSinceStartup)
+        {
+            yield return 0;
+        }
+        
+		if (TargetScript != null)
+			TargetScript.SendMessage(pMessage);
+
+        Dispose();
+    }
+    
+    public void CancelInvokeRealtime()
+    {
+        StopCoroutine("InvokeCooroutine");
+        Dispose();
+    }
+    
+    private void Dispose()
+    {
+        TargetScript = null;
+        
+        // Only this component is removed, not the GameObject; the message is sent just once.
+        Destroy(this);
+    }
+}

@@ -1,0 +1,94 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class WallWalkingUpgradeData
+{
+    public float Duration = 5.0f;
+    public float Speed = 5.0f;
+    public bool MediumMagnet = false;
+    public bool DoubleCoinValue = false;
+    public bool SpawnCoins = false;
+    public bool SpawnRedCoins = false;
+}
+
+public class WallWalkingPickup : Pickup
+{
+    static WallWalkingPickup()
+    {
+        _metricEventParams = new Dictionary<string, string>();
+        _metricEventParams.Add("Type", "WallWalking");
+    }
+
+    private void Awake()
+    {
+        base.Awake();
+        _collisionRadius = 1.6f;
+    }
+
+    protected override void OnPickup(Player pTakingPlayer)
+    {
+        EVDAFEN.IcyTowerMetrics.LogEvent("Power_Up_Taken", _metricEventParams);
+
+        if (PowerupPrefab != null)
+        {
+            // Unlike the umbrella, an existing wall walking power is reused and switched on again
+            // rather than replaced.
+            WallWalkingPower existing_wallwalking = pTakingPlayer.GetComponentInChildren<WallWalkingPower>();
+            if (existing_wallwalking == null)
+            {
+                existing_wallwalking = Instantiate(PowerupPrefab) as WallWalkingPower;
+                existing_wallwalking.transform.parent = pTakingPlayer.transform;
+                existing_wallwalking.transform.localPosition = Vector3.zero;
+            }
+
+            WallWalkingUpgradeData data = GetUpgradeData(UpgradeData);
+
+            existing_wallwalking.RemoveCollidingPowerFromPlayer(pTakingPlayer);
+            // The coin spawn mode is 2 for red coins, 1 for normal coins and 0 for none; red coins
+            // take priority when both flags are set.
+            existing_wallwalking.SwitchOn(pTakingPlayer, data.Duration, data.Speed, data.SpawnRedCoins ? 2 : (data.SpawnCoins ? 1 : 0));
+
+            if (data.MediumMagnet)
+            {
+                // The magnet and the coin multiplier are tied to the wall walking power's
+                // lifetime, so they end when it ends.
+                CoinMagnet magnet = CoinMagnet.Activate(pTakingPlayer, CoinMagnetEffectPrefab);
+                magnet.TieToLifetime(existing_wallwalking);
+            }
+
+            if (data.DoubleCoinValue)
+            {
+                CoinMultiplierPower coin_multiplier = Instantiate(CoinValueEffectPrefab) as CoinMultiplierPower;
+                coin_multiplier.transform.parent = pTakingPlayer.transform;
+                coin_multiplier.SwitchOn(pTakingPlayer);
+                coin_multiplier.TieToLifetime(existing_wallwalking);
+            }
+        }
+    }
+
+    protected override void OnRestart()
+    {
+    }
+
+    public override bool IsUnlocked
+    {
+        get
+        {
+            // Level 0 means wall walking has not been unlocked yet.
+            return GetUpgradeLevel<WallWalkingUpgradeData>() != 0;
+        }
+    }
+
+    public override int GetLevel()
+    {
+        return GetUpgradeLevel<WallWalkingUpgradeData>();
+    }
+
+    public WallWalkingPower PowerupPrefab;
+    public CoinMagnet CoinMagnetEffectPrefab;
+    public CoinMultiplierPower CoinValueEffectPrefab;
+    public WallWalkingUpgradeData[] UpgradeData;
+
+    protected static Dictionary<string, string> _metricEventParams;
+}
