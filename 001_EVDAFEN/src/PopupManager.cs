@@ -28,7 +28,7 @@ namespace EVDAFEN
         /// <summary>
         /// Opens a native modal dialog that you can respond to with a button.
         /// </summary>
-        public abstract void ShowMessageWithButton(string pTitle, string pMsg, string pBtn, MessageCallback pOnResponse);
+        public abstract void ShowMessageWithButton(string pTitle, string pMsg, string pBtn, MessageCallback pOnResponse = null);
         public abstract void ShowMessageWithButtons(string pTitle, string pMsg, string pBtn1, string pBtn2, MessageCallback pOnResponse);
 
         /// <summary>

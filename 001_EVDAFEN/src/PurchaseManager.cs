@@ -71,7 +71,7 @@ namespace EVDAFEN
         /// All history lives under this storage name, so renaming it loses previously saved
         /// purchases.
         /// </summary>
-        private PersistentStorage	_historyStorage	= new PersistentStorage("ufugapurchases");
+        private PersistentStorage	_historyStorage	= new PersistentStorage("ufugapurchases", true);
 
         protected PurchaseManager()
         {
@@ -141,12 +141,12 @@ namespace EVDAFEN
         /// given products. This information will be used to populate PurchaseProductData
         /// objects that can be retrieved via the GetProductData method. 
         /// </summary>
-        public abstract void RequestData(string[] pProductIds);
+        public abstract void RequestData(params string[] pProductIds);
 
         /// <summary>
         /// Begins the process of making a purchase.
         /// </summary>
-        public abstract void Purchase(string pProductId, int pQuantity);
+        public abstract void Purchase(string pProductId, int pQuantity = 1);
 
         /// <summary>
         /// Begins the process of restoring existing purchases.

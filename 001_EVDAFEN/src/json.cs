@@ -730,8 +730,7 @@ namespace JSON
 
 		public static implicit operator JValue(int pValue)
 		{
-			// Goes through float, so ints above 16777216 can lose their last digits.
-			return new JValue((float)pValue);
+			return new JValue((double)pValue);
 		}
 
 		public static implicit operator JValue(float pValue)

@@ -491,6 +491,6 @@ public sealed class Floor : MonoBehaviour
 			_heightOffsetTweener = new EVDAFEN.ScalarTweener();
 		}
 
-		_heightOffsetTweener.Start(currentOffset, pTargetOffset, pDelay, pTime, EaseType.easeOutBack);
+		_heightOffsetTweener.Start(currentOffset, pTargetOffset, pDelay, pTime, EaseType.BackOut);
 	}
 }

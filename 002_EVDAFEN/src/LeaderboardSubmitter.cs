@@ -19,15 +19,15 @@ public class LeaderboardSubmitter
         {
             _topFloorLeaderboard = new Leaderboard();
             _topFloorLeaderboard.Id = "TopFloor";
-            _topFloorLeaderboard.PlatformIds.Add(uFuga.BuildProfileId.OPENFEINT_IPHONE, "icytower2.topfloor");
+            _topFloorLeaderboard.PlatformIds.Add(uFuga.BuildProfileId.AndroidRelease, "icytower2.topfloor");
 
             _topCoinsLeaderboard = new Leaderboard();
             _topCoinsLeaderboard.Id = "TopCoins";
-            _topCoinsLeaderboard.PlatformIds.Add(uFuga.BuildProfileId.OPENFEINT_IPHONE, "icytower2.topcoins");
+            _topCoinsLeaderboard.PlatformIds.Add(uFuga.BuildProfileId.AndroidRelease, "icytower2.topcoins");
 
             _alltimeCoinsLeaderboard = new Leaderboard();
             _alltimeCoinsLeaderboard.Id = "AlltimeCoins";
-            _alltimeCoinsLeaderboard.PlatformIds.Add(uFuga.BuildProfileId.OPENFEINT_IPHONE, "icytower2.alltimecoins");
+            _alltimeCoinsLeaderboard.PlatformIds.Add(uFuga.BuildProfileId.AndroidRelease, "icytower2.alltimecoins");
 
             LeaderboardManager.Instance.RegisterLeaderboard(_topFloorLeaderboard);
             LeaderboardManager.Instance.RegisterLeaderboard(_topCoinsLeaderboard);

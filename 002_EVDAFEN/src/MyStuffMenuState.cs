@@ -4,6 +4,8 @@ using EVDAFEN;
 public class MyStuffMenuState : MenuState
 {
 	public const int CoinTabPageIndex = 3;
+	/// <summary>Tab pages that other states open by index: the boosters page is the first tab.</summary>
+	public enum SwitchTo { Booster = 0, Store = CoinTabPageIndex }
 
 	public TabbedContainer TabbedContainer;
 	public StuntManager StuntManager;

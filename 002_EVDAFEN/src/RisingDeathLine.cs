@@ -182,7 +182,7 @@ public class RisingDeathLine : MonoBehaviour
 		// The first tween jumps the offset up over one second; the second, after a 1.5 second
 		// delay, slides it back down to FloorCollapseOffset over 8 seconds. Both scale with
 		// SpeedFactor.
-		_floorCollapseLineTweener.Start(_smoothedFloorCollapseOffset, toOffset, 0, 1f / SpeedFactor, EaseType.Out);
+		_floorCollapseLineTweener.Start(_smoothedFloorCollapseOffset, toOffset, 0, 1f / SpeedFactor, EaseType.QuadOut);
 		_floorCollapseLineDownOnlyTweener .Start (toOffset, FloorCollapseOffset, 1.5f / SpeedFactor, 8f / SpeedFactor, EaseType.Linear);
     }
 

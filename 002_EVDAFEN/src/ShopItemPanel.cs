@@ -31,6 +31,7 @@ public class ShopItemPanel : FoldoutListPanel {
 	public tk2dBaseSprite EquippedIcon;
 	public tk2dBaseSprite LockTextBox;
 	private bool _isLockVisible = false;
+	private bool _actionIsHidden = false;
 
 	public event System.Action<ShopItemPanel> ActionButtonClicked;
 

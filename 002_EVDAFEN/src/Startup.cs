@@ -22,7 +22,7 @@ public class Startup : MonoBehaviour {
 		
 		EVDAFEN.OfferWallManager.Instance.RedeemedCurrency += OnOfferRedeemed;
 		EVDAFEN.OfferWallManager.Instance.Initialized += OnOfferInitialized;
-		EVDAFEN.OfferWallManager.Instance.Initialize("Icy Tower 2", "YOUR_OFFERWALL_APP_ID");
+		EVDAFEN.OfferWallManager.Instance.Initialize("Icy Tower 2", "0");
 		EVDAFEN.AdManager.Instance.Initialize("YOUR_AD_APP_ID", "YOUR_AD_APP_SIGNATURE");
 
 		EVDAFEN.MonetizationTracking.TrackInstall();

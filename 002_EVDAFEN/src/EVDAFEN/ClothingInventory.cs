@@ -113,6 +113,34 @@ namespace EVDAFEN
             return json;
         }
 
+        /// <summary>
+        /// Reads back what Serialize writes; a null value leaves every set empty.
+        /// </summary>
+        public void Deserialize(JSON.JValue pJson)
+        {
+            Reset();
+
+            if(!pJson.IsNull)
+            {
+                foreach(JSON.JValue shirt in pJson["shirts"].AsList)
+                {
+                    _ownedShirtColors.Add(shirt);
+                }
+                foreach(JSON.JValue pants in pJson["pants"].AsList)
+                {
+                    _ownedPantsColors.Add(pants);
+                }
+                foreach(JSON.JValue skin in pJson["skins"].AsList)
+                {
+                    _ownedSkinColors.Add(skin);
+                }
+                foreach(JSON.JValue hat in pJson["hats"].AsList)
+                {
+                    _ownedHats.Add(hat);
+                }
+            }
+        }
+
         protected HashSet<int> _ownedShirtColors = new HashSet<int>();
         protected HashSet<int> _ownedPantsColors = new HashSet<int>();
         protected HashSet<int> _ownedSkinColors = new HashSet<int>();

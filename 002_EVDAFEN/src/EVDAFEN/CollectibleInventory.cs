@@ -47,6 +47,22 @@ namespace EVDAFEN
             return JSON.JValue.FromEnumerable(_ownedCollectibles);
         }
 
+        /// <summary>
+        /// Reads back the id list that Serialize writes; a null value leaves the set empty.
+        /// </summary>
+        public void Deserialize(JSON.JValue pJson)
+        {
+            _ownedCollectibles.Clear();
+
+            if(!pJson.IsNull)
+            {
+                foreach(JSON.JValue id in pJson.AsList)
+                {
+                    _ownedCollectibles.Add(id);
+                }
+            }
+        }
+
 
         private HashSet<string> _ownedCollectibles = new HashSet<string>();
     }

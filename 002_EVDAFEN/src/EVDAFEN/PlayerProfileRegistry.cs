@@ -58,7 +58,7 @@ namespace EVDAFEN
 		{
 			var playerJson = _activeProfile.Serialize();
 
-			var playerSerialized = playerJson.Encode(JValue.EncodeMode.DefaultCompressed);
+			var playerSerialized = playerJson.Encode(JValue.EncodeMode.Compact);
 
 			uFuga.Storage.persistent.Set("player", playerSerialized);
 

@@ -23,7 +23,7 @@ namespace EVDAFEN
 		/// With one button the callback receives index 0; a null or empty pOk falls back to the
 		/// localized OK text.
 		/// </summary>
-		public static PopupMenuParameters MessagePopup(string pMessage, Func<int, bool> pButtonCallback, string pOk = null)
+		public static PopupMenuParameters MessagePopup(string pMessage, Func<int, bool> pButtonCallback = null, string pOk = null)
 		{
 			return new PopupMenuParameters()
 			{

@@ -15,7 +15,7 @@ namespace EVDAFEN
 		/// <typeparam name="T">Value class.</typeparam>
 		/// <param name="pArray">Array.</param>
 		/// <returns>A random value.</returns>
-		public static T Choose<T>(T[] pArray)
+		public static T Choose<T>(this T[] pArray)
 		{
 			// An empty array returns default(T), so the result cannot tell an empty array apart
 			// from a null element.
@@ -33,7 +33,7 @@ namespace EVDAFEN
 		/// <typeparam name="T">Value type.</typeparam>
 		/// <param name="pList">List to pick from.</param>
 		/// <returns>A random value.</returns>
-		public static T Choose<T>(IList<T> pList)
+		public static T Choose<T>(this IList<T> pList)
 		{
 			if (pList==null)
 				throw new ArgumentNullException("pArray");

@@ -16,7 +16,7 @@ namespace EVDAFEN
 		/// </summary>
 		/// <param name="pValue">The value to convert to a string representation.</param>
 		/// <returns>A string representation of value.</returns>
-		public static string FormatInteger(int pValue)
+		public static string FormatInteger(this int pValue)
 		{
             // Only forwards the call; the actual formatting is in StringUtility.
             return StringUtility.FormatInteger(pValue);

@@ -9,12 +9,12 @@ namespace EVDAFEN
 	{
 		private const float ScaleSteps = 8f;
 		
-		public static void ScaleToFit(tk2dTextMesh pTargetMesh, float pMaximumWidth)
+		public static void ScaleToFit(this tk2dTextMesh pTargetMesh, float pMaximumWidth)
 		{
 			ScaleToFitUniform(pTargetMesh, pMaximumWidth);
 		}
 		
-		public static void ScaleToFitUniform(tk2dTextMesh pTargetMesh, float pMaximumWidth)
+		public static void ScaleToFitUniform(this tk2dTextMesh pTargetMesh, float pMaximumWidth)
 		{
 			if (pMaximumWidth > 0)
 			{
@@ -38,7 +38,7 @@ namespace EVDAFEN
 			}
 		}
 		
-		public static void WordWrap(tk2dTextMesh pTargetMesh, float pMaximumLineWidth)
+		public static void WordWrap(this tk2dTextMesh pTargetMesh, float pMaximumLineWidth)
 		{
 			pTargetMesh.text = GetWordWrappedString(pTargetMesh.text, pTargetMesh, pMaximumLineWidth);
 			pTargetMesh.Commit();

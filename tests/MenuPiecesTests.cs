@@ -1,0 +1,331 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EVDAFEN;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The pieces the menus and the shop are built from ([menu-pieces]): each job built in code the way a
+/// scene holds it and driven through the engine's frames, then the rules behind them.
+/// </summary>
+public class MenuPiecesTests
+{
+	private static GameObject Child(GameObject pParent, string pName)
+	{
+		GameObject lObject = new GameObject(pName);
+		if (pParent != null)
+		{
+			lObject.transform.parent = pParent.transform;
+		}
+		return lObject;
+	}
+
+	private static T Add<T>(GameObject pParent, string pName) where T : Component
+	{
+		return Child(pParent, pName).AddComponent<T>();
+	}
+
+	private static tk2dFontData MakeFont()
+	{
+		tk2dFontData lFont = new GameObject("Font").AddComponent<tk2dFontData>();
+		lFont.chars = new tk2dFontChar[128];
+		for (int i = 0; i < lFont.chars.Length; i++)
+		{
+			lFont.chars[i] = new tk2dFontChar() { advance = 0.3f };
+		}
+		return lFont;
+	}
+
+	private static tk2dTextMesh Text(GameObject pParent, string pName, tk2dFontData pFont)
+	{
+		tk2dTextMesh lText = Add<tk2dTextMesh>(pParent, pName);
+		lText.font = pFont;
+		return lText;
+	}
+
+	private static tk2dSpriteCollectionData MakeCollection(params string[] pNames)
+	{
+		tk2dSpriteCollectionData lCollection = new GameObject("Collection").AddComponent<tk2dSpriteCollectionData>();
+		lCollection.spriteDefinitions = pNames.Select(n => new tk2dSpriteDefinition() { name = n }).ToArray();
+		return lCollection;
+	}
+
+	/// <summary>
+	/// A shop row prefab as the shop scene holds it: caption row with its header button, details
+	/// (description, action button) shown only while open.
+	/// </summary>
+	private static ShopItemPanel MakeShopPanelPrefab(tk2dFontData pFont, tk2dSpriteCollectionData pIcons)
+	{
+		GameObject lRoot = new GameObject("ShopItemPanel");
+		lRoot.SetActive(false);
+		ShopItemPanel lPanel = lRoot.AddComponent<ShopItemPanel>();
+		lPanel.ClosedHeight = 1f;
+		lPanel.OpenHeight = 3f;
+		lPanel.HeaderButton = Add<tk2dButton>(lRoot, "Header");
+		lPanel.CaptionObject = Text(lRoot, "Caption", pFont);
+		lPanel.SubCaptionObject = Text(lRoot, "SubCaption", pFont);
+		lPanel.DescriptionObject = Text(lRoot, "Description", pFont);
+		lPanel.LockDescriptionObject = Text(lRoot, "LockDescription", pFont);
+		lPanel.CoinCostObject = Text(lRoot, "CoinCost", pFont);
+		lPanel.CurrencyCostObject = Text(lRoot, "CurrencyCost", pFont);
+		lPanel.IconOverlayObject = Text(lRoot, "IconOverlay", pFont);
+		lPanel.ActionButton = Add<tk2dButton>(lRoot, "ActionButton");
+		Text(lPanel.ActionButton.gameObject, "Label", pFont);
+		lPanel.LevelGauge = Add<LevelGauge>(lRoot, "LevelGauge");
+		lPanel.IconObject = Add<tk2dSprite>(lRoot, "Icon");
+		lPanel.IconObject.collection = pIcons;
+		lPanel.EquippedIcon = Add<tk2dSprite>(lRoot, "EquippedIcon");
+		lPanel.EquippedIcon.gameObject.AddComponent<MeshRenderer>();
+		lPanel.LockTextBox = Add<tk2dSprite>(lRoot, "LockTextBox");
+		lPanel.OpenContent = new GameObject[] { lPanel.DescriptionObject.gameObject, lPanel.ActionButton.gameObject };
+		EngineHost.MakeAsset(lRoot);
+		lRoot.SetActive(true);
+		return lPanel;
+	}
+
+	private static MyStuffFoldoutList MakeShopList(out DraggableContainer pDraggable)
+	{
+		tk2dFontData lFont = MakeFont();
+		pDraggable = new GameObject("Draggable").AddComponent<DraggableContainer>();
+		GameObject lListObject = Child(pDraggable.gameObject, "List");
+		lListObject.SetActive(false);
+		MyStuffFoldoutList lList = lListObject.AddComponent<MyStuffFoldoutList>();
+		lList.PanelPrefab = MakeShopPanelPrefab(lFont, MakeCollection("icon_hat", "icon_shirt"));
+		lList.Spacing = 0.5f;
+		lList.VisibleHeight = 4f;
+		lListObject.SetActive(true);
+		return lList;
+	}
+
+	[Fact]
+	public void OpeningAShopPanelClosesTheOpenOneAndLaysTheListOutAgain()
+	{
+		EngineHost.Reset();
+		DraggableContainer lDraggable;
+		MyStuffFoldoutList lList = MakeShopList(out lDraggable);
+		ShopItemPanel lFirst = lList.AddSubCaptionedItem("icon_hat", "Hat", "", "A hat");
+		ShopItemPanel lSecond = lList.AddSubCaptionedItem("icon_shirt", "Shirt", "", "A shirt");
+		ShopItemPanel lThird = lList.AddSubCaptionedItem("icon_hat", "Cap", "", "A cap");
+		List<FoldoutListPanel> lOpened = new List<FoldoutListPanel>();
+		lList.PanelOpened += lOpened.Add;
+		EngineHost.Step();
+
+		lFirst.HeaderButton.Press();
+		lThird.HeaderButton.Press();
+		EngineHost.Step();
+
+		Assert.Equal(new FoldoutListPanel[] { lFirst, lSecond, lThird }, lList.Panels);
+		Assert.Equal(new FoldoutListPanel[] { lFirst, lThird }, lOpened);
+		Assert.False(lFirst.IsOpen);
+		Assert.True(lThird.IsOpen);
+		Assert.False(lFirst.DescriptionObject.gameObject.activeSelf);
+		Assert.True(lThird.DescriptionObject.gameObject.activeSelf);
+		Assert.Equal("A cap", lThird.Description);
+		Assert.Equal(0f, lFirst.transform.localPosition.y);
+		Assert.Equal(-1.5f, lSecond.transform.localPosition.y);
+		Assert.Equal(-3f, lThird.transform.localPosition.y);
+		// Rows reach 1 + 0.5 + 1 + 0.5 + 3 = 6 down, the list shows 4.
+		lDraggable.Offset = 10f;
+		Assert.Equal(2f, lDraggable.Offset);
+	}
+
+	[Fact]
+	public void ScrollStopsAtItsMaximumAndRaisesHitMaximumOffsetOnArrival()
+	{
+		EngineHost.Reset();
+		Camera lCamera = new GameObject("Camera").AddComponent<Camera>();
+		lCamera.transform.position = new Vector3(0f, 0f, -10f);
+		DraggableContainer lDraggable = new GameObject("Credits").AddComponent<DraggableContainer>();
+		lDraggable.ViewCamera = lCamera;
+		lDraggable.MaximumOffset = 5f;
+		int lHits = 0;
+		lDraggable.HitMaximumOffset += () => lHits++;
+		EngineHost.Step();
+
+		// 800 pixels show 10 units: a drag of 240 pixels up is 3 units.
+		EngineHost.SetTouches(new Touch(1, new Vector2(240f, 100f), TouchPhase.Began));
+		EngineHost.Step();
+		EngineHost.SetTouches(new Touch(1, new Vector2(240f, 340f), TouchPhase.Moved));
+		EngineHost.Step();
+		Assert.Equal(3f, lDraggable.transform.localPosition.y, 3);
+		Assert.Equal(0, lHits);
+
+		EngineHost.SetTouches(new Touch(1, new Vector2(240f, 700f), TouchPhase.Ended));
+		EngineHost.Step();
+		EngineHost.SetTouches();
+		Assert.Equal(5f, lDraggable.transform.localPosition.y, 3);
+		Assert.Equal(1, lHits);
+
+		lDraggable.SlideBy(4f);
+		EngineHost.Run(0.5f);
+		Assert.Equal(1, lHits);
+		lDraggable.SlideBy(-2f);
+		EngineHost.Run(0.5f);
+		lDraggable.SlideBy(2f);
+		EngineHost.Run(0.5f);
+		Assert.Equal(5f, lDraggable.transform.localPosition.y, 3);
+		Assert.Equal(2, lHits);
+	}
+
+	[Fact]
+	public void PressingTheCurrentDailyRewardCardRaisesOnCollect()
+	{
+		EngineHost.Reset();
+		tk2dFontData lFont = MakeFont();
+		tk2dSpriteCollectionData lIcons = MakeCollection("coins_small", "coins_large");
+		List<DailyRewardButton> lCards = new List<DailyRewardButton>();
+		List<DailyRewardButton> lCollected = new List<DailyRewardButton>();
+		foreach (DailyRewardButton.State lState in new[] { DailyRewardButton.State.Previous, DailyRewardButton.State.Current, DailyRewardButton.State.Next })
+		{
+			GameObject lRoot = new GameObject("Card");
+			lRoot.SetActive(false);
+			DailyRewardButton lCard = lRoot.AddComponent<DailyRewardButton>();
+			lCard.CoinsText = Text(lRoot, "Coins", lFont);
+			lCard.DescriptionText = Text(lRoot, "Description", lFont);
+			lCard.SmallIcon = Add<tk2dSprite>(lRoot, "SmallIcon");
+			lCard.SmallIcon.collection = lIcons;
+			lCard.LargeIcon = Add<tk2dSprite>(lRoot, "LargeIcon");
+			lCard.LargeIcon.collection = lIcons;
+			lCard.CollectButton = Add<tk2dButton>(lRoot, "Collect");
+			lCard.ButtonText = Text(lCard.CollectButton.gameObject, "Label", lFont);
+			lRoot.SetActive(true);
+			lCard.Set(lState, "250", lState == DailyRewardButton.State.Next ? "TOMORROW" : "", "COLLECT", "coins_small", "coins_large");
+			lCard.onCollect += lCollected.Add;
+			lCards.Add(lCard);
+		}
+		EngineHost.Step();
+
+		lCards[0].CollectButton.Press();
+		lCards[2].CollectButton.Press();
+		lCards[1].CollectButton.Press();
+
+		Assert.Equal(new[] { lCards[1] }, lCollected);
+		Assert.Equal(1, lCards[1].LargeIcon.spriteId);
+		Assert.True(lCards[1].LargeIcon.gameObject.activeSelf);
+		Assert.False(lCards[1].SmallIcon.gameObject.activeSelf);
+		Assert.Equal("TOMORROW", lCards[2].DescriptionText.text);
+		Assert.False(lCards[0].CollectButton.gameObject.activeSelf);
+		Assert.True(lCards[1].Height > lCards[0].Height);
+		lCards[1].Hide();
+		Assert.False(lCards[1].gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void BoosterButtonTogglesTheBoosterInTheGameParametersAndALockedOneStaysOn()
+	{
+		EngineHost.Reset();
+		GameParameters lParameters = new GameParameters(null);
+		BoosterSelectButton lButton = MakeBoosterButton("DoubleCoins");
+		BoosterSelectButton lLocked = MakeBoosterButton("Kickback");
+		List<string> lChanges = new List<string>();
+		lButton.StateChanged += (on, meta) => lChanges.Add(meta.Id + (on ? " on" : " off"));
+		lLocked.StateChanged += (on, meta) => lChanges.Add(meta.Id + (on ? " on" : " off"));
+		lButton.GameParameters = lParameters;
+		lLocked.GameParameters = lParameters;
+		lLocked.IsSelected = true;
+		lLocked.IsLocked = true;
+		EngineHost.Step();
+
+		lButton.GetComponent<tk2dButton>().Press();
+		Assert.True(lParameters.HasEnabledBooster("DoubleCoins"));
+		lButton.GetComponent<tk2dButton>().Press();
+		lLocked.GetComponent<tk2dButton>().Press();
+
+		Assert.False(lButton.IsSelected);
+		Assert.False(lParameters.HasEnabledBooster("DoubleCoins"));
+		Assert.True(lLocked.IsSelected);
+		Assert.Equal(new[] { "Kickback" }, lParameters.EnabledBoosters);
+		Assert.Equal(new[] { "DoubleCoins on", "DoubleCoins off" }, lChanges);
+	}
+
+	private static BoosterSelectButton MakeBoosterButton(string pId)
+	{
+		GameObject lRoot = new GameObject("Booster " + pId);
+		lRoot.AddComponent<tk2dButton>();
+		BoosterSelectButton lButton = lRoot.AddComponent<BoosterSelectButton>();
+		lButton.SelectedMarker = Child(lRoot, "Selected");
+		lButton.BoosterMetadata = new BoosterMetadata() { Id = pId };
+		return lButton;
+	}
+
+	[Fact]
+	public void IceCubeOpensAfterItsTimeScaledBySpeedMod()
+	{
+		EngineHost.Reset();
+		IceCube lCube = new GameObject("IceCube").AddComponent<IceCube>();
+		lCube.ClosedCube = Child(lCube.gameObject, "Closed");
+		lCube.OpenedCube = Child(lCube.gameObject, "Opened");
+		lCube.Reset();
+		lCube.SpeedMod = 0.5f;
+
+		lCube.Open(false);
+		EngineHost.Run(0.3f);
+		Assert.True(lCube.ClosedCube.activeSelf);
+		EngineHost.Run(0.1f);
+
+		Assert.False(lCube.ClosedCube.activeSelf);
+		Assert.True(lCube.OpenedCube.activeSelf);
+		lCube.Reset();
+		Assert.True(lCube.ClosedCube.activeSelf);
+		Assert.False(lCube.OpenedCube.activeSelf);
+	}
+
+	[Fact]
+	public void BodySpriteIsRebuiltWithTheEquippedHatAndColours()
+	{
+		EngineHost.Reset();
+		EngineHost.DataFolder = Directory.CreateTempSubdirectory("menupiecestests").FullName;
+		PlayerProfile lProfile = PlayerProfileRegistry.Instance.ActiveProfile;
+		lProfile.EquippedHat = "tophat";
+		lProfile.EquippedSkinColorIndex = 1;
+		lProfile.EquippedShirtColorIndex = 2;
+		lProfile.EquippedPantsColorIndex = 3;
+		HatDatabase lHats = ScriptableObject.CreateInstance<HatDatabase>();
+		lHats.Hats = new[]
+		{
+			new HatDatabase.HatData() { Id = "haroldcap", MannequinPreviewId = "hat_cap" },
+			new HatDatabase.HatData() { Id = "tophat", MannequinPreviewId = "hat_top" }
+		};
+		PlayerBodySprite lSprite = MakeBodySprite(lHats);
+		EngineHost.Step();
+
+		lSprite.Color = new Color(0.5f, 0.5f, 0.5f, 1f);
+		lSprite.Rebuild(false);
+		lSprite.ForcePlay(PlayerBodySprite.BodySpriteClipId.Huge);
+		lSprite.Color = Color.white;
+
+		BodySkinColorizer lColours = new BodySkinColorizer(1, 2, 3);
+		Assert.Equal(2, lSprite.Hat.spriteId);
+		Assert.True(lSprite.Hat.gameObject.activeSelf);
+		Assert.Equal(lColours.SkinColor, lSprite.Body.color);
+		Assert.Equal(lColours.ShirtColor, lSprite.Shirt.color);
+		Assert.Equal(lColours.PantsColor, lSprite.Pants.color);
+		Assert.Equal("tophat", PlayerSkinManager.Instance.GetFrameSettings("huge_00").HatId);
+		Assert.True(lSprite.Body.isPlaying);
+		Assert.Equal(lSprite.Body.GetClipIdByName("huge"), lSprite.Body.playingClipId);
+	}
+
+	private static PlayerBodySprite MakeBodySprite(HatDatabase pHats)
+	{
+		tk2dSpriteCollectionData lSprites = MakeCollection("body", "hat_cap", "hat_top");
+		GameObject lRoot = new GameObject("PlayerSprite");
+		lRoot.SetActive(false);
+		PlayerBodySprite lSprite = lRoot.AddComponent<PlayerBodySprite>();
+		lSprite.Body = Add<tk2dAnimatedSprite>(lRoot, "Body");
+		lSprite.Body.collection = lSprites;
+		lSprite.Body.anim = lRoot.AddComponent<tk2dSpriteAnimation>();
+		lSprite.Body.anim.clips = new[]
+		{
+			new tk2dSpriteAnimationClip() { name = "walk", frames = new[] { new tk2dSpriteAnimationFrame() } },
+			new tk2dSpriteAnimationClip() { name = "huge", frames = new[] { new tk2dSpriteAnimationFrame() } }
+		};
+		lSprite.Shirt = Add<tk2dSprite>(lRoot, "Shirt");
+		lSprite.Pants = Add<tk2dSprite>(lRoot, "Pants");
+		lSprite.Hat = Add<tk2dSprite>(lRoot, "Hat");
+		lSprite.Hat.collection = lSprites;
+		lSprite.HatDatabase = pHats;
+		lRoot.SetActive(true);
+		return lSprite;
+	}
+}
