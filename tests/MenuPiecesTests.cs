@@ -328,4 +328,207 @@ public class MenuPiecesTests
 		lRoot.SetActive(true);
 		return lSprite;
 	}
+
+	// ----- Rules -----
+
+	[Fact]
+	public void FoldoutListRules()
+	{
+		EngineHost.Reset();
+		DraggableContainer lDraggable;
+		MyStuffFoldoutList lList = MakeShopList(out lDraggable);
+		ShopItemPanel lPanel = lList.AddSubCaptionedItem("icon_hat", "Hat", "", "A hat");
+		lList.AddSubCaptionedItem("icon_hat", "Cap", "", "A cap");
+		lList.AddSubCaptionedItem("icon_hat", "Fez", "", "A fez");
+		EngineHost.Step();
+
+		// A second press on the header folds the open panel up again; the rows close up.
+		lPanel.HeaderButton.Press();
+		Assert.Equal(2f, lDraggable.MaximumOffset);
+		lPanel.HeaderButton.Press();
+		Assert.False(lPanel.IsOpen);
+		Assert.False(lPanel.ActionButton.gameObject.activeSelf);
+		Assert.Equal(0f, lDraggable.MaximumOffset);
+
+		// A hidden panel's header cannot be pressed; shown again it can.
+		lPanel.OnHide();
+		lPanel.HeaderButton.Press();
+		Assert.False(lPanel.IsOpen);
+		lPanel.OnShow();
+		lPanel.HeaderButton.Press();
+		Assert.True(lPanel.IsOpen);
+
+		// Clearing removes every panel: they go at the end of the frame and the list no longer scrolls.
+		lDraggable.Offset = 1f;
+		lList.Clear();
+		EngineHost.Step();
+		Assert.Empty(lList.Panels);
+		Assert.True(lPanel == null);
+		Assert.Equal(0f, lDraggable.Offset);
+
+		// An information row is as high as its header and lines; an empty header is hidden.
+		tk2dFontData lFont = MakeFont();
+		GameObject lInfoObject = new GameObject("Info");
+		InformationPanel lInfo = lInfoObject.AddComponent<InformationPanel>();
+		lInfo.HeaderObject = Text(lInfoObject, "Header", lFont);
+		lInfo.TextObject = Text(lInfoObject, "Text", lFont);
+		lInfo.Header = "";
+		lInfo.Text = "one\ntwo\nthree";
+		lList.AddPanel(lInfo);
+		Assert.False(lInfo.HeaderObject.gameObject.activeSelf);
+		Assert.Equal(1.5f, lInfo.Height);
+		Assert.Equal(lList.transform, lInfo.transform.parent);
+	}
+
+	[Fact]
+	public void ScrollRules()
+	{
+		EngineHost.Reset();
+		DraggableContainer lDraggable = new GameObject("Stats").AddComponent<DraggableContainer>();
+		lDraggable.transform.localPosition = new Vector3(1f, 2f, 0f);
+		int lHits = 0;
+		lDraggable.HitMaximumOffset += () => lHits++;
+
+		// The stats screen gives its limit as a negative number: the range is the same.
+		lDraggable.MaximumOffset = -4f;
+		lDraggable.Offset = 9f;
+		Assert.Equal(4f, lDraggable.Offset);
+		Assert.Equal(new Vector3(1f, 6f, 0f), lDraggable.transform.localPosition);
+		Assert.Equal(1, lHits);
+
+		// A shorter content pulls the offset back in; going back to the top raises nothing.
+		lDraggable.MaximumOffset = 3f;
+		Assert.Equal(3f, lDraggable.Offset);
+		lDraggable.ResetOffset();
+		Assert.Equal(new Vector3(1f, 2f, 0f), lDraggable.transform.localPosition);
+		Assert.Equal(1, lHits);
+
+		// A slide moves over time, and only while the container is enabled.
+		lDraggable.SlideBy(2f);
+		EngineHost.Run(0.15f);
+		Assert.InRange(lDraggable.Offset, 0.5f, 1.5f);
+		lDraggable.enabled = false;
+		EngineHost.Run(0.5f);
+		Assert.InRange(lDraggable.Offset, 0.5f, 1.5f);
+		lDraggable.enabled = true;
+		EngineHost.Run(0.5f);
+		Assert.Equal(2f, lDraggable.Offset);
+	}
+
+	[Fact]
+	public void BoosterButtonAndIceCubeRules()
+	{
+		EngineHost.Reset();
+		BoosterSelectButton lButton = MakeBoosterButton("Rocket");
+		lButton.BoosterMetadata.Combination = (BoosterCombination)1;
+		List<string> lEvents = new List<string>();
+		lButton.CombinationEnabled += meta => lEvents.Add("combination " + meta.Id);
+		lButton.StateChanged += (on, meta) => lEvents.Add("state " + on);
+		GameParameters lFirst = new GameParameters(null);
+		lButton.GameParameters = lFirst;
+
+		// The combination goes first, so the screen's cost is counted after the others are off;
+		// a booster that combines with any other (None) raises no combination.
+		lButton.GetComponent<tk2dButton>().Press();
+		lButton.GetComponent<tk2dButton>().Press();
+		Assert.Equal(new[] { "combination Rocket", "state True", "state False" }, lEvents);
+		BoosterSelectButton lFree = MakeBoosterButton("Kickback");
+		lFree.CombinationEnabled += meta => lEvents.Add("combination " + meta.Id);
+		lFree.GetComponent<tk2dButton>().Press();
+		Assert.Equal(3, lEvents.Count);
+
+		// Selected by the screen, no event; the next game's new parameters get the selection too.
+		lButton.IsSelected = true;
+		GameParameters lNext = new GameParameters(null);
+		lButton.GameParameters = lNext;
+		Assert.True(lNext.HasEnabledBooster("Rocket"));
+		Assert.Equal(3, lEvents.Count);
+		Assert.True(lButton.SelectedMarker.activeSelf);
+
+		// A locked button that is off can still be turned on.
+		lButton.IsSelected = false;
+		lButton.IsLocked = true;
+		lButton.GetComponent<tk2dButton>().Press();
+		Assert.True(lButton.IsSelected);
+
+		// Resetting the ice cube drops an opening still under way.
+		IceCube lCube = new GameObject("IceCube").AddComponent<IceCube>();
+		lCube.ClosedCube = Child(lCube.gameObject, "Closed");
+		lCube.OpenedCube = Child(lCube.gameObject, "Opened");
+		lCube.Open(false);
+		EngineHost.Run(0.3f);
+		lCube.Reset();
+		EngineHost.Run(1f);
+		Assert.True(lCube.ClosedCube.activeSelf);
+		Assert.False(lCube.OpenedCube.activeSelf);
+	}
+
+	[Fact]
+	public void BodyAndMannequinRules()
+	{
+		EngineHost.Reset();
+		EngineHost.DataFolder = Directory.CreateTempSubdirectory("menupiecestests").FullName;
+		PlayerProfile lProfile = PlayerProfileRegistry.Instance.ActiveProfile;
+		lProfile.EquippedHat = "nohat";
+		lProfile.EquippedSkinColorIndex = 7;
+		lProfile.EquippedShirtColorIndex = -1;
+		lProfile.EquippedPantsColorIndex = 0;
+		HatDatabase lHats = ScriptableObject.CreateInstance<HatDatabase>();
+		lHats.Hats = new[] { new HatDatabase.HatData() { Id = "haroldcap", MannequinPreviewId = "hat_cap" } };
+		PlayerBodySprite lSprite = MakeBodySprite(lHats);
+		lSprite.Body.anim.clips[0].frames = new[] { new tk2dSpriteAnimationFrame() { spriteId = 0 }, new tk2dSpriteAnimationFrame() { spriteId = 1 } };
+		lSprite.Body.anim.clips[0].fps = 2f;
+
+		// Rebuilding on the coroutine waits a frame; an unknown hat shows no hat.
+		lSprite.Rebuild(true);
+		PlayerCustomizationSettings lBefore = PlayerSkinManager.Instance.GetFrameSettings("walk_00");
+		Assert.True(lBefore == null || lBefore.HatId != "nohat");
+		EngineHost.Step();
+		lSprite.ForcePlay(PlayerBodySprite.BodySpriteClipId.Walk);
+		Assert.Equal("nohat", PlayerSkinManager.Instance.GetFrameSettings("walk_00").HatId);
+		Assert.False(lSprite.Hat.gameObject.activeSelf);
+
+		// Indices past a palette wrap around and negative ones take the first colour.
+		Assert.Equal(new BodySkinColorizer(2, 0, 0).SkinColor, lSprite.Body.color);
+		Assert.Equal(new BodySkinColorizer(0, 0, 0).ShirtColor, lSprite.Shirt.color);
+
+		// Playing the clip that already plays does not restart it; ForcePlay does.
+		EngineHost.Run(0.6f);
+		Assert.Equal(1, lSprite.Body.spriteId);
+		lSprite.Play(PlayerBodySprite.BodySpriteClipId.Walk);
+		Assert.Equal(1, lSprite.Body.spriteId);
+		lSprite.ForcePlay(PlayerBodySprite.BodySpriteClipId.Walk);
+		Assert.Equal(0, lSprite.Body.spriteId);
+
+		lSprite.transform.localScale = new Vector3(2f, 2f, 1f);
+		lSprite.IsMirrored = true;
+		Assert.Equal(-2f, lSprite.transform.localScale.x);
+		lSprite.IsMirrored = false;
+		Assert.Equal(2f, lSprite.transform.localScale.x);
+		Assert.Equal(0.6f, lSprite.HalfHeight);
+
+		// The older shop mannequin gets copies of its textures made in the profile's colours.
+		GameObject lMannequinObject = new GameObject("Mannequin");
+		lMannequinObject.SetActive(false);
+		PlayerMannequin lMannequin = lMannequinObject.AddComponent<PlayerMannequin>();
+		lMannequin.Body = MakeTexturedSprite(lMannequinObject, "Body", "body");
+		lMannequin.Overlay = MakeTexturedSprite(lMannequinObject, "Overlay", "clothes");
+		lMannequin.Hat = Add<tk2dSprite>(lMannequinObject, "Hat");
+		lMannequin.Hat.collection = MakeCollection("hat_cap");
+		lMannequin.HatDatabase = lHats;
+		lMannequinObject.SetActive(true);
+		EngineHost.Step();
+		Assert.Equal("body_skin7", lMannequin.Body.renderer.material.mainTexture.name);
+		Assert.Equal("clothes_shirt-1_pants0", lMannequin.Overlay.renderer.material.mainTexture.name);
+		Assert.Null(new BodySkinColorizer(0, 0, 0).ColorizeBase(null));
+	}
+
+	private static tk2dSprite MakeTexturedSprite(GameObject pParent, string pName, string pTextureName)
+	{
+		tk2dSprite lSprite = Add<tk2dSprite>(pParent, pName);
+		MeshRenderer lRenderer = lSprite.gameObject.AddComponent<MeshRenderer>();
+		lRenderer.sharedMaterial = new Material("");
+		lRenderer.sharedMaterial.mainTexture = new Texture2D() { name = pTextureName };
+		return lSprite;
+	}
 }

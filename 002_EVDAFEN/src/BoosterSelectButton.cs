@@ -6,7 +6,8 @@ using EVDAFEN;
 /// A toggle for one booster on the booster select screen, pressed through the tk2dButton on its
 /// object. Selecting it enables the booster in the <see cref="GameParameters"/> it was given and
 /// deselecting it disables it again; a locked button stays selected. A press raises
-/// <see cref="CombinationEnabled"/> when it turns the booster on, then <see cref="StateChanged"/>.
+/// <see cref="CombinationEnabled"/> when it turns on a booster of a combination group (not
+/// <c>None</c>, which combines with any booster), then <see cref="StateChanged"/>.
 /// </summary>
 public class BoosterSelectButton : MonoBehaviour
 {
@@ -97,7 +98,7 @@ public class BoosterSelectButton : MonoBehaviour
 			return;
 		}
 		IsSelected = !_isSelected;
-		if (_isSelected && CombinationEnabled != null)
+		if (_isSelected && _boosterMetadata.Combination != BoosterCombination.None && CombinationEnabled != null)
 		{
 			CombinationEnabled(_boosterMetadata);
 		}

@@ -23,8 +23,6 @@ public class DraggableContainer : MonoBehaviour
 
 	private float _offset;
 	private float _maximumOffset;
-	private bool _hasBasePosition;
-	private Vector3 _basePosition;
 	private bool _isAtMaximum;
 
 	private int _dragFingerId = -1;
@@ -76,11 +74,6 @@ public class DraggableContainer : MonoBehaviour
 		_isSliding = true;
 	}
 
-	protected void Awake()
-	{
-		StoreBasePosition();
-	}
-
 	protected void Update()
 	{
 		if (_isSliding)
@@ -95,6 +88,11 @@ public class DraggableContainer : MonoBehaviour
 
 	private void UpdateDrag()
 	{
+		if (Input.touchCount == 0)
+		{
+			_dragFingerId = -1;
+			return;
+		}
 		Camera lCamera = ViewCamera != null ? ViewCamera : CameraUtility.GetFirstCameraFor(gameObject);
 		if (lCamera == null)
 		{
@@ -124,10 +122,6 @@ public class DraggableContainer : MonoBehaviour
 				}
 			}
 		}
-		if (Input.touchCount == 0)
-		{
-			_dragFingerId = -1;
-		}
 	}
 
 	private static float GetWorldY(Camera pCamera, Vector2 pScreenPosition)
@@ -135,20 +129,11 @@ public class DraggableContainer : MonoBehaviour
 		return pCamera.ScreenToWorldPoint(new Vector3(pScreenPosition.x, pScreenPosition.y, 0f)).y;
 	}
 
-	private void StoreBasePosition()
-	{
-		if (!_hasBasePosition)
-		{
-			_basePosition = transform.localPosition;
-			_hasBasePosition = true;
-		}
-	}
-
 	private void SetOffset(float pOffset)
 	{
-		StoreBasePosition();
+		float lOldOffset = _offset;
 		_offset = Mathf.Clamp(pOffset, 0f, _maximumOffset);
-		transform.localPosition = _basePosition + new Vector3(0f, _offset, 0f);
+		transform.localPosition += new Vector3(0f, _offset - lOldOffset, 0f);
 
 		bool lIsAtMaximum = _maximumOffset > 0f && _offset >= _maximumOffset;
 		bool lHit = lIsAtMaximum && !_isAtMaximum;

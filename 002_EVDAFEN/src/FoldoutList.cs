@@ -77,7 +77,7 @@ public class FoldoutList : MonoBehaviour
 	/// Stacks the rows downward, each as high as it is now, and lets the draggable scroll to the
 	/// last one.
 	/// </summary>
-	public void Layout()
+	internal void Layout()
 	{
 		float lY = 0f;
 		foreach (FoldoutListPanel lPanel in _panels)
@@ -95,7 +95,7 @@ public class FoldoutList : MonoBehaviour
 	/// <summary>
 	/// Closes every open panel except <paramref name="pPanel"/>, before it opens.
 	/// </summary>
-	public void CloseAllBut(FoldoutListPanel pPanel)
+	internal void CloseAllBut(FoldoutListPanel pPanel)
 	{
 		foreach (FoldoutListPanel lPanel in _panels)
 		{
@@ -109,7 +109,7 @@ public class FoldoutList : MonoBehaviour
 	/// <summary>
 	/// Called by a panel once it has opened: lays the rows out again and raises PanelOpened.
 	/// </summary>
-	public void OnPanelOpened(FoldoutListPanel pPanel)
+	internal void OnPanelOpened(FoldoutListPanel pPanel)
 	{
 		Layout();
 		if (PanelOpened != null)

@@ -52,7 +52,7 @@ public class FoldoutListPanel : MonoBehaviour
 	/// <summary>
 	/// The list the panel was added to; set by <see cref="FoldoutList.AddPanel"/>.
 	/// </summary>
-	public FoldoutList List
+	internal FoldoutList List
 	{
 		get { return _list; }
 		set { _list = value; }
