@@ -61,6 +61,7 @@ public class BoosterSelectButton : MonoBehaviour
 
 	public bool IsLocked
 	{
+		get { return _isLocked; }
 		set
 		{
 			_isLocked = value;

@@ -40,9 +40,9 @@ public class BoosterSelectMenuState : MenuState
 
     public override void EnterState( object pExtraParameter )
     {
-		// Returning from the shop keeps the state we came from before it, so Back does not loop
-		// back into the shop.
-		if(MenuStateCollection.PreviousStateName != "MyStuff")
+		// Returning from the shop, directly or through cashing in a stunt completed there, keeps
+		// the state we came from before it, so Back does not loop back into the shop.
+		if(MenuStateCollection.PreviousStateName != "MyStuff" && MenuStateCollection.PreviousStateName != "PostgameActiveStunts")
 		{
 			_previousState = MenuStateCollection.PreviousStateName;
 		}
@@ -315,6 +315,13 @@ public class BoosterSelectMenuState : MenuState
 
     private void OnBoosterCombinationEnabled( BoosterMetadata pMetaData )
     {
+        // A locked (forced-use) booster keeps its place; the one just pressed gives way to it.
+        if ( _createdButtons.Exists( b => b.IsLocked && b.BoosterMetadata.Id != pMetaData.Id && b.BoosterMetadata.Combination == pMetaData.Combination ) )
+        {
+            _createdButtons.Find( b => b.BoosterMetadata.Id == pMetaData.Id ).IsSelected = false;
+            return;
+        }
+
         foreach ( var button in _createdButtons )
         {
             // Do not disable pressed button

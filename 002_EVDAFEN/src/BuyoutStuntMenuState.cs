@@ -101,6 +101,6 @@ public class BuyoutStuntMenuState : MenuState
 
     protected void OnCoinCounterClicked()
     {
-        MenuStateCollection.SwitchToState( "MyStuff", (int)MyStuffMenuState.SwitchTo.Booster );
+        MenuStateCollection.SwitchToState( "MyStuff", (int)MyStuffMenuState.SwitchTo.Store );
     }
 }

@@ -163,9 +163,8 @@ public class LocalNotificationRewards : MonoBehaviour {
 	      return false;
 		}
 
-		// Uses > rather than >=. With MaxLifetimeRewards 3, counts 0 to 3 are still eligible,
-		// allowing 4 cash-ins.
-		if (EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.LocalNotificationRewardsCashed > MaxLifetimeRewards)
+		// With MaxLifetimeRewards 3, counts 0 to 2 are eligible: three cash-ins in a lifetime.
+		if (EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.LocalNotificationRewardsCashed >= MaxLifetimeRewards)
 		{
 	      return false;
 		}

@@ -166,7 +166,8 @@ public class PowerupsTabPage : TabPage
 
         foreach (PowerupUpgradeCostData.PowerupData data in this.UpgradeCostData.Powerups)
         {
-            if(data.isTowerUpgrade)
+            // Section headers and powerups not shown yet have no level the player could raise.
+            if(data.isTowerUpgrade || data.UpgradeId == Upgrades.SubHeader || data.HideUntilLevel > PlayerProfileRegistry.Instance.ActiveProfile.PlayerLevel)
             {
                 continue;
             }

@@ -43,14 +43,17 @@ public class Startup : MonoBehaviour {
 
 	/// <summary>
 	/// Grants reward coins and items only on first play; items are "type:value" strings and entries
-	/// without exactly one colon are logged and skipped.
+	/// without exactly one colon are logged and skipped. A reward that came is marked given and saved
+	/// with it, since a player who has not played a game yet is still playing for the first time.
 	/// </summary>
 	private void GiveInstallReward()
 	{
 		PlayerProfile profile = EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile;
-		if (profile.IsFirstTimePlaying)
+		LiveSettingsManager.InstallRewardSettings reward = EVDAFEN.LiveSettingsManager.Instance.InstallReward;
+		bool hasReward = reward.Coins > 0 || (reward.Items != null && reward.Items.Count > 0);
+		if (profile.IsFirstTimePlaying && hasReward && !uFuga.Storage.persistent.Has("installRewardGiven"))
 		{
-			LiveSettingsManager.InstallRewardSettings reward = EVDAFEN.LiveSettingsManager.Instance.InstallReward;
+			uFuga.Storage.persistent.Set("installRewardGiven", true);
 			profile.GiveBonusCoins(reward.Coins);
 
 			if (reward.Items != null)
@@ -94,6 +97,7 @@ public class Startup : MonoBehaviour {
 					}
 				}
 			}
+			EVDAFEN.PlayerProfileRegistry.Instance.SaveProfiles();
 		}
 	}
 

@@ -163,6 +163,10 @@ public class StuntCashinMenuState : MenuState
 
     public override void LeaveState()
     {
+        // Leaving before the last stunt has been shown stops the slideshow, so it does not continue
+        // later from another screen.
+        CancelInvoke();
+
         if (Shine != null)
         {
             Shine.FadeOut(0.3f);

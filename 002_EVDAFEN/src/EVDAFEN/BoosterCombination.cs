@@ -9,6 +9,11 @@ namespace EVDAFEN
 		/// <summary>
 		/// Combines with any other booster.
 		/// </summary>
-		None
+		None,
+
+		/// <summary>
+		/// The shortcut boosters, which launch the player up the tower; one per game.
+		/// </summary>
+		Shortcut
 	}
 }

@@ -22,7 +22,7 @@ namespace EVDAFEN
 		public int StuntPoints;
 		public int PlayerLevel;
 		
-		public DateTime LastTimeSeenCreditsScreen;
+		public DateTime LastTimeSeenCreditsScreen = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		
 		//-- Lifetime balance
 		private int _alltimeTimesPlayed;
@@ -266,6 +266,7 @@ namespace EVDAFEN
 			globalSave.Add("firstPlayed", (int)FirstTimePlayed.ToUnixTime());
 			globalSave.Add("lastPlayed", (int)_lastPlayed.ToUnixTime());
 			globalSave.Add("consecutiveDaysPlayed", ConsecutiveDaysPlayed);
+			globalSave.Add("dailyRewardAvailable", DailyRewardIsAvailable);
 			globalSave.Add("stuntPoints", StuntPoints);
 			globalSave.Add("stuntLevel", PlayerLevel);
 			globalSave.Add("colorSkin", EquippedSkinColorIndex);
@@ -352,6 +353,8 @@ namespace EVDAFEN
 			// The streak and last-played time must be loaded before RefreshSession below compares
 			// them with now.
 			ConsecutiveDaysPlayed = pJson["consecutiveDaysPlayed"];
+			// An unclaimed reward stays due after a restart on the same day.
+			DailyRewardIsAvailable = pJson["dailyRewardAvailable"].BoolValue;
 			_lastPlayed = DateTimeExtensions.FromUnixTime((int)pJson["lastPlayed"]);
 			if (pJson.ContainsKey("firstPlayed")) FirstTimePlayed = DateTimeExtensions.FromUnixTime((int)pJson["firstPlayed"]);
 			else FirstTimePlayed = DateTime.Now;//Only for saves written before firstPlayed existed

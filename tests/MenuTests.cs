@@ -1,0 +1,259 @@
+using System;
+using System.Linq;
+using EVDAFEN;
+using EVDAFEN.JSON;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The menus through the host's scenes (jobs 3 to 7), then the faults found in the rules they rest
+/// on: the daily reward kept over a restart, the lifetime cap of returning-player coins, powerup
+/// upgrades past the first level, forced boosters in a combination, Back after a stunt cashed in
+/// from the shop, leaving the stunt cash-in early, and the buyout screen's coin counter.
+/// </summary>
+public class MenuTests
+{
+	private static PlayerProfile Profile
+	{
+		get { return PlayerProfileRegistry.Instance.ActiveProfile; }
+	}
+
+	private static GameContext Context
+	{
+		get { return (GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0]; }
+	}
+
+	/// <summary>
+	/// Runs the commands, each followed by half a second, and returns what `show` prints then.
+	/// </summary>
+	private static string Go(params string[] pCommands)
+	{
+		return HostRun.Do(pCommands.SelectMany(c => new string[] { c, "wait 0.5" }).Append("show").ToArray());
+	}
+
+	/// <summary>
+	/// A device whose player has started a game before (so the start screen offers its extras and
+	/// Play leads to the booster select), on the start screen with pCoins coins.
+	/// </summary>
+	private static void StartWithCoins(int pCoins)
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		Profile.Stats.SessionsStarted = 1;
+		Profile.GiveBonusCoins(pCoins - Profile.CoinBalance);
+		PlayerProfileRegistry.Instance.SaveProfiles();
+		HostRun.Start(HostRun.DataFolder);
+		HostRun.Do("wait 3");
+	}
+
+	/// <summary>
+	/// Changes one value of the saved profile before the next Start on this device.
+	/// </summary>
+	private static void SetSaved(string pKey, int pValue)
+	{
+		JValue player = JValue.Decode(uFuga.Storage.persistent.GetString("player"));
+		player[pKey] = pValue;
+		uFuga.Storage.persistent.Set("player", player.Encode(JValue.EncodeMode.Compact));
+	}
+
+	[Fact]
+	public void TheDailyRewardIsClaimedItsCoinsAndBoosterGivenAndSavedThenStart()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3", "quit");
+		SetSaved("consecutiveDaysPlayed", 2);
+		HostRun.PassTime(24);
+		HostRun.Start(HostRun.DataFolder);
+		string reward = Go("wait 3", "press OK");
+		Assert.Contains("state: DailyReward", reward);
+		Assert.Contains("  300", reward);
+		Assert.Contains("  TOMORROW", reward);
+		int coins = Profile.CoinBalance;
+
+		Assert.Contains("state: Start", Go("press Collect", "wait 1"));
+		HostRun.Start(HostRun.DataFolder);
+		HostRun.Do("wait 3");
+		Assert.Equal(coins + 300, Profile.CoinBalance);
+		Assert.Equal(1, Profile.BoosterInventory.GetForcedUseCount("DoubleCoins"));
+		Assert.False(Profile.DailyRewardIsAvailable);
+	}
+
+	[Fact]
+	public void AReturningPlayerGetsTheCoinsOfTheLongestTierPassedWithANativeAlert()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3", "quit");
+		int coins = Profile.CoinBalance;
+		HostRun.PassTime(80);
+		HostRun.Start(HostRun.DataFolder);
+		Assert.Contains("alert: Welcome back! | You got 150 coins for coming back! | [OK]", HostRun.Do("wait 3", "show"));
+		Assert.Equal(coins + 150, Profile.CoinBalance);
+		Assert.Equal(1, Profile.LocalNotificationRewardsCashed);
+		HostRun.Do("press OK");
+		Assert.Null(EtceteraAndroid.PendingAlertButtons);
+	}
+
+	[Fact]
+	public void TheStartMenuReachesStatsTheShopTheStuntsAndTheSettingsWithCreditsAndBackFromEach()
+	{
+		StartWithCoins(1000);
+		Assert.Contains("Games started", Go("press More", "press Stats"));
+		Assert.Contains("state: Start", Go("press Back"));
+		Assert.Contains("state: MyStuff", Go("press Shop"));
+		Assert.Contains("state: Start", Go("press Back"));
+
+		Assert.Contains("REACH FLOOR 25", Go("press StuntList"));
+		Assert.Contains("  150", Go("press Skip1"));
+		Assert.Contains("state: StuntCashin", Go("press Yes", "wait 1"));
+		Assert.Equal(1000 - 150 + 100, Profile.CoinBalance);
+		Assert.Equal(1, Profile.StuntsProgress.CompletedStuntsCount);
+		Assert.Contains("PLAY 3 GAMES", Go("back", "back", "back", "back"));
+		Assert.Contains("state: Start", Go("back"));
+
+		bool soundMuted = Audio.IsSoundEffectsMuted;
+		Go("press Settings", "press Sound", "press Music", "press Touch");
+		Assert.Equal(!soundMuted, Audio.IsSoundEffectsMuted);
+		Assert.True(Profile.UseTouchControl && Profile.SwitchedControls && Context.Player.Controller.UseTouchInput);
+		Assert.Contains("alert: Language changed", Go("press Deutsch"));
+		Assert.Equal("de", Profile.DesiredLanguage);
+		Go("press OK", "press MoreGames");
+		Assert.Contains(LiveSettingsManager.Instance.MoreGamesURL, EngineHost.OpenedUrls);
+
+		Assert.Contains("Alex Rowan", Go("press Credits"));
+		HostRun.Do(Enumerable.Repeat("touch up", 10).ToArray());
+		Assert.True(Profile.LastTimeSeenCreditsScreen > DateTime.Now.AddMinutes(-1));
+		Assert.Contains("state: Settings", Go("press Back"));
+		Assert.Contains("state: Start", Go("press Back"));
+		Assert.Contains("state: Tutorial", Go("press Settings", "press Tutorial"));
+	}
+
+	[Fact]
+	public void TheShopSellsBoostersHatsShirtsAndPowerupsRefusesWhenShortAndItsCoinPacksFail()
+	{
+		StartWithCoins(2000);
+		Go("press More", "press Shop", "press SHORTCUT 100", "press BUY", "press SHORTCUT 100 X3", "press BUY");
+		Go("press ClothesTab", "press TOP HAT", "press BUY", "press RED SHIRT", "press BUY");
+		Assert.Contains("YOU UNLOCKED THE UMBRELLA", Go("press PowerupsTab", "press UMBRELLA", "press UNLOCK", "wait 1"));
+		Go("back");
+		Assert.Equal(2000 - 250 - 600 - 500 - 300 - 250, Profile.CoinBalance);
+
+		Assert.Contains("alert: Not enough coins", Go("press MAGNET", "press UNLOCK"));
+		Assert.Contains("alert: Error", Go("press Buy"));
+		Go("press OK");
+		HostRun.Start(HostRun.DataFolder);
+		HostRun.Do("wait 3");
+		Assert.Equal(100, Profile.CoinBalance);
+		Assert.Equal(4, Profile.BoosterInventory.GetCount("Shortcut100"));
+		Assert.Equal("tophat", Profile.EquippedHat);
+		Assert.Equal(1, Profile.EquippedShirtColorIndex);
+		Assert.Equal(1, Profile.UpgradeInventory.GetLevel(Upgrades.Umbrella));
+
+		Profile.PlayerLevel = 2;
+		string coinPage = Go("press More", "press Shop", "press CoinsTab");
+		Assert.Contains("30,000 COINS", coinPage);
+		Assert.Contains("FREE COINS", coinPage);
+		Assert.Contains("alert: Error", Go("press PILE OF COINS", "press BUY"));
+		Assert.Equal(100, Profile.CoinBalance);
+		Assert.Contains("OFFERWALL: offer wall shown", HostRun.Do("press OK", "press FREE COINS", "press GET"));
+	}
+
+	[Fact]
+	public void BoosterSelectTakesOwnedAndBoughtBoostersLocksForcedOnesAndAllowsOnePerCombination()
+	{
+		StartWithCoins(1000);
+		Profile.BoosterInventory.GiveBoosters("DoubleCoins", 1);
+		Profile.BoosterInventory.GiveForcedUseBoosters("QuickFix", 1);
+		Assert.Contains("state: BoosterSelect", Go("press Play", "press booster_quickfix"));
+		Go("press booster_shortcut100", "press booster_shortcut250", "press booster_doublecoins");
+		Assert.Equal(new string[] { "DoubleCoins", "QuickFix", "Shortcut250" }, Context.NextGameParameters.EnabledBoosters.OrderBy(b => b).ToArray());
+		Assert.Contains("  500", Go());
+
+		Assert.Contains("state: Game", Go("press Play"));
+		Assert.Equal(500, Profile.CoinBalance);
+		Assert.Equal(0, Profile.BoosterInventory.GetCount("DoubleCoins") + Profile.BoosterInventory.GetCount("QuickFix"));
+	}
+
+	// ---- Faults found in the rules the jobs rest on ----
+
+	[Fact]
+	public void AnUnclaimedDailyRewardIsStillDueAfterARestartOnTheSameDay()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3", "quit");
+		HostRun.PassTime(24);
+		HostRun.Start(HostRun.DataFolder);
+		Assert.Contains("state: DailyReward", HostRun.Do("wait 3", "press OK", "show", "quit"));
+		HostRun.Start(HostRun.DataFolder);
+		Assert.Contains("state: DailyReward", HostRun.Do("wait 3", "show"));
+	}
+
+	[Fact]
+	public void ReturningPlayerCoinsStopAtTheLifetimeMaximum()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		Profile.LocalNotificationRewardsCashed = 5;
+		PlayerProfileRegistry.Instance.SaveProfiles();
+		HostRun.Do("quit");
+		int coins = Profile.CoinBalance;
+		HostRun.PassTime(80);
+		HostRun.Start(HostRun.DataFolder);
+		HostRun.Do("wait 3");
+		Assert.Equal(coins, Profile.CoinBalance);
+		Assert.Null(EtceteraAndroid.PendingAlertButtons);
+	}
+
+	[Fact]
+	public void OncePowerupsAreAllUnlockedOneCanBeUpgradedPastTheFirstLevel()
+	{
+		StartWithCoins(5000);
+		foreach (Upgrades upgrade in new Upgrades[] { Upgrades.Umbrella, Upgrades.Magnet, Upgrades.WallWalking, Upgrades.Cartwheel })
+		{
+			Profile.UpgradeInventory.SetLevel(upgrade, 1);
+		}
+		Go("press More", "press Shop", "press PowerupsTab", "press UMBRELLA", "press UPGRADE");
+		Assert.Equal(2, Profile.UpgradeInventory.GetLevel(Upgrades.Umbrella));
+		Assert.Equal(5000 - 750, Profile.CoinBalance);
+	}
+
+	[Fact]
+	public void ABoosterOfTheSameCombinationAsAForcedOneGivesWayToIt()
+	{
+		StartWithCoins(1000);
+		Profile.BoosterInventory.GiveForcedUseBoosters("Shortcut250", 1);
+		Go("press Play", "press booster_shortcut100", "press Play");
+		Assert.Equal(new string[] { "Shortcut250" }, Context.NextGameParameters.EnabledBoosters.ToArray());
+		Assert.Equal(1000, Profile.CoinBalance);
+		Assert.Equal(0, Profile.BoosterInventory.GetCount("Shortcut250"));
+	}
+
+	[Fact]
+	public void BackFromBoosterSelectAfterAStuntCashedInFromTheShopGoesWhereItCameFrom()
+	{
+		StartWithCoins(3000);
+		Profile.StuntsProgress.CompleteStunt("reach_floor_25");
+		Profile.StuntsProgress.AbandonStunt("reach_floor_25");
+		Context.StuntManager.Reload();
+		Go("press Play", "press Shop", "press ClothesTab", "press TOP HAT", "press BUY", "press Back", "wait 1");
+		Assert.Contains("state: BoosterSelect", Go("back", "back", "back", "back"));
+		Assert.Contains("state: Start", Go("press Back"));
+	}
+
+	[Fact]
+	public void LeavingTheStuntCashInEarlyDoesNotBringItsScreensBackLater()
+	{
+		StartWithCoins(1000);
+		Go("press More", "press StuntList", "press Skip1");
+		string shown = HostRun.Do("press Yes", "wait 1", "back", "wait 0.6", "back", "wait 0.6", "back", "wait 0.6", "back", "wait 0.6", "show");
+		Assert.Contains("state: ActiveStunts", shown);
+		Assert.Contains("state: ActiveStunts", Go("wait 5"));
+	}
+
+	[Fact]
+	public void TheBuyoutScreensCoinCounterOpensTheCoinsPage()
+	{
+		StartWithCoins(100);
+		Go("press More", "press StuntList", "press Skip1", "press BuyCoins");
+		Assert.Contains("30,000 COINS", Go());
+	}
+}
