@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// The "Game" scene: the GameContext with its world (player, tracking camera, level and pickup
-/// generators, rising death line), the "_Interface Camera", the menus (MenuScene) and Startup,
-/// which runs the services, prepares the game and goes to the first menu. Startup is made last, so
-/// it starts after the world it prepares.
+/// generators, rising death line, milestone coin walls and confetti), the "_Interface Camera", the
+/// menus (MenuScene), what the round shows (RoundScene) and Startup, which runs the services,
+/// prepares the game and goes to the first menu. Startup is made last, so it starts after the world
+/// it prepares.
 /// </summary>
 public static class GameScene
 {
@@ -16,6 +17,7 @@ public static class GameScene
 		gameContext.LevelGenerator = BuildLevelGenerator(gameContext);
 		gameContext.PickupGenerator = BuildPickupGenerator(gameContext);
 		gameContext.RisingDeathLine = BuildRisingDeathLine(gameContext);
+		BuildMilestones(gameContext);
 
 		Camera interfaceCamera = new GameObject("_Interface Camera").AddComponent<Camera>();
 		interfaceCamera.orthographic = true;
@@ -23,6 +25,7 @@ public static class GameScene
 		MenuSceneParts menus = MenuScene.Build(gameContext, interfaceCamera);
 		gameContext.StuntManager = menus.StuntManager;
 		gameContext.MenuStateCollection = menus.Collection;
+		RoundScene.Build(gameContext);
 
 		Startup startup = new GameObject("Startup").AddComponent<Startup>();
 		startup.GameContext = gameContext;
@@ -121,6 +124,29 @@ public static class GameScene
 		gradient.AddComponent<MeshRenderer>();
 		deathLine.DeathGradient = gradient.transform;
 		return deathLine;
+	}
+
+	/// <summary>
+	/// Every 50 floors climbed in a round: a wall of coins 12 above the player and confetti at the
+	/// bottom of the view.
+	/// </summary>
+	private static void BuildMilestones(GameContext pGameContext)
+	{
+		GameObject milestones = new GameObject("Milestones");
+		MilestoneDetector detector = milestones.AddComponent<MilestoneDetector>();
+		detector.GameContext = pGameContext;
+
+		CoinWallGenerator coinWalls = milestones.AddComponent<CoinWallGenerator>();
+		coinWalls.MilestoneDetector = detector;
+		coinWalls.PickupGenerator = pGameContext.PickupGenerator;
+		coinWalls.RewardDatabase = WorldData.MakeCoinWallRewards();
+		coinWalls.Offset = 12f;
+		coinWalls.ShortcutPowerOffset = 20f;
+
+		ConfettiGenerator confetti = milestones.AddComponent<ConfettiGenerator>();
+		confetti.GameCamera = pGameContext.TrackingCamera.GetComponentInChildren<Camera>();
+		confetti.MilestoneDetector = detector;
+		confetti.FullFloorParticle = WorldData.MakeConfetti();
 	}
 
 	private static GameObject AddChild(GameObject pParent, string pName)

@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The tower's data and prefabs for the "Game" scene: tower skins with their floor and background
 /// pieces, the special floor skins, the tower upgrades, the coin values per upgrade level, the coin
-/// and the powerup pickups. Art is a blank placeholder: pieces are bare objects with a renderer.
-/// Prefabs are made while the scene's builder runs and are turned into assets at once.
+/// and the powerup pickups, the milestone coin walls and confetti. Art is a blank placeholder:
+/// pieces are bare objects with a renderer. Prefabs are made while the scene's builder runs and are
+/// turned into assets at once.
 /// </summary>
 public static class WorldData
 {
@@ -64,7 +65,7 @@ public static class WorldData
 
 	/// <summary>
 	/// The backgrounds every skin shares, the special floors' skins and the font of the floor
-	/// numbers (every tenth floor is labelled; the blank skins have no signs to show them on).
+	/// numbers (every tenth floor is labelled, on a sign).
 	/// </summary>
 	public static TowerPieceStaticAssets MakeStaticAssets()
 	{
@@ -72,6 +73,7 @@ public static class WorldData
 		GameObject font = new GameObject("Floor Number Font");
 		assets.FloorNumberFont = font.AddComponent<tk2dFont>();
 		assets.FloorNumberFont.data = font.AddComponent<tk2dFontData>();
+		assets.FloorNumberFont.data.material = new Material(string.Empty);
 		EngineHost.MakeAsset(font);
 		assets.CommonBackgrounds = MakeBackgrounds("Common");
 		assets.SpecialFloorSkins = new FloorSkin[SpecialFloorSkinIds.Length];
@@ -99,6 +101,46 @@ public static class WorldData
 			};
 		}
 		return values;
+	}
+
+	/// <summary>
+	/// The milestone coin walls: 6 by 4 coins, worth one at the first milestone, two at the second
+	/// and three from the third on.
+	/// </summary>
+	public static CoinPatternRewardDatabase MakeCoinWallRewards()
+	{
+		CoinPatternRewardDatabase database = ScriptableObject.CreateInstance<CoinPatternRewardDatabase>();
+		database.Levels = new CoinPatternRewardDatabase.Level[3];
+		for (int level = 0; level < database.Levels.Length; level++)
+		{
+			CoinPattern wall = ScriptableObject.CreateInstance<CoinPattern>();
+			wall.Entries = new CoinPattern.Entry[24];
+			for (int i = 0; i < wall.Entries.Length; i++)
+			{
+				wall.Entries[i] = new CoinPattern.Entry { Level = level + 1, Position = new Vector2(-3.75f + 1.5f * (i % 6), 1.5f * (i / 6)) };
+			}
+			database.Levels[level] = new CoinPatternRewardDatabase.Level
+			{
+				Rewards = new CoinPatternRewardDatabase.RewardEntry[] { new CoinPatternRewardDatabase.RewardEntry { Pattern = wall } }
+			};
+		}
+		return database;
+	}
+
+	/// <summary>
+	/// Confetti: two particle systems under one object.
+	/// </summary>
+	public static Transform MakeConfetti()
+	{
+		GameObject confetti = new GameObject("Confetti");
+		foreach (string name in new string[] { "Left", "Right" })
+		{
+			GameObject part = new GameObject(name);
+			part.transform.parent = confetti.transform;
+			part.AddComponent<ParticleSystem>();
+		}
+		EngineHost.MakeAsset(confetti);
+		return confetti.transform;
 	}
 
 	public static CoinPickup MakeCoinPrefab()
@@ -167,7 +209,7 @@ public static class WorldData
 	}
 
 	/// <summary>
-	/// One piece of each width; a floor is built from them.
+	/// One piece of each width, a floor is built from them, and a sign for the floor numbers.
 	/// </summary>
 	private static FloorSkin MakeFloorSkin(string pId)
 	{
@@ -179,7 +221,7 @@ public static class WorldData
 			OneWidthSegments = new Transform[] { MakePiece(pId + " Segment 1") },
 			TwoWidthSegments = new Transform[] { MakePiece(pId + " Segment 2") },
 			ThreeWidthSegments = new Transform[] { MakePiece(pId + " Segment 3") },
-			Signs = new Transform[0],
+			Signs = new Transform[] { MakePiece(pId + " Sign") },
 			JumpSounds = new AudioClip[0]
 		};
 	}

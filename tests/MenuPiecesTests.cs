@@ -526,7 +526,7 @@ public class MenuPiecesTests
 	private static tk2dSprite MakeTexturedSprite(GameObject pParent, string pName, string pTextureName)
 	{
 		tk2dSprite lSprite = Add<tk2dSprite>(pParent, pName);
-		MeshRenderer lRenderer = lSprite.gameObject.AddComponent<MeshRenderer>();
+		MeshRenderer lRenderer = lSprite.GetComponent<MeshRenderer>();
 		lRenderer.sharedMaterial = new Material("");
 		lRenderer.sharedMaterial.mainTexture = new Texture2D() { name = pTextureName };
 		return lSprite;

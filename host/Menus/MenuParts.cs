@@ -118,6 +118,9 @@ public static class MenuParts
 		if (renderer == null)
 		{
 			renderer = pObject.AddComponent<MeshRenderer>();
+		}
+		if (renderer.sharedMaterial == null)
+		{
 			renderer.sharedMaterial = new Material(string.Empty);
 		}
 		return renderer;

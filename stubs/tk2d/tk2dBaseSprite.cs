@@ -1,7 +1,9 @@
 // Stand-in for 2D Toolkit's tk2dBaseSprite: a sprite keeps its collection, its sprite id (the name is
-// collection.spriteDefinitions[spriteId].name), its colour and its scale. Nothing is drawn.
+// collection.spriteDefinitions[spriteId].name), its colour and its scale. Nothing is drawn; like the
+// toolkit's, it comes with the MeshRenderer it would draw through.
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public tk2dSpriteCollectionData collection;

@@ -1,7 +1,9 @@
 // Stand-in for 2D Toolkit's tk2dTextMesh: a text label that keeps its text (what the screen would show),
-// font, colours, scale, anchor and spacing, and measures text with a plain fixed-advance rule. Nothing is drawn.
+// font, colours, scale, anchor and spacing, and measures text with a plain fixed-advance rule. Nothing is drawn;
+// like the toolkit's, it comes with the MeshRenderer it would draw through.
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dTextMesh : MonoBehaviour
 {
 	[SerializeField]
