@@ -26,6 +26,7 @@ public static class Commands
 	/// Menus park what they hide at least this far sideways from the interface camera.
 	/// </summary>
 	private const float OffScreenDistance = 50f;
+	private const float OffScreenHeight = 16f;
 
 	/// <summary>
 	/// Frames a swipe takes: a quarter of a second.
@@ -168,14 +169,15 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// Active, not scaled to nothing and not parked sideways off the interface camera (while there
-	/// is one): what can be seen, and tapped.
+	/// Active, not scaled to nothing and not parked sideways, above or below the interface camera
+	/// (while there is one): what can be seen, and tapped.
 	/// </summary>
 	private static bool IsOnScreen(GameObject pObject, GameObject pInterfaceCamera)
 	{
 		Vector3 scale = pObject.transform.lossyScale;
 		return pObject.activeInHierarchy && scale.x != 0f && scale.y != 0f
-			&& (pInterfaceCamera == null || Mathf.Abs(pObject.transform.position.x - pInterfaceCamera.transform.position.x) <= OffScreenDistance);
+			&& (pInterfaceCamera == null || (Mathf.Abs(pObject.transform.position.x - pInterfaceCamera.transform.position.x) <= OffScreenDistance
+				&& Mathf.Abs(pObject.transform.position.y - pInterfaceCamera.transform.position.y) < OffScreenHeight));
 	}
 
 	private static string ShownText(tk2dTextMesh pText)
