@@ -100,7 +100,22 @@ public class MenuData
 		BuyNonDefaultHatStunt buyHat = MakeStunt<BuyNonDefaultHatStunt>(pData, "buy_hat", Stunt.StuntCategory.Money, 1);
 		LookAtCreditsStunt lookAtCredits = MakeStunt<LookAtCreditsStunt>(pData, "look_at_credits", Stunt.StuntCategory.Play, 1);
 
-		database.Stunts = new Stunt[] { reachFloor, collectCoins, playGames, buyHat, lookAtCredits };
+		PlayWithBoosterStunt withBooster = MakeStunt<PlayWithBoosterStunt>(pData, "play_with_doublecoins", Stunt.StuntCategory.Play, 1);
+		withBooster.BoosterIDs = new string[] { "DoubleCoins" };
+		PickupTwiceStunt umbrellaTwice = MakeStunt<PickupTwiceStunt>(pData, "umbrella_twice", Stunt.StuntCategory.Powerup, 1);
+		umbrellaTwice.Pickup = Upgrades.Umbrella;
+		umbrellaTwice.PickupCount = 2;
+		AccumulateCoinsStuntWithPowerup magnetCoins = MakeStunt<AccumulateCoinsStuntWithPowerup>(pData, "magnet_coins_20", Stunt.StuntCategory.Coin, 2);
+		magnetCoins.PowerType = PowerEnum.PowerupCoinMagnet;
+		magnetCoins.CoinsToAccumulate = 20;
+		PickupWithinSecondsStunt quickPickups = MakeStunt<PickupWithinSecondsStunt>(pData, "two_powerups_10s", Stunt.StuntCategory.Powerup, 1);
+		quickPickups.Pickups = 2;
+		quickPickups.Seconds = 10f;
+		PlayWithUpgradeStunt withUpgrade = MakeStunt<PlayWithUpgradeStunt>(pData, "cartwheel_level_3", Stunt.StuntCategory.Powerup, 2);
+		withUpgrade.NeededUpgrades = new NeededUpgrade[] { new NeededUpgrade { Upgrade = Upgrades.Cartwheel, MinimumLevel = 3 } };
+		withUpgrade.RequirePickup = true;
+
+		database.Stunts = new Stunt[] { reachFloor, collectCoins, playGames, buyHat, lookAtCredits, withBooster, umbrellaTwice, magnetCoins, quickPickups, withUpgrade };
 		return database;
 	}
 
@@ -194,22 +209,33 @@ public class MenuData
 		};
 	}
 
+	/// <summary>
+	/// The boosters with their in-round effects: a shortcut up 100 or 250 floors (one of them a
+	/// game), double coins, a slower death line (QuickFix), a kick back up from the death line
+	/// (Kickback), three times the coin rows (Coinucopia) and three times the powerups (PowerShower).
+	/// </summary>
 	private static BoosterDatabaseManifest MakeBoosters(MenuData pData)
 	{
 		BoosterDatabaseManifest manifest = ScriptableObject.CreateInstance<BoosterDatabaseManifest>();
 		manifest.name = BoosterDatabasePath;
 		manifest.Boosters = new BoosterMetadata[]
 		{
-			MakeBooster(pData, "Shortcut100", "shortcut100", 250, 3, 600, BoosterCombination.Shortcut, true),
-			MakeBooster(pData, "Shortcut250", "shortcut250", 500, 3, 1200, BoosterCombination.Shortcut, true),
-			MakeBooster(pData, "DoubleCoins", "doublecoins", 300, 5, 1200, BoosterCombination.None, true),
-			MakeBooster(pData, "QuickFix", "quickfix", 400, 0, 0, BoosterCombination.None, false),
+			MakeBooster(pData, "Shortcut100", "shortcut100", 250, 3, 600, BoosterCombination.Shortcut, true, pEffect => pEffect.ShortcutFloors = 100),
+			MakeBooster(pData, "Shortcut250", "shortcut250", 500, 3, 1200, BoosterCombination.Shortcut, true, pEffect => pEffect.ShortcutFloors = 250),
+			MakeBooster(pData, "DoubleCoins", "doublecoins", 300, 5, 1200, BoosterCombination.None, true, pEffect => pEffect.CoinValueFactor = 2),
+			MakeBooster(pData, "QuickFix", "quickfix", 400, 0, 0, BoosterCombination.None, false, pEffect => pEffect.DeathLineSpeedFactor = 0.5f),
+			MakeBooster(pData, "Kickback", "kickback", 400, 3, 1000, BoosterCombination.None, true, pEffect => pEffect.RescuesFromDeath = true),
+			MakeBooster(pData, "Coinucopia", "coinucopia", 300, 3, 750, BoosterCombination.None, true, pEffect => pEffect.CoinSpawnFrequency = 3f),
+			MakeBooster(pData, "PowerShower", "powershower", 300, 3, 750, BoosterCombination.None, true, pEffect => pEffect.PowerupSpawnFrequency = 3f),
 		};
 		return manifest;
 	}
 
-	private static BoosterMetadata MakeBooster(MenuData pData, string pId, string pName, int pCost, int pPackageCount, int pPackageCost, BoosterCombination pCombination, bool pInShop)
+	private static BoosterMetadata MakeBooster(MenuData pData, string pId, string pName, int pCost, int pPackageCount, int pPackageCost, BoosterCombination pCombination, bool pInShop, System.Action<BoosterGameplayEffect> pEffect)
 	{
+		BoosterGameplayEffect effect = ScriptableObject.CreateInstance<BoosterGameplayEffect>();
+		effect.name = pId + " Effect";
+		pEffect(effect);
 		return new BoosterMetadata
 		{
 			Id = pId,
@@ -226,6 +252,7 @@ public class MenuData
 			PackageDealCount = pPackageCount,
 			PackageDealCoinCost = pPackageCost,
 			Combination = pCombination,
+			IngameEffect = effect,
 		};
 	}
 

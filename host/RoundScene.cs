@@ -1,11 +1,13 @@
+using EVDAFEN;
 using UnityEngine;
 
 /// <summary>
 /// What the "Game" scene has for the round itself, besides the world: the in-round display under the
-/// "Game" state (countdown, score, multiplier, coins, the hurry-up sign), the death line's shake and
-/// dust, its speed-up records, the reward tokens that fly up through the tower, the coin patterns a
-/// combo earns, and the tutorial pages' simulated tilting (a sway; a run one way, then the other).
-/// Call it from the "Game" scene builder once the menus are built.
+/// "Game" state (countdown, score, multiplier, coins, the hurry-up sign, the enabled boosters' tray,
+/// the help text, the stunt-completed notice), the death line's shake and dust, its speed-up
+/// records, the reward tokens that fly up through the tower, the coin patterns a combo earns and
+/// the powers' special coin patterns, and the tutorial pages' simulated tilting (a sway; a run one
+/// way, then the other). Call it from the "Game" scene builder once the menus are built.
 /// </summary>
 public static class RoundScene
 {
@@ -57,6 +59,29 @@ public static class RoundScene
 		comboRewards.GameContext = pGameContext;
 		comboRewards.PickupGenerator = pGameContext.PickupGenerator;
 		comboRewards.RewardDatabase = ComboRewards();
+
+		CoinPatternGenerator patterns = tokens.gameObject.AddComponent<CoinPatternGenerator>();
+		patterns.GameContext = pGameContext;
+		patterns.PickupGenerator = pGameContext.PickupGenerator;
+
+		BoosterDatabaseManifest boosters = (BoosterDatabaseManifest)Resources.Load(MenuData.BoosterDatabasePath);
+		tk2dSpriteCollectionData art = boosters.Boosters[0].IconCollection;
+		IngameBoosterTray tray = MenuParts.Child(display, "BoosterTray", new Vector3(-3f, 7f, 0f)).AddComponent<IngameBoosterTray>();
+		tray.GameContext = pGameContext;
+		tray.BoosterDatabase = boosters;
+		tray.IconPrefab = MenuParts.Prefab(MenuParts.Sprite<tk2dSprite>(null, "BoosterIcon", art, "blank"));
+		tray.Spacing = new Vector2(1.2f, 0f);
+		pGameContext.IngameBoosterTray = tray;
+
+		IngameHelpText help = MenuParts.BistateChild(display, "HelpText", true).gameObject.AddComponent<IngameHelpText>();
+		help.GameContext = pGameContext;
+		help.SecondsUntilShow = 5f;
+		MenuParts.Text(help.transform, "Text", string.Empty);
+
+		StuntNotification notice = MenuParts.BistateChild(display, "StuntNotification", true).gameObject.AddComponent<StuntNotification>();
+		notice.GameContext = pGameContext;
+		notice.StuntText = MenuParts.Text(notice.transform, "Text", string.Empty);
+		notice.Icon = MenuParts.Sprite<tk2dSprite>(notice.transform, "Icon", art, "blank");
 
 		Transform tutorial = pGameContext.MenuStateCollection.transform.Find("Tutorial");
 		TiltingTutorialPage tilting = tutorial.GetComponentInChildren<TiltingTutorialPage>();

@@ -4,9 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The tower's data and prefabs for the "Game" scene: tower skins with their floor and background
 /// pieces, the special floor skins, the tower upgrades, the coin values per upgrade level, the coin
-/// and the powerup pickups, the milestone coin walls and confetti. Art is a blank placeholder:
-/// pieces are bare objects with a renderer. Prefabs are made while the scene's builder runs and are
-/// turned into assets at once.
+/// and the powerup pickups with their powers, the milestone coin walls and confetti. Art is a blank
+/// placeholder: pieces are bare objects with a renderer. Prefabs are made while the scene's builder
+/// runs and are turned into assets at once.
 /// </summary>
 public static class WorldData
 {
@@ -162,22 +162,39 @@ public static class WorldData
 	}
 
 	/// <summary>
-	/// One pickup per powerup, with data for upgrade levels 1 to 5; locked ones show the lock.
+	/// One pickup per powerup with its power, with data for upgrade levels 1 to 5 (each level
+	/// stronger); locked ones show the lock.
 	/// </summary>
 	public static Pickup[] MakePowerupPrefabs()
 	{
 		Transform lockPrefab = MakePiece("Lock");
+		CoinMagnet coinMagnet = MakePower<CoinMagnet>("Coin Magnet");
 
 		BigCoinPickup bigCoin = MakePowerup<BigCoinPickup>(Upgrades.BigCoin, lockPrefab);
-		bigCoin.UpgradeData = MakeLevels<BigCoinUpgradeData>();
+		bigCoin.UpgradeData = MakeLevels(pLevel => new BigCoinUpgradeData { Coins = 50 * pLevel });
+
 		UmbrellaPickup umbrella = MakePowerup<UmbrellaPickup>(Upgrades.Umbrella, lockPrefab);
-		umbrella.UpgradeData = MakeLevels<UmbrellaUpgradeData>();
+		umbrella.UpgradeData = MakeLevels(pLevel => new UmbrellaUpgradeData { Height = 25f + 10f * pLevel, Speed = 40f + 5f * pLevel, MediumMagnet = pLevel >= 3 });
+		umbrella.PowerupPrefab = MakePower<UmbrellaPower>("Umbrella Power");
+		umbrella.PowerupPrefab.CoinMagnetPrefab = coinMagnet;
+
 		WallWalkingPickup wallWalking = MakePowerup<WallWalkingPickup>(Upgrades.WallWalking, lockPrefab);
-		wallWalking.UpgradeData = MakeLevels<WallWalkingUpgradeData>();
+		wallWalking.UpgradeData = MakeLevels(pLevel => new WallWalkingUpgradeData
+		{
+			Duration = 4f + pLevel, Speed = 9f + pLevel, SpawnCoins = pLevel >= 2, MediumMagnet = pLevel >= 3, SpawnRedCoins = pLevel >= 4, DoubleCoinValue = pLevel >= 5
+		});
+		wallWalking.PowerupPrefab = MakeWallWalkingPower();
+		wallWalking.CoinMagnetEffectPrefab = coinMagnet;
+		wallWalking.CoinValueEffectPrefab = MakePower<CoinMultiplierPower>("Coin Multiplier");
+
 		CartwheelPickup cartwheel = MakePowerup<CartwheelPickup>(Upgrades.Cartwheel, lockPrefab);
-		cartwheel.UpgradeData = MakeLevels<CartwheelUpgradeData>();
+		cartwheel.UpgradeData = MakeLevels(pLevel => new CartwheelUpgradeData { PowerJumpCount = 2 + (pLevel + 1) / 2, Floors = 2 + (pLevel + 2) / 2, MediumMagnet = pLevel >= 4 });
+		cartwheel.PowerupPrefab = MakePower<ExtraJumpingPower>("Cartwheel Power");
+		cartwheel.PowerupPrefab.CoinMagnetPrefab = coinMagnet;
+
 		MagnetPickup magnet = MakePowerup<MagnetPickup>(Upgrades.Magnet, lockPrefab);
-		magnet.UpgradeData = MakeLevels<MagnetUpgradeData>();
+		magnet.UpgradeData = MakeLevels(pLevel => new MagnetUpgradeData { AttractRadius = 3f + pLevel, Duration = 8f + 2f * pLevel, DoubleCoin = pLevel >= 4, SuperStrong = pLevel >= 5 });
+		magnet.PowerupEffectPrefab = MakePower<PowerupCoinMagnet>("Magnet Power");
 
 		Pickup[] pickups = { bigCoin, umbrella, wallWalking, cartwheel, magnet };
 		foreach (Pickup pickup in pickups)
@@ -185,6 +202,34 @@ public static class WorldData
 			EngineHost.MakeAsset(pickup.gameObject);
 		}
 		return pickups;
+	}
+
+	/// <summary>
+	/// Walks up the wall, hops to the other wall at 10 units a second gaining 200 a second, when
+	/// tilted past 0.3 (any touch of the other side), climbing 20 units a second faster each second
+	/// of the hop; dust on the wall.
+	/// </summary>
+	private static WallWalkingPower MakeWallWalkingPower()
+	{
+		GameObject power = new GameObject("Wall Walking Power");
+		WallWalkingPower wallWalking = power.AddComponent<WallWalkingPower>();
+		wallWalking.WallSwitchAcceleration = 200f;
+		wallWalking.WallSwitchSensitivity = 0.3f;
+		wallWalking.WallSwitchJumpSpeed = 10f;
+		wallWalking.WallSwitchVerticalAcceleration = 20f;
+		wallWalking.WalljumpSounds = new AudioClip[0];
+		GameObject dust = new GameObject("Dust");
+		dust.transform.parent = power.transform;
+		wallWalking.ParticleSystem = dust.AddComponent<ParticleSystem>();
+		EngineHost.MakeAsset(power);
+		return wallWalking;
+	}
+
+	private static T MakePower<T>(string pName) where T : Power
+	{
+		T power = new GameObject(pName).AddComponent<T>();
+		EngineHost.MakeAsset(power.gameObject);
+		return power;
 	}
 
 	private static T MakePowerup<T>(Upgrades pType, Transform pLockPrefab) where T : Pickup
@@ -198,12 +243,12 @@ public static class WorldData
 		return pickup;
 	}
 
-	private static T[] MakeLevels<T>() where T : new()
+	private static T[] MakeLevels<T>(System.Func<int, T> pLevel)
 	{
 		T[] levels = new T[5];
 		for (int i = 0; i < levels.Length; i++)
 		{
-			levels[i] = new T();
+			levels[i] = pLevel(i + 1);
 		}
 		return levels;
 	}

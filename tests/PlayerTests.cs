@@ -182,6 +182,7 @@ public class PlayerTests
 	public void EachKindOfFloorActsOnTheLandingThePlayerRidesMovingAndFallingFloors()
 	{
 		HostRun.Start();
+		UnityEngine.Random.seed = 5;
 		HostRun.Do("wait 3");
 		GameContext context = Context;
 		PlayerMovement movement = context.Player.Movement;

@@ -5,10 +5,11 @@ using EVDAFEN;
 
 /// <summary>
 /// Owner of one round: prepares the level, starts, pauses and ends the game, keeps the round's
-/// counters and relays what happens to the player. While a round runs it keeps the level generated
-/// around the camera, lets the floors below the death line collapse, and ends the round when the
-/// player falls below the line: the results go to the profile, the stats, the stunts and the
-/// leaderboards, and on to the post-game screens. The scene sets the references below.
+/// counters and relays what happens to the player and its powers; the enabled boosters take effect
+/// when the countdown ends. While a round runs it keeps the level generated around the camera, lets
+/// the floors below the death line collapse, and ends the round when the player falls below the
+/// line (unless a booster rescues it once): the results go to the profile, the stats, the stunts
+/// and the leaderboards, and on to the post-game screens. The scene sets the references below.
 /// </summary>
 public class GameContext : MonoBehaviour
 {
@@ -64,6 +65,7 @@ public class GameContext : MonoBehaviour
 	public StuntManager StuntManager;
 	public LevelGenerator LevelGenerator;
 	public MenuStateCollection MenuStateCollection;
+	public IngameBoosterTray IngameBoosterTray;
 
 	/// <summary>
 	/// How far above the start floor PrepareGame has the level generated before the player is
@@ -102,6 +104,10 @@ public class GameContext : MonoBehaviour
 	/// for it, as the camera is still where the last round ended.
 	/// </summary>
 	private bool _isPlacingPlayer;
+	/// <summary>
+	/// The booster that will save the player once from the death line this round, if any.
+	/// </summary>
+	private string _rescueBoosterId;
 
 	/// <summary>
 	/// Subscribed once, before the stunts subscribe at each GameStarting, so the counters are
@@ -128,7 +134,8 @@ public class GameContext : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The countdown is over: the player gets control.
+	/// The countdown is over: the player gets control and the enabled boosters take effect (after
+	/// GameStarted, which sets the pickup frequencies back).
 	/// </summary>
 	public void FinishCountdown()
 	{
@@ -136,6 +143,34 @@ public class GameContext : MonoBehaviour
 		{
 			Player.Movement.IsJumpFrozen = false;
 			Player.Controller.IsControlFrozen = false;
+			foreach (string id in CurrentGameParameters.EnabledBoosters)
+			{
+				BoosterMetadata booster = BoosterDatabase.Instance.FindBooster(id);
+				if (booster != null && booster.IngameEffect != null)
+				{
+					booster.IngameEffect.Apply(this, id);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// For a booster whose effect saves the player once from falling below the death line.
+	/// </summary>
+	public void SetRescueFromDeath(string pBoosterId)
+	{
+		_rescueBoosterId = pBoosterId;
+	}
+
+	/// <summary>
+	/// For a power switching on or off: raises PowerSwitchedOn or PowerSwitchedOff.
+	/// </summary>
+	public void OnPowerSwitched(Power pPower, bool pIsOn)
+	{
+		Action<Power> handler = pIsOn ? PowerSwitchedOn : PowerSwitchedOff;
+		if (handler != null)
+		{
+			handler(pPower);
 		}
 	}
 
@@ -241,6 +276,7 @@ public class GameContext : MonoBehaviour
 		_rewardTokensThisRound = 0;
 		_streakFloorsGained = 0;
 		_streakLength = 0;
+		_rescueBoosterId = null;
 		IsGameOver = false;
 		IsGameRunning = true;
 		// The round starts paused: the "Game" state unpauses it at GameStarted, which shows its
@@ -436,6 +472,12 @@ public class GameContext : MonoBehaviour
 		{
 			return;
 		}
+		Floor rescueFloor = _rescueBoosterId != null ? GetRescueFloor() : null;
+		if (rescueFloor != null)
+		{
+			RescueFromDeath(rescueFloor);
+			return;
+		}
 		EndRound();
 
 		PlayerProfile profile = PlayerProfileRegistry.Instance.ActiveProfile;
@@ -480,6 +522,33 @@ public class GameContext : MonoBehaviour
 		{
 			MenuStateCollection.SwitchToState("Postgame", results);
 		}
+	}
+
+	/// <summary>
+	/// The lowest floor still standing above the collapse height (the floors below it are set
+	/// falling, and the line may have been pulled up past them).
+	/// </summary>
+	private Floor GetRescueFloor()
+	{
+		foreach (Floor floor in LevelGenerator.Floors)
+		{
+			if (floor.Height >= RisingDeathLine.FloorCollapseHeight && floor.IsInPlay && !floor.IsFalling && !floor.IsDisintegrated && floor.Width > 0)
+			{
+				return floor;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The rescue booster is spent: the player is kicked up from pFloor.
+	/// </summary>
+	private void RescueFromDeath(Floor pFloor)
+	{
+		IngameBoosterTray.HideIcon(_rescueBoosterId);
+		_rescueBoosterId = null;
+		Player.Movement.PlaceOnFloor(pFloor);
+		Player.Movement.JumpMaxHeight();
 	}
 
 	/// <summary>

@@ -13,11 +13,16 @@ public class PlayerController : MonoBehaviour
 	private float _simulationLength;
 	private float _simulationTime;
 
+	private float _simulatedAxis;
+
 	/// <summary>
 	/// Steering in [-1, 1]: the simulated input while there is one, else 0 while frozen, else the
-	/// device's.
+	/// device's as it is now (so also while the controller is disabled, as wall walking reads it).
 	/// </summary>
-	public float HorizontalAxis { get; private set; }
+	public float HorizontalAxis
+	{
+		get { return _simulatedInput != null ? _simulatedAxis : IsControlFrozen ? 0f : _input.HorizontalAxis; }
+	}
 
 	/// <summary>
 	/// What the phone hint shows: the simulated input, or the device's tilt or touch alone.
@@ -83,13 +88,12 @@ public class PlayerController : MonoBehaviour
 			{
 				_simulationTime %= _simulationLength;
 			}
-			HorizontalAxis = Mathf.Clamp(_simulatedInput.Evaluate(_simulationTime), -1f, 1f);
-			TiltInput = HorizontalAxis;
+			_simulatedAxis = Mathf.Clamp(_simulatedInput.Evaluate(_simulationTime), -1f, 1f);
+			TiltInput = _simulatedAxis;
 			return;
 		}
 
 		TouchInput touchInput = _input as TouchInput;
 		TiltInput = touchInput != null ? touchInput.LatestTouchValue : deviceAxis;
-		HorizontalAxis = IsControlFrozen ? 0f : deviceAxis;
 	}
 }

@@ -4,7 +4,17 @@
 public enum PowerType
 {
 	/// <summary>
-	/// Powers that move the player themselves.
+	/// Powers that move the player themselves (umbrella, wall walking, cartwheel, shortcut).
 	/// </summary>
-	Movement
+	Movement,
+
+	/// <summary>
+	/// Powers that pull coins to the player.
+	/// </summary>
+	Magnet,
+
+	/// <summary>
+	/// Powers that raise the value of the coins collected.
+	/// </summary>
+	CoinMultiplier
 }
