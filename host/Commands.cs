@@ -157,10 +157,7 @@ public static class Commands
 		}
 		foreach (tk2dBaseSprite sprite in pButton.GetComponentsInChildren<tk2dBaseSprite>())
 		{
-			tk2dSpriteCollectionData collection = sprite.collection;
-			tk2dSpriteDefinition definition = collection != null && sprite.spriteId >= 0 && sprite.spriteId < collection.spriteDefinitions.Length
-				? collection.spriteDefinitions[sprite.spriteId] : null;
-			if (definition != null && string.Equals(definition.name, pName, StringComparison.OrdinalIgnoreCase))
+			if (string.Equals(SpriteName(sprite), pName, StringComparison.OrdinalIgnoreCase))
 			{
 				return true;
 			}
@@ -169,15 +166,30 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// Active, not scaled to nothing and not parked sideways, above or below the interface camera
-	/// (while there is one): what can be seen, and tapped.
+	/// The name of the sprite shown, or null when its collection has none by its id.
 	/// </summary>
-	private static bool IsOnScreen(GameObject pObject, GameObject pInterfaceCamera)
+	private static string SpriteName(tk2dBaseSprite pSprite)
+	{
+		tk2dSpriteCollectionData collection = pSprite.collection;
+		return collection != null && pSprite.spriteId >= 0 && pSprite.spriteId < collection.spriteDefinitions.Length
+			? collection.spriteDefinitions[pSprite.spriteId].name : null;
+	}
+
+	/// <summary>
+	/// Active, not scaled to nothing and not parked sideways, above or below the camera (while there
+	/// is one): what can be seen, and tapped.
+	/// </summary>
+	private static bool IsOnScreen(GameObject pObject, GameObject pCamera)
 	{
 		Vector3 scale = pObject.transform.lossyScale;
 		return pObject.activeInHierarchy && scale.x != 0f && scale.y != 0f
-			&& (pInterfaceCamera == null || (Mathf.Abs(pObject.transform.position.x - pInterfaceCamera.transform.position.x) <= OffScreenDistance
-				&& Mathf.Abs(pObject.transform.position.y - pInterfaceCamera.transform.position.y) < OffScreenHeight));
+			&& (pCamera == null || (Mathf.Abs(pObject.transform.position.x - pCamera.transform.position.x) <= OffScreenDistance
+				&& Mathf.Abs(pObject.transform.position.y - pCamera.transform.position.y) < OffScreenHeight));
+	}
+
+	private static string Rgb(Color pColor)
+	{
+		return string.Format(CultureInfo.InvariantCulture, "({0:0.00} {1:0.00} {2:0.00})", pColor.r, pColor.g, pColor.b);
 	}
 
 	private static string ShownText(tk2dTextMesh pText)
@@ -241,18 +253,23 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The active menu state's name, then every text that shows something, in scene order, each on
-	/// one line: its object active, not hidden, not scaled to nothing and not parked sideways off the
-	/// interface camera.
+	/// The active menu state's name, then every text that shows something and every player figure
+	/// (its hat and colours), in scene order, each on one line: its object active, not hidden, not
+	/// scaled to nothing and not parked sideways off the interface camera (or, in the level and for
+	/// the player, off the game's camera).
 	/// </summary>
 	private static void Show()
 	{
 		MenuState state = ActiveMenuState();
 		Console.WriteLine("state: " + (state != null ? state.Name : "(none)"));
 		GameObject interfaceCamera = GameObject.Find("_Interface Camera");
+		GameObject gameCamera = GameObject.Find("TrackingCamera");
 		foreach (GameObject sceneObject in EngineHost.SceneObjects)
 		{
-			if (!IsOnScreen(sceneObject, interfaceCamera) || (sceneObject.renderer != null && !sceneObject.renderer.enabled))
+			// What is in the level (the floors' signs) and the player are seen through the game's camera.
+			Transform root = sceneObject.transform.root;
+			GameObject camera = root.GetComponent<LevelGenerator>() != null || root.GetComponent<Player>() != null ? gameCamera : interfaceCamera;
+			if (!IsOnScreen(sceneObject, camera) || (sceneObject.renderer != null && !sceneObject.renderer.enabled))
 			{
 				continue;
 			}
@@ -262,6 +279,12 @@ public static class Commands
 				{
 					Console.WriteLine("  " + ShownText(text));
 				}
+			}
+			// Nothing is drawn, so a figure is told: its hat and the colours it is drawn in.
+			foreach (PlayerBodySprite figure in sceneObject.GetComponents<PlayerBodySprite>())
+			{
+				Console.WriteLine("  figure: hat " + (figure.Hat.gameObject.activeSelf ? SpriteName(figure.Hat) : "none") + ", skin "
+					+ Rgb(figure.Body.color) + ", shirt " + Rgb(figure.Shirt.color) + ", pants " + Rgb(figure.Pants.color));
 			}
 		}
 		if (EtceteraAndroid.PendingAlertButtons != null)

@@ -301,12 +301,13 @@ public class MenuData
 		data.name = "Powerup Upgrade Cost Data";
 		data.Powerups = new PowerupUpgradeCostData.PowerupData[]
 		{
-			MakePowerup(pData, Upgrades.Umbrella, "umbrella", 1, false, 250, 750, 2000),
-			MakePowerup(pData, Upgrades.Magnet, "magnet", 2, false, 250, 750, 2000),
-			MakePowerup(pData, Upgrades.WallWalking, "wallwalking", 3, false, 300, 900, 2400),
-			MakePowerup(pData, Upgrades.Cartwheel, "cartwheel", 4, false, 300, 900, 2400),
+			MakePowerup(pData, Upgrades.BigCoin, "bigcoin", 0, false, 200, 600, 1600, 3200, 6400),
+			MakePowerup(pData, Upgrades.Umbrella, "umbrella", 1, false, 250, 750, 2000, 4000, 8000),
+			MakePowerup(pData, Upgrades.Magnet, "magnet", 2, false, 250, 750, 2000, 4000, 8000),
+			MakePowerup(pData, Upgrades.WallWalking, "wallwalking", 3, false, 300, 900, 2400, 4800, 9600),
+			MakePowerup(pData, Upgrades.Cartwheel, "cartwheel", 4, false, 300, 900, 2400, 4800, 9600),
 			new PowerupUpgradeCostData.PowerupData { UpgradeId = Upgrades.SubHeader, SortOrder = 5, IconId = "blank", NameStringId = "ms_info_towerups_hdr", MaxLevelDescriptionStringId = "ms_info_towerups", UpgradeLevels = new PowerupUpgradeCostData.UpgradeLevel[0] },
-			MakePowerup(pData, Upgrades.IncreasedStartFloor, "startfloor", 6, true, 500, 1500, 4000),
+			MakePowerup(pData, Upgrades.IncreasedStartFloor, "startfloor", 6, true, 500, 1500, 4000, 8000, 15000),
 		};
 		return data;
 	}
@@ -337,6 +338,7 @@ public class MenuData
 			new CoinsTabPage.CoinPack { IconId = Icon("coinpack_small"), NameStringId = "cp_small", DescriptionStringId = "cp_desc", Coins = 2000, ExternalStoreID = "coins_small" },
 			new CoinsTabPage.CoinPack { IconId = Icon("coinpack_medium"), NameStringId = "cp_medium", DescriptionStringId = "cp_desc", Coins = 10000, ExternalStoreID = "coins_medium" },
 			new CoinsTabPage.CoinPack { IconId = Icon("coinpack_large"), NameStringId = "cp_large", DescriptionStringId = "cp_desc", Coins = 30000, ExternalStoreID = "coins_large" },
+			new CoinsTabPage.CoinPack { IconId = Icon("coinpack_huge"), NameStringId = "cp_huge", DescriptionStringId = "cp_desc", Coins = 100000, ExternalStoreID = "coins_huge" },
 		};
 		PermanentDoubleCoins = MakeOffer("doublecoins", "double_coins_forever", null);
 		OfferWall = MakeOffer("offerwall", string.Empty, null);

@@ -53,6 +53,7 @@ public static class MenuScene
 		parts.LocalNotificationRewards.BoosterDatabase = build.Data.Boosters;
 
 		pGameContext.Player.Sprite.HatDatabase = build.Data.Hats;
+		MenuParts.SetSprite(pGameContext.Player.Sprite.Hat, build.Art, "blank");
 		SceneFiller.Fill(root, MenuParts.Font, pGameContext, build.Collection, build.Collection.Background, build.StuntManager, pInterfaceCamera, build.Art, pGameContext.TrackingCamera);
 		SavedDefaults.Fill(root);
 		return parts;

@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// The start: does the engine's part. It reads hostsettings.json, starts the settings server on
 /// 127.0.0.1 and points the game's server host names at it, registers the builders of the three
-/// scenes, loads "StartScreen", then runs the typed commands from standard input (see Commands).
+/// scenes, loads "StartScreen", then runs the typed commands from standard input (see Commands)
+/// until the app has quit.
 /// </summary>
 public static class Program
 {
@@ -38,8 +39,8 @@ public static class Program
 		{
 			line = Console.ReadLine();
 		}
-		while (line != null && Commands.Execute(line));
-		if (line == null)
+		while (line != null && Commands.Execute(line) && !EngineHost.QuitRequested);
+		if (!EngineHost.QuitRequested)
 		{
 			Commands.Execute("quit");
 		}

@@ -127,6 +127,27 @@ public class MenuTests
 		Assert.Contains("state: Tutorial", Go("press Settings", "press Tutorial"));
 	}
 
+	/// <summary>
+	/// The language chosen in Settings is used from the next start, words and number grouping;
+	/// English comes back the same way.
+	/// </summary>
+	[Fact]
+	public void TheLanguageChosenInSettingsIsUsedFromTheNextStartAndEnglishComesBackTheSameWay()
+	{
+		StartWithCoins(250);
+		Go("press More", "press Settings", "press Deutsch", "press OK");
+		HostRun.Do("quit");
+		HostRun.Start(HostRun.DataFolder);
+		Assert.Contains("ERKLIMM DEN TURM", Go("wait 3"));
+		Assert.Contains("30.000 MÜNZEN", Go("press More", "press Shop", "press CoinsTab"));
+
+		Go("back", "press Settings", "press English", "press OK");
+		HostRun.Do("quit");
+		HostRun.Start(HostRun.DataFolder);
+		Assert.Contains("CLIMB THE TOWER", Go("wait 3"));
+		Assert.Contains("30,000 COINS", Go("press More", "press Shop", "press CoinsTab"));
+	}
+
 	[Fact]
 	public void TheShopSellsBoostersHatsShirtsAndPowerupsRefusesWhenShortAndItsCoinPacksFail()
 	{
@@ -207,7 +228,7 @@ public class MenuTests
 	public void OncePowerupsAreAllUnlockedOneCanBeUpgradedPastTheFirstLevel()
 	{
 		StartWithCoins(5000);
-		foreach (Upgrades upgrade in new Upgrades[] { Upgrades.Umbrella, Upgrades.Magnet, Upgrades.WallWalking, Upgrades.Cartwheel })
+		foreach (Upgrades upgrade in new Upgrades[] { Upgrades.BigCoin, Upgrades.Umbrella, Upgrades.Magnet, Upgrades.WallWalking, Upgrades.Cartwheel })
 		{
 			Profile.UpgradeInventory.SetLevel(upgrade, 1);
 		}

@@ -117,30 +117,29 @@ public class PlatformTests
 		Assert.Equal(true, restored);
 	}
 
+	/// <summary>
+	/// Through the game's start, which joins the offer wall to the profile: coins redeemed on
+	/// coming back to the app are paid, a currency the game doesn't know is not.
+	/// </summary>
 	[Fact]
-	public void OfferWallInitialisesShowsTheFeaturedOfferAndRedeems()
+	public void OfferWallShowsTheFeaturedOfferAndPaysRedeemedCoins()
 	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
 		OfferWallManager offerWall = OfferWallManager.Instance;
-		bool initialized = false;
-		string currency = null;
-		int amount = 0;
-		Action onInitialized = () => initialized = true;
-		Action<string, int> onRedeemed = (pCurrency, pAmount) => { currency = pCurrency; amount += pAmount; };
-		offerWall.Initialized += onInitialized;
-		offerWall.RedeemedCurrency += onRedeemed;
+		PlayerProfile profile = PlayerProfileRegistry.Instance.ActiveProfile;
+		int coinsBefore = profile.CoinBalance;
 		W3iAndroid.CreditForTest("coins", 250);
+		W3iAndroid.CreditForTest("gems", 40);
 
-		offerWall.Initialize("Icy Tower 2", "0");
-		EngineHost.Run(0.5f);
+		HostRun.Do("background", "foreground", "wait 0.5");
 		int shownBefore = W3iAndroid.OffersShown;
 		offerWall.ShowFeaturedOfferEveryXTimes(2, 3, "PlatformTest");
 		int shownAfterFirstVisit = W3iAndroid.OffersShown;
 		offerWall.ShowFeaturedOfferEveryXTimes(2, 3, "PlatformTest");
-		offerWall.Initialized -= onInitialized;
-		offerWall.RedeemedCurrency -= onRedeemed;
 
-		Assert.True(initialized && offerWall.GetIsInitialized());
-		Assert.Equal(("coins", 250), (currency, amount));
+		Assert.True(offerWall.GetIsInitialized());
+		Assert.Equal(coinsBefore + 250, profile.CoinBalance);
 		Assert.Equal(shownBefore, shownAfterFirstVisit);
 		Assert.Equal(shownBefore + 1, W3iAndroid.OffersShown);
 	}

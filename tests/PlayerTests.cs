@@ -37,13 +37,14 @@ public class PlayerTests
 	/// <summary>
 	/// Plays rounds from the start menu (booster select, countdown) steering by typed tilt or touch
 	/// until one reaches the floor; a fall below the death line ends a round and the next starts
-	/// the program again. The floors a round lands on are random, so it may take a few.
+	/// the program again. Each round's level is laid out from its own fixed seed; it may take a few.
 	/// </summary>
 	private static bool PlayUntilFloor(string pDataFolder, bool pTouch, int pFloor, System.Action<GameContext> pOnRoundStart = null)
 	{
 		for (int round = 0; round < 6; round++)
 		{
 			HostRun.Start(pDataFolder);
+			UnityEngine.Random.seed = round + 1;
 			HostRun.Do("wait 3");
 			GameContext context = Context;
 			Assert.Contains("state: BoosterSelect", HostRun.Do("press PLAY", "wait 1", "show"));

@@ -187,7 +187,7 @@ public class RoundFlowTests
 		StartRound(2);
 		GameContext context = Context;
 		int balance = Profile.CoinBalance;
-		Climb(8);
+		Climb(5);
 		Assert.True(context.CoinsCollectedThisRound > 0);
 
 		string paused = Go("press Pause");
@@ -285,7 +285,7 @@ public class RoundFlowTests
 		GameContext context = Context;
 		PlayerMovement movement = context.Player.Movement;
 
-		Assert.Contains("TAP TO JUMP.", Go("press Next", "wait 1"));
+		Assert.Contains("YOU JUMP BY YOURSELF EACH TIME YOU LAND.", Go("press Next", "wait 1"));
 		float jump = 0f;
 		for (int i = 0; i < 40; i++)
 		{

@@ -32,8 +32,7 @@ namespace EVDAFEN
 		#endregion
 
 		/// <summary>
-		/// Number formats are read through GetText, so both word lists must be loaded before that
-		/// step. A missing key puts the "***name***" marker in as the separator.
+		/// English is loaded first, so the primary language's number formats can fall back on it.
 		/// </summary>
 		private LanguageManager()
 		{
@@ -43,8 +42,6 @@ namespace EVDAFEN
 				primaryLanguage = FallbackLanguageId;
 			}
 
-			SetPrimaryLanguage(primaryLanguage);
-
 			// Load fallback language
 			if (!TryLoadLanguage(FallbackLanguageId))
 			{
@@ -53,16 +50,7 @@ namespace EVDAFEN
 			// Stays null if English failed to load; lookups then use only the primary list.
 			_wordLists.TryGetValue(FallbackLanguageId, out _fallbackWords);
 
-			// Set up number-formatting options
-			_culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
-			_culture.NumberFormat.NumberGroupSeparator = GetText("num_digit_group_delimiter");
-			_culture.NumberFormat.NumberDecimalSeparator = GetText("num_decimal_delimiter");
-			int groupSize = 0;
-			// If parsing fails, the invariant group size of 3 is kept.
-			if (Int32.TryParse(GetText("num_digit_group_count"), out groupSize))
-			{
-				_culture.NumberFormat.NumberGroupSizes = new int[] { groupSize };
-			}
+			SetPrimaryLanguage(primaryLanguage);
 		}
 
 		/// <summary>
@@ -177,6 +165,18 @@ namespace EVDAFEN
 				TryLoadLanguage(_primaryLanguageId);
 			}
 			_wordLists.TryGetValue(_primaryLanguageId, out _primaryWords);
+
+			// Set up number-formatting options. A missing key puts the "***name***" marker in as
+			// the separator.
+			_culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			_culture.NumberFormat.NumberGroupSeparator = GetText("num_digit_group_delimiter");
+			_culture.NumberFormat.NumberDecimalSeparator = GetText("num_decimal_delimiter");
+			int groupSize = 0;
+			// If parsing fails, the invariant group size of 3 is kept.
+			if (Int32.TryParse(GetText("num_digit_group_count"), out groupSize))
+			{
+				_culture.NumberFormat.NumberGroupSizes = new int[] { groupSize };
+			}
 		}
 
 		public void SetPlatform(string pPlatform)

@@ -3,28 +3,29 @@ using UnityEngine;
 /// <summary>
 /// The colours of the player's body for one choice of skin, shirt and pants colour indices, and
 /// copies of the body textures made in those colours. An index past the end of a palette wraps
-/// around; a negative one takes the first colour.
+/// around; a negative one takes the first colour. Each palette starts with the shop's colours in
+/// their order: skins light and dark, shirts white, red and blue, pants blue and black.
 /// </summary>
 public class BodySkinColorizer
 {
 	private static readonly Color[] SkinColors =
 	{
 		new Color(1.00f, 0.86f, 0.73f, 1f),
+		new Color(0.36f, 0.24f, 0.16f, 1f),
 		new Color(0.94f, 0.76f, 0.60f, 1f),
 		new Color(0.80f, 0.60f, 0.42f, 1f),
-		new Color(0.58f, 0.40f, 0.26f, 1f),
-		new Color(0.36f, 0.24f, 0.16f, 1f)
+		new Color(0.58f, 0.40f, 0.26f, 1f)
 	};
 
 	private static readonly Color[] ShirtColors =
 	{
+		new Color(0.95f, 0.95f, 0.95f, 1f),
 		new Color(0.85f, 0.15f, 0.15f, 1f),
 		new Color(0.15f, 0.35f, 0.85f, 1f),
 		new Color(0.20f, 0.70f, 0.25f, 1f),
 		new Color(0.95f, 0.80f, 0.15f, 1f),
 		new Color(0.55f, 0.25f, 0.75f, 1f),
 		new Color(0.95f, 0.50f, 0.10f, 1f),
-		new Color(0.95f, 0.95f, 0.95f, 1f),
 		new Color(0.15f, 0.15f, 0.15f, 1f)
 	};
 

@@ -10,6 +10,10 @@ public class StartScreen : MonoBehaviour {
 
 	protected void Start()
 	{
+		// The saved profile is loaded first, so the language it holds is applied before the
+		// loading screen fills its tip.
+		EVDAFEN.PlayerProfile profile = EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile;
+
 		// Only start preloading when the loading screen is up. Otherwise, it'll stutter since the GUI will not refresh during loading.
 		EVDAFEN.LoadingScreen.Instance.BecameVisible += OnLoadingScreenVisible;
 		EVDAFEN.LoadingScreen.Instance.Show();

@@ -32,6 +32,8 @@ public static class StartMenus
 		MenuParts.Button(foldout, "Settings", state.gameObject, "OnSettingsButton", "mn_settings");
 
 		state.FacebookContainer = MenuParts.BistateChild(root, "FacebookContainer", true);
+		// The game tweens only the container; it brings the login button in and out with it.
+		state.FacebookContainer.RetriggerChildren = true;
 		state.FacebookButton = MenuParts.Bistate(MenuParts.Button(state.FacebookContainer.transform, "Facebook", state.gameObject, "OnFacebookButton", "mn_facebook").gameObject, true);
 		return state;
 	}

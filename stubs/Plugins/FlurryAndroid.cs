@@ -1,5 +1,6 @@
 // Stand-in for the Flurry analytics plugin for Android (FlurryAndroid): every call is only recorded as a
-// line in Log; nothing is sent anywhere.
+// line in Log and printed ("Metrics: ..."); nothing is sent anywhere.
+using System;
 using System.Collections.Generic;
 
 public class FlurryAndroid
@@ -9,22 +10,22 @@ public class FlurryAndroid
 
 	public static void onStartSession(string apiKey, bool initializeAppCircle, bool enableAds)
 	{
-		Log.Add("onStartSession " + apiKey);
+		Record("onStartSession " + apiKey);
 	}
 
 	public static void onEndSession()
 	{
-		Log.Add("onEndSession");
+		Record("onEndSession");
 	}
 
 	public static void setAge(int age)
 	{
-		Log.Add("setAge " + age);
+		Record("setAge " + age);
 	}
 
 	public static void logEvent(string eventName, bool isTimed)
 	{
-		Log.Add("logEvent " + eventName + (isTimed ? " timed" : string.Empty));
+		Record("logEvent " + eventName + (isTimed ? " timed" : string.Empty));
 	}
 
 	public static void logEvent(string eventName, Dictionary<string, string> parameters, bool isTimed)
@@ -37,21 +38,27 @@ public class FlurryAndroid
 				pairs.Add(pair.Key + "=" + pair.Value);
 			}
 		}
-		Log.Add("logEvent " + eventName + " {" + string.Join(",", pairs) + "}" + (isTimed ? " timed" : string.Empty));
+		Record("logEvent " + eventName + " {" + string.Join(",", pairs) + "}" + (isTimed ? " timed" : string.Empty));
 	}
 
 	public static void endTimedEvent(string eventName)
 	{
-		Log.Add("endTimedEvent " + eventName);
+		Record("endTimedEvent " + eventName);
 	}
 
 	public static void onPageView()
 	{
-		Log.Add("onPageView");
+		Record("onPageView");
 	}
 
 	public static void onError(string errorId, string message, string errorClass)
 	{
-		Log.Add("onError " + errorId + " " + message + " " + errorClass);
+		Record("onError " + errorId + " " + message + " " + errorClass);
+	}
+
+	private static void Record(string line)
+	{
+		Log.Add(line);
+		Console.WriteLine("Metrics: " + line);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the game's settings and install-tracking server: a small HTTP server on 127.0.0.1. A GET on a
 // path containing "callhome" answers the settings document kept in SettingsFile (JSON); a POST on a path
-// containing "track-install" records the form body and answers "OK"; anything else is 404.
+// containing "track-install" records and prints the form body and answers "OK"; anything else is 404.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,6 +86,7 @@ public static class SettingsServer
 				{
 					TrackedInstalls.Add(form);
 				}
+				Console.WriteLine("Settings server: install tracked: " + form);
 			}
 			body = "OK";
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Application: an Android device (not the editor). Scene loads happen
 // at the end of the frame through the builders the host registered (EngineHost.RegisterScene);
-// OpenURL is printed and recorded; Quit sends OnApplicationQuit and raises EngineHost.QuitRequested.
+// OpenURL is printed and recorded; Quit pauses the app, sends OnApplicationQuit and raises
+// EngineHost.QuitRequested.
 using System;
 
 namespace UnityEngine
@@ -61,7 +62,6 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			EngineHost.Quit();
-			EngineHost.QuitRequested = true;
 		}
 
 		internal static void Reset()

@@ -202,9 +202,14 @@ namespace UnityEngine
 			Broadcast("OnApplicationPause", paused);
 		}
 
+		/// <summary>
+		/// As on the device: the app is paused, then quits.
+		/// </summary>
 		public static void Quit()
 		{
+			Broadcast("OnApplicationPause", true);
 			Broadcast("OnApplicationQuit");
+			QuitRequested = true;
 		}
 
 		/// <summary>

@@ -24,6 +24,11 @@ namespace EVDAFEN
 				{
 					var playerJson = JValue.Decode(playerSerialized);
 					_activeProfile.Deserialize(playerJson);
+					// The language chosen in Settings takes effect from the start after it was saved.
+					if (!string.IsNullOrEmpty(_activeProfile.DesiredLanguage))
+					{
+						LanguageManager.Instance.SetPrimaryLanguage(_activeProfile.DesiredLanguage);
+					}
 				}
 				catch (System.Exception ex)
 				{
