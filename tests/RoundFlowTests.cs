@@ -146,10 +146,26 @@ public class RoundFlowTests
 		}
 	}
 
+	/// <summary>
+	/// The line waits for four floors: the highest jump from the start floor stays under them, so a
+	/// round can't end on floor 0 by the line starting before the player has left it.
+	/// </summary>
+	[Fact]
+	public void TheHighestJumpFromTheStartFloorDoesNotStartTheLine()
+	{
+		StartRound(1);
+		PlayerMovement movement = Context.Player.Movement;
+		movement.PlaceOnFloor(Context.GetLowestLivingFloor());
+		movement.JumpMaxHeight();
+		HostRun.Do("wait 1");
+
+		Assert.False(Context.RisingDeathLine.IsRising);
+	}
+
 	[Fact]
 	public void TheDeathLineRisesWithTheClimbSpeedsUpWithAWarningCollapsesTheFloorsAndEndsTheRound()
 	{
-		StartRound(2);
+		StartRound(1);
 		GameContext context = Context;
 		RisingDeathLine line = context.RisingDeathLine;
 		Assert.Equal(line.StartingHeight, line.DeathLineHeight);
@@ -307,7 +323,6 @@ public class RoundFlowTests
 			highJump = Mathf.Max(highJump, movement.Position.y);
 		}
 		Assert.True(highJump > jump + 5f);
-		Assert.True(context.RisingDeathLine.IsRising);
 
 		string outro = Go("press Next", "wait 1");
 		Assert.Contains("NOW CLIMB AS HIGH AS YOU CAN!", outro);

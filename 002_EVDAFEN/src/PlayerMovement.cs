@@ -36,10 +36,11 @@ public class PlayerMovement : MonoBehaviour
 	public float MinimumJumpSpeed = 25f;
 
 	/// <summary>
-	/// Take-off speed at full run and of JumpMaxHeight (44 gives 19.4 units, four floors, so a
-	/// full-speed jump clears the two missing floors above the start).
+	/// Take-off speed at full run and of JumpMaxHeight (43 gives 18.5 units, so a full-speed jump
+	/// clears the two missing floors above the start but stays under four floors, where the death
+	/// line starts).
 	/// </summary>
-	public float MaximumJumpSpeed = 44f;
+	public float MaximumJumpSpeed = 43f;
 
 	/// <summary>
 	/// Share of the speed kept, turned around, when running into a wall.
