@@ -6,10 +6,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menus through the host's scenes (jobs 3 to 7), then the faults found in the rules they rest
-/// on: the daily reward kept over a restart, the lifetime cap of returning-player coins, powerup
-/// upgrades past the first level, forced boosters in a combination, Back after a stunt cashed in
-/// from the shop, leaving the stunt cash-in early, and the buyout screen's coin counter.
+/// The menus through the host's scenes (jobs 3 to 7, the language and quitting), then the faults
+/// found in the rules they rest on: the daily reward kept over a restart, the lifetime cap of
+/// returning-player coins, powerup upgrades past the first level, forced boosters in a combination,
+/// Back after a stunt cashed in from the shop, leaving the stunt cash-in early, and the buyout
+/// screen's coin counter.
 /// </summary>
 public class MenuTests
 {
@@ -97,9 +98,13 @@ public class MenuTests
 	public void TheStartMenuReachesStatsTheShopTheStuntsAndTheSettingsWithCreditsAndBackFromEach()
 	{
 		StartWithCoins(1000);
-		Assert.Contains("Games started", Go("press More", "press Stats"));
+		Assert.Contains("FACEBOOK", Go("press More"));
+		Assert.Contains("Error: Failed to log in to Facebook", Go("press Facebook"));
+		Assert.Contains("Games started", Go("press Stats"));
 		Assert.Contains("state: Start", Go("press Back"));
-		Assert.Contains("state: MyStuff", Go("press Shop"));
+		string shop = Go("press Shop");
+		Assert.Contains("state: MyStuff", shop);
+		Assert.Contains("Metrics: logEvent Shop_Visited {", shop);
 		Assert.Contains("state: Start", Go("press Back"));
 
 		Assert.Contains("REACH FLOOR 25", Go("press StuntList"));
@@ -148,6 +153,25 @@ public class MenuTests
 		Assert.Contains("30,000 COINS", Go("press More", "press Shop", "press CoinsTab"));
 	}
 
+	/// <summary>
+	/// As on the device, the app is paused before it quits, so what the pause saves is kept: the
+	/// coins a booster cost at a round's start. Back on the start menu quits the app.
+	/// </summary>
+	[Fact]
+	public void QuittingMidRoundKeepsTheBoosterSpendingAndBackOnTheStartMenuQuits()
+	{
+		StartWithCoins(1000);
+		Assert.Contains("state: Game", Go("press PLAY", "press booster_shortcut100", "press PLAY", "wait 3"));
+		HostRun.Do("quit");
+		HostRun.Start(HostRun.DataFolder);
+		HostRun.Do("wait 3");
+		Assert.Equal(1000 - 250, Profile.CoinBalance);
+
+		Assert.False(EngineHost.QuitRequested);
+		HostRun.Do("back");
+		Assert.True(EngineHost.QuitRequested);
+	}
+
 	[Fact]
 	public void TheShopSellsBoostersHatsShirtsAndPowerupsRefusesWhenShortAndItsCoinPacksFail()
 	{
@@ -168,11 +192,18 @@ public class MenuTests
 		Assert.Equal("tophat", Profile.EquippedHat);
 		Assert.Equal(1, Profile.EquippedShirtColorIndex);
 		Assert.Equal(1, Profile.UpgradeInventory.GetLevel(Upgrades.Umbrella));
+		string round = Go("press PLAY", "press PLAY", "wait 3");
+		Assert.Contains("state: Game", round);
+		Assert.Contains("figure: hat mannequin_tophat, skin (1.00 0.86 0.73), shirt (0.85 0.15 0.15)", round);
+		Go("press Pause", "press Quit");
 
 		Profile.PlayerLevel = 2;
 		string coinPage = Go("press More", "press Shop", "press CoinsTab");
 		Assert.Contains("30,000 COINS", coinPage);
 		Assert.Contains("FREE COINS", coinPage);
+		Assert.Contains("CROWN AND 100,000 COINS", coinPage);
+		Assert.Contains("alert: Error", Go("press CROWN AND 100,000 COINS", "press BUY"));
+		Go("press OK");
 		Assert.Contains("alert: Error", Go("press PILE OF COINS", "press BUY"));
 		Assert.Equal(100, Profile.CoinBalance);
 		Assert.Contains("OFFERWALL: offer wall shown", HostRun.Do("press OK", "press FREE COINS", "press GET"));
@@ -225,16 +256,17 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void OncePowerupsAreAllUnlockedOneCanBeUpgradedPastTheFirstLevel()
+	public void OncePowerupsAreAllUnlockedOneCanBeUpgradedPastTheFirstLevelToTheFifth()
 	{
-		StartWithCoins(5000);
-		foreach (Upgrades upgrade in new Upgrades[] { Upgrades.BigCoin, Upgrades.Umbrella, Upgrades.Magnet, Upgrades.WallWalking, Upgrades.Cartwheel })
+		StartWithCoins(15000);
+		foreach (Upgrades upgrade in new Upgrades[] { Upgrades.Umbrella, Upgrades.Magnet, Upgrades.WallWalking, Upgrades.Cartwheel })
 		{
 			Profile.UpgradeInventory.SetLevel(upgrade, 1);
 		}
-		Go("press More", "press Shop", "press PowerupsTab", "press UMBRELLA", "press UPGRADE");
-		Assert.Equal(2, Profile.UpgradeInventory.GetLevel(Upgrades.Umbrella));
-		Assert.Equal(5000 - 750, Profile.CoinBalance);
+		Assert.Contains("YOU UNLOCKED THE BIG COIN", Go("press More", "press Shop", "press PowerupsTab", "press BIG COIN", "press UNLOCK", "wait 1"));
+		Go("press OK", "press UMBRELLA", "press UPGRADE", "press UPGRADE", "press UPGRADE", "press UPGRADE");
+		Assert.Equal(5, Profile.UpgradeInventory.GetLevel(Upgrades.Umbrella));
+		Assert.Equal(15000 - 200 - 750 - 2000 - 4000 - 8000, Profile.CoinBalance);
 	}
 
 	[Fact]

@@ -101,7 +101,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void ARoundFromTheStartMenuClimbsByTiltWithACoinWallAndConfettiAtFloor50()
+	public void ARoundFromTheStartMenuClimbsByTiltWithACoinWallConfettiAndASignAtFloor50()
 	{
 		string folder = NewReturningPlayer(false);
 		List<float> milestoneHeights = new List<float>();
@@ -110,6 +110,7 @@ public class PlayerTests
 			milestoneHeights.Clear();
 			((MilestoneDetector)Object.FindObjectsOfType(typeof(MilestoneDetector))[0]).MilestoneReached += (pMilestone, pHeight) => milestoneHeights.Add(pHeight);
 		}));
+		Assert.Contains("\n  50\n", HostRun.Do("show").Replace("\r", string.Empty));
 		HostRun.Do("wait 0.5");
 
 		float wallBottom = Assert.Single(milestoneHeights) + 12f;

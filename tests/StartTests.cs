@@ -31,6 +31,7 @@ public class StartTests
 
 		string start = HostRun.Do("wait 3", "show");
 		Assert.Contains("state: Start", start);
+		Assert.Contains("Settings server: install tracked: ", loading + start);
 		Assert.False(LoadingScreen.Instance.IsVisible);
 		Assert.Null(GameObject.Find("LoadingScreenContent"));
 
