@@ -36,14 +36,14 @@ public static class Commands
 	private static Touch? _heldTouch;
 
 	/// <summary>
-	/// Runs one command line; false once the app has quit.
+	/// Runs one command line; EngineHost.QuitRequested tells when the app has quit.
 	/// </summary>
-	public static bool Execute(string pLine)
+	public static void Execute(string pLine)
 	{
 		string[] words = pLine.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 		{
-			return true;
+			return;
 		}
 		string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
 		float number;
@@ -53,51 +53,50 @@ public static class Commands
 				if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 				{
 					EngineHost.Run(number);
-					return true;
+					return;
 				}
 				break;
 			case "press":
 				Press(argument);
-				return true;
+				return;
 			case "tilt":
 				if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 				{
 					Input.acceleration = new Vector3(Mathf.Clamp(number, -1f, 1f), 0f, 0f);
-					return true;
+					return;
 				}
 				break;
 			case "touch":
 				if (argument == "left" || argument == "right" || argument == "none")
 				{
 					Touch(argument);
-					return true;
+					return;
 				}
 				if (argument == "up" || argument == "down")
 				{
 					Swipe(argument == "up");
-					return true;
+					return;
 				}
 				break;
 			case "back":
 				EngineHost.SetKey(KeyCode.Escape, true);
 				EngineHost.Step();
 				EngineHost.SetKey(KeyCode.Escape, false);
-				return true;
+				return;
 			case "background":
 				EngineHost.SetApplicationPaused(true);
-				return true;
+				return;
 			case "foreground":
 				EngineHost.SetApplicationPaused(false);
-				return true;
+				return;
 			case "show":
 				Show();
-				return true;
+				return;
 			case "quit":
 				EngineHost.Quit();
-				return false;
+				return;
 		}
 		Console.WriteLine("Unknown command: " + pLine.Trim());
-		return true;
 	}
 
 	private static MenuState ActiveMenuState()

@@ -35,11 +35,10 @@ public static class Program
 
 		Boot();
 		string line;
-		do
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			line = Console.ReadLine();
+			Commands.Execute(line);
 		}
-		while (line != null && Commands.Execute(line) && !EngineHost.QuitRequested);
 		if (!EngineHost.QuitRequested)
 		{
 			Commands.Execute("quit");
