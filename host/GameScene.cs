@@ -102,7 +102,7 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// Waits below the start floor until the player is 4 floors (4.71 each) up, then rises,
+	/// Waits below the start floor until the player is 5 floors (4.71 each) up, then rises,
 	/// speeding up 10 times at most.
 	/// </summary>
 	private static RisingDeathLine BuildRisingDeathLine(GameContext pGameContext)
@@ -111,7 +111,7 @@ public static class GameScene
 		RisingDeathLine deathLine = lineObject.AddComponent<RisingDeathLine>();
 		deathLine.GameContext = pGameContext;
 		deathLine.StartingHeight = -10f;
-		deathLine.StartScrollThresholdHeight = 4 * 4.71f;
+		deathLine.StartScrollThresholdHeight = 5 * 4.71f;
 		deathLine.MaximumHeightDifference = 30f;
 		deathLine.MaximumHeightRubberbandFactor = 0.5f;
 		deathLine.CameraMargin = 2f;

@@ -105,7 +105,7 @@ public class PlayerTests
 	{
 		string folder = NewReturningPlayer(false);
 		List<float> milestoneHeights = new List<float>();
-		Assert.True(PlayUntilFloor(folder, false, 51, pContext =>
+		Assert.True(PlayUntilFloor(folder, false, 50, pContext =>
 		{
 			milestoneHeights.Clear();
 			((MilestoneDetector)Object.FindObjectsOfType(typeof(MilestoneDetector))[0]).MilestoneReached += (pMilestone, pHeight) => milestoneHeights.Add(pHeight);

@@ -147,7 +147,7 @@ public class RoundFlowTests
 	}
 
 	/// <summary>
-	/// The line waits for four floors: the highest jump from the start floor stays under them, so a
+	/// The line waits for five floors: the highest jump from the start floor stays under them, so a
 	/// round can't end on floor 0 by the line starting before the player has left it.
 	/// </summary>
 	[Fact]

@@ -36,11 +36,11 @@ public class PlayerMovement : MonoBehaviour
 	public float MinimumJumpSpeed = 25f;
 
 	/// <summary>
-	/// Take-off speed at full run and of JumpMaxHeight (43 gives 18.5 units, so a full-speed jump
-	/// clears the two missing floors above the start but stays under four floors, where the death
-	/// line starts).
+	/// Take-off speed at full run and of JumpMaxHeight (44 gives 19.4 units, so a full-speed jump
+	/// clears the two missing floors above the start but stays under the five floors the death
+	/// line waits for).
 	/// </summary>
-	public float MaximumJumpSpeed = 43f;
+	public float MaximumJumpSpeed = 44f;
 
 	/// <summary>
 	/// Share of the speed kept, turned around, when running into a wall.
