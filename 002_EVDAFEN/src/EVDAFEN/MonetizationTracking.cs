@@ -4,7 +4,7 @@ namespace EVDAFEN
 {
 	public static class MonetizationTracking
 	{
-		private const string TrackInstallUrl = "http://tracking.example/game/track-install.php";
+		private const string TrackInstallUrl = "https://tracking.example/game/track-install.php";
 		
 		public static void TrackInstall()
 		{
