@@ -11,8 +11,9 @@ using Xunit;
 /// over with the results chain and play again, the tutorial; with them the faults these jobs
 /// showed: no pause button in the first round, reward tokens recycled as they appeared, "play
 /// again" placing the player where the last round ended with the camera left behind, the line the
-/// tutorial started carried into the round. Then the rule the score rests on. A player who looks
-/// ahead (Climb) tilts the device; the level is laid out from a fixed seed.
+/// tutorial started carried into the round, a lower floor put over the best on the leaderboard.
+/// Then the rule the score rests on. A player who looks ahead (Climb) tilts the device; the level
+/// is laid out from a fixed seed.
 /// </summary>
 public class RoundFlowTests
 {
@@ -285,6 +286,8 @@ public class RoundFlowTests
 		}
 		Assert.Contains("state: Start", Go("press Quit", "wait 1"));
 		Assert.Equal(2, Profile.AlltimeTimesPlayed);
+		Assert.True(context.HighestFloorLevelThisRound < floor);
+		Assert.Equal(floor, LeaderboardManager.Instance.GetLeaderboard("TopFloor").GetBestLocalScore().Score);
 
 		HostRun.Start(HostRun.DataFolder);
 		HostRun.Do("wait 3");

@@ -132,8 +132,12 @@ namespace EVDAFEN
                 {
                     if (entry.PlayerName == name)
                     {
-                        entry.Score = score;
-                        entry.IsLocalScore = isLocal;
+                        // Only a score as good or better replaces the player's best.
+                        if (ScoreSortDirection == SortDirection.HighToLow ? score >= entry.Score : score <= entry.Score)
+                        {
+                            entry.Score = score;
+                            entry.IsLocalScore = isLocal;
+                        }
                         isNewEntry = false;
                         break;
                     }
