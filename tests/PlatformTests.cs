@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using EVDAFEN;
 using EVDAFEN.JSON;
@@ -60,6 +61,29 @@ public class PlatformTests
 		Assert.Equal("You got 1,250 coins for coming back!", language.GetText("ln_reward_msg", 1250));
 		Assert.Equal("OK", language.GetText("ufGenericBtnOK"));
 		Assert.Equal("***no_such_text***", language.GetText("no_such_text"));
+	}
+
+	/// <summary>
+	/// A device set to Estonian reads the Estonian word list, English filling in what it lacks.
+	/// </summary>
+	[Fact]
+	public void TextIsLookedUpInTheDeviceLanguage()
+	{
+		RestartEngine(true);
+		FieldInfo instance = typeof(LanguageManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+		instance.SetValue(null, null);
+		Application.systemLanguage = SystemLanguage.Estonian;
+		EngineHost.RegisterAsset("Languages/et", new TextAsset("ufgenericbtncancel=Loobu"));
+		try
+		{
+			Assert.Equal("Loobu", LanguageManager.Instance.GetText("ufGenericBtnCancel"));
+			Assert.Equal("OK", LanguageManager.Instance.GetText("ufGenericBtnOK"));
+		}
+		finally
+		{
+			RestartEngine(true);
+			instance.SetValue(null, null);
+		}
 	}
 
 	[Fact]
@@ -164,6 +188,23 @@ public class PlatformTests
 		Assert.True(EtceteraAndroid.PressAlertButton("OK"));
 
 		Assert.Equal(0, pressed);
+	}
+
+	/// <summary>
+	/// A prompt cancelled, with one field or two, answers its callback as not confirmed.
+	/// </summary>
+	[Fact]
+	public void CancelledPromptAnswersItsCallback()
+	{
+		bool? single = null;
+		bool? twoFields = null;
+		PopupManager.Instance.ShowPrompt("Name", "Your name?", "Name", (pConfirmed, pText) => single = pConfirmed);
+		Assert.True(EtceteraAndroid.PressAlertButton("Cancel"));
+		PopupManager.Instance.ShowPasswordPrompt("Sign in", "Your account?", "Email", (pConfirmed, pText, pText2) => twoFields = pConfirmed);
+		Assert.True(EtceteraAndroid.PressAlertButton("Cancel"));
+
+		Assert.Equal(false, single);
+		Assert.Equal(false, twoFields);
 	}
 
 	[Fact]

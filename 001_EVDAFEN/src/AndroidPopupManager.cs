@@ -19,6 +19,8 @@ namespace EVDAFEN
             EtceteraAndroidManager.alertButtonClickedEvent += OnAlertButtonClicked;
             EtceteraAndroidManager.promptFinishedWithTextEvent += OnSinglePromptEntered;
             EtceteraAndroidManager.twoFieldPromptFinishedWithTextEvent += OnDoublePromptEntered;
+            EtceteraAndroidManager.promptCancelledEvent += OnPromptCancelled;
+            EtceteraAndroidManager.twoFieldPromptCancelledEvent += OnPromptCancelled;
         }
 
         void OnAlertButtonClicked(string pButton)
@@ -81,6 +83,7 @@ namespace EVDAFEN
         public override void ShowMessageWithButton(string pTitle, string pMsg, string pBtn, PopupManager.MessageCallback pOnResponse)
         {
             _buttonLabel1 = pBtn;
+            _buttonLabel2 = null;
 
             _messageCallback = pOnResponse;
             EtceteraAndroid.showAlert(pTitle, pMsg, pBtn);

@@ -83,7 +83,7 @@ namespace EVDAFEN
 				case SystemLanguage.English:
 					return FallbackLanguageId;
 				case SystemLanguage.Estonian:
-					return "ee";
+					return "et";
 				case SystemLanguage.Faroese:
 					return "fo";
 				case SystemLanguage.Finnish:

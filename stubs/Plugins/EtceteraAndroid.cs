@@ -50,8 +50,8 @@ public class EtceteraAndroid
 	/// <summary>
 	/// Answers the pending alert or prompt by pressing the button with that exact label. An alert raises
 	/// alertButtonClickedEvent(label); a prompt's positive button raises promptFinishedWithTextEvent /
-	/// twoFieldPromptFinishedWithTextEvent with the prompt's texts, its negative button raises nothing (the
-	/// code listens for no cancel event). Returns false when nothing is pending or no button has that label.
+	/// twoFieldPromptFinishedWithTextEvent with the prompt's texts, its negative button promptCancelledEvent /
+	/// twoFieldPromptCancelledEvent. Returns false when nothing is pending or no button has that label.
 	/// </summary>
 	public static bool PressAlertButton(string label)
 	{
@@ -81,6 +81,14 @@ public class EtceteraAndroid
 		else if (kind == PendingKind.TwoFieldPrompt && positive)
 		{
 			EtceteraAndroidManager.RaiseTwoFieldPromptFinishedWithText(text1, text2);
+		}
+		else if (kind == PendingKind.Prompt)
+		{
+			EtceteraAndroidManager.RaisePromptCancelled();
+		}
+		else
+		{
+			EtceteraAndroidManager.RaiseTwoFieldPromptCancelled();
 		}
 		return true;
 	}

@@ -8,6 +8,8 @@ public class EtceteraAndroidManager : MonoBehaviour
 	public static event Action<string> alertButtonClickedEvent;
 	public static event Action<string> promptFinishedWithTextEvent;
 	public static event Action<string, string> twoFieldPromptFinishedWithTextEvent;
+	public static event Action promptCancelledEvent;
+	public static event Action twoFieldPromptCancelledEvent;
 
 	internal static void RaiseAlertButtonClicked(string pLabel)
 	{
@@ -30,6 +32,22 @@ public class EtceteraAndroidManager : MonoBehaviour
 		if (twoFieldPromptFinishedWithTextEvent != null)
 		{
 			twoFieldPromptFinishedWithTextEvent(pText1, pText2);
+		}
+	}
+
+	internal static void RaisePromptCancelled()
+	{
+		if (promptCancelledEvent != null)
+		{
+			promptCancelledEvent();
+		}
+	}
+
+	internal static void RaiseTwoFieldPromptCancelled()
+	{
+		if (twoFieldPromptCancelledEvent != null)
+		{
+			twoFieldPromptCancelledEvent();
 		}
 	}
 }
