@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using EVDAFEN;
+using EVDAFEN.JSON;
 using UnityEngine;
 using Xunit;
 
@@ -77,6 +78,34 @@ public class GameDataTests
 		Assert.Equal(stuntStarted, loaded.StuntsProgress.GetStarted("reach100").Value.ToUnixTime());
 		Assert.Equal(1, loaded.StuntsProgress.GetCompleteCount("jump50"));
 		Assert.False(loaded.StuntsProgress.HasActiveStunt("jump50"));
+	}
+
+	/// <summary>
+	/// On a device east of UTC the profile saves the session's Unix time, and a restart there finds
+	/// no time passed.
+	/// </summary>
+	[Fact]
+	public void ProfileSavesTheUnixTimeOnADeviceOutsideUtc()
+	{
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+		TimeZoneInfo.ClearCachedData();
+		try
+		{
+			RestartGame(true);
+			PlayerProfileRegistry.Instance.SaveProfiles();
+			long saved = (int)JValue.Decode(uFuga.Storage.persistent.GetString("player"))["lastPlayed"];
+			RestartGame(false);
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+			Assert.InRange(saved, now - 60, now);
+			Assert.InRange(PlayerProfileRegistry.Instance.ActiveProfile.TimeSinceLastSession, TimeSpan.Zero, TimeSpan.FromMinutes(1));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", zone);
+			TimeZoneInfo.ClearCachedData();
+		}
 	}
 
 	[Fact]

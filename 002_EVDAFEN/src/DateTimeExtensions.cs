@@ -19,12 +19,13 @@ public static class DateTimeExtensions
 	
 	public static DateTime FromUnixTime(this long unixTime)
 	{
-		return UnixEpoch.AddSeconds(unixTime);
+		// Given back in local time, as the callers compare it with DateTime.Now.
+		return UnixEpoch.AddSeconds(unixTime).ToLocalTime();
 	}
 	
 	public static long ToUnixTime(this DateTime date)
 	{
-		// Dates given in local time are compared with the UTC epoch without conversion.
-		return Convert.ToInt64((date - UnixEpoch).TotalSeconds);
+		// Dates given in local time are converted to UTC before they are compared with the epoch.
+		return Convert.ToInt64((date.ToUniversalTime() - UnixEpoch).TotalSeconds);
 	}
 }
