@@ -34,6 +34,11 @@ public class SettingsMenuState : MenuState
 		PurchaseManager.Instance.PurchasesRestored += OnRestoreCompleted;
 	}
 
+	void OnDestroy()
+	{
+		PurchaseManager.Instance.PurchasesRestored -= OnRestoreCompleted;
+	}
+
 	public override void EnterState(object pExtraParameter)
 	{
 		// Snap restore and leaderboard buttons back to out position to keep the other
