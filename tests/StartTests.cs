@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The start through the host's scenes (jobs 1 and 2), then the rules they rest on: preparing the
-/// level and the install reward.
+/// level, the install reward and the loading screen hidden right after it is shown.
 /// </summary>
 public class StartTests
 {
@@ -93,5 +93,21 @@ public class StartTests
 		HostRun.Do("wait 3");
 		Assert.Equal("http://second.example/more", LiveSettingsManager.Instance.MoreGamesURL);
 		Assert.Equal(300, Profile.CoinBalance);
+	}
+
+	/// <summary>
+	/// The loading screen hidden before it has found its content (within 0.05 s of Show) fades
+	/// out and is gone instead of fading in and staying.
+	/// </summary>
+	[Fact]
+	public void TheLoadingScreenHiddenRightAfterItIsShownGoesAway()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		LoadingScreen.Instance.Show();
+		LoadingScreen.Instance.Hide();
+		HostRun.Do("wait 2");
+		Assert.False(LoadingScreen.Instance.IsVisible);
+		Assert.Null(GameObject.Find("LoadingScreenContent"));
 	}
 }

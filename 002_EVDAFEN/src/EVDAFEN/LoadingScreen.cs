@@ -57,6 +57,11 @@ namespace EVDAFEN
             {
                 Debug.LogError("Can't locate loading screen root");
             }
+            else if (!_isShowing)
+            {
+                // Hidden before the root was found: the fade-out Hide could not start runs now.
+                HideGameObjects();
+            }
             else
             {
                 // OnFadeIn unsubscribes itself, so each Show raises BecameVisible once.
