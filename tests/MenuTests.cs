@@ -9,8 +9,9 @@ using Xunit;
 /// The menus through the host's scenes (jobs 3 to 7, the language and quitting), then the faults
 /// found in the rules they rest on: the daily reward kept over a restart, the lifetime cap of
 /// returning-player coins, powerup upgrades past the first level, forced boosters in a combination,
-/// Back after a stunt cashed in from the shop, leaving the stunt cash-in early, and the buyout
-/// screen's coin counter.
+/// Back after a stunt cashed in from the shop, leaving the stunt cash-in early, the buyout
+/// screen's coin counter, Back held down, a message box left while its talking head comes in and
+/// one opened without parameters.
 /// </summary>
 public class MenuTests
 {
@@ -308,5 +309,48 @@ public class MenuTests
 		StartWithCoins(100);
 		Go("press More", "press StuntList", "press Skip1", "press BuyCoins");
 		Assert.Contains("30,000 COINS", Go());
+	}
+
+	/// <summary>
+	/// Back held down for a second goes back once: from the stats to the start menu, which it
+	/// does not then quit.
+	/// </summary>
+	[Fact]
+	public void BackHeldDownGoesBackOnce()
+	{
+		StartWithCoins(250);
+		Go("press More", "press Stats");
+		EngineHost.SetKey(KeyCode.Escape, true);
+		HostRun.Do("wait 1");
+		EngineHost.SetKey(KeyCode.Escape, false);
+		Assert.Contains("state: Start", Go());
+		Assert.False(EngineHost.QuitRequested);
+	}
+
+	/// <summary>
+	/// A message box left by Back while its talking head is still coming in: the next message box
+	/// shows the head again.
+	/// </summary>
+	[Fact]
+	public void TheNextMessageBoxShowsTheTalkingHeadAfterOneLeftWhileItCameIn()
+	{
+		StartWithCoins(1000);
+		Go("press More", "press Shop", "press PowerupsTab", "press UMBRELLA");
+		HostRun.Do("press UNLOCK", "wait 0.1", "back", "wait 1");
+		Assert.Contains("YOU UNLOCKED THE MAGNET", Go("press MAGNET", "press UNLOCK", "wait 1"));
+		PopupMenuState popup = (PopupMenuState)UnityEngine.Object.FindObjectsOfType(typeof(PopupMenuState))[0];
+		Assert.Equal(Vector3.one, popup.TalkingHead.Head.transform.localScale);
+	}
+
+	/// <summary>
+	/// A message box opened without its parameters is left by Back, back to the screen it covered.
+	/// </summary>
+	[Fact]
+	public void AMessageBoxOpenedWithoutParametersIsLeftByBack()
+	{
+		StartWithCoins(250);
+		Context.MenuStateCollection.PopupState("Popup");
+		Assert.Contains("state: Popup", Go("wait 1"));
+		Assert.Contains("state: Start", Go("back", "wait 1"));
 	}
 }

@@ -51,9 +51,9 @@ public abstract class MenuState : MonoBehaviour
 
     protected void LateUpdate()
     {
-        // Escape is checked with GetKey, so OnBack runs every frame while it is held unless a
-        // switch is in progress.
-        if ( ! _menuStateCollection.IsSwitchingStates && Input.GetKey(KeyCode.Escape) )
+        // Escape is checked with GetKeyDown, so OnBack runs once per press unless a switch is in
+        // progress.
+        if ( ! _menuStateCollection.IsSwitchingStates && Input.GetKeyDown(KeyCode.Escape) )
         {
             OnBack();
         }

@@ -36,6 +36,8 @@ public class TutorialTalkingHead : MonoBehaviour
 	
 	public void Hide()
 	{
+		// A show still under way would bring the text back on the hidden head.
+		StopAllCoroutines();
 		// Clearing the text before the tween means no half-shown text remains for the next Speak.
 		Text.Text = string.Empty;
 		Head.TweenOut();

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Input: the accelerometer, touches, axes, keys and mouse, all set by
-// the host (EngineHost.SetAxis/SetKey/SetMouseButton/SetTouches). A mouse button is "down" only in the
-// first frame it is held.
+// the host (EngineHost.SetAxis/SetKey/SetMouseButton/SetTouches). A key or mouse button is "down" only
+// in the first frame it is held.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class Input
 	{
 		private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
-		private static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>();
+		private static readonly Dictionary<KeyCode, int> _keyPressFrames = new Dictionary<KeyCode, int>();
 		private static readonly Dictionary<int, int> _buttonPressFrames = new Dictionary<int, int>();
 		private static Touch[] _touches = new Touch[0];
 
@@ -35,7 +35,13 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key)
 		{
-			return _keys.Contains(key);
+			return _keyPressFrames.ContainsKey(key);
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			int pressFrame;
+			return _keyPressFrames.TryGetValue(key, out pressFrame) && pressFrame == EngineHost.FrameCount;
 		}
 
 		public static bool GetMouseButton(int button)
@@ -54,15 +60,16 @@ namespace UnityEngine
 			_axes[pName] = pValue;
 		}
 
+		/// <summary>A newly held key counts as pressed in the coming frame (or the current one, during a frame).</summary>
 		internal static void SetKey(KeyCode pKey, bool pDown)
 		{
-			if (pDown)
+			if (!pDown)
 			{
-				_keys.Add(pKey);
+				_keyPressFrames.Remove(pKey);
 			}
-			else
+			else if (!_keyPressFrames.ContainsKey(pKey))
 			{
-				_keys.Remove(pKey);
+				_keyPressFrames[pKey] = EngineHost.InFrame ? EngineHost.FrameCount : EngineHost.FrameCount + 1;
 			}
 		}
 
@@ -87,7 +94,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			_axes.Clear();
-			_keys.Clear();
+			_keyPressFrames.Clear();
 			_buttonPressFrames.Clear();
 			_touches = new Touch[0];
 			acceleration = Vector3.zero;

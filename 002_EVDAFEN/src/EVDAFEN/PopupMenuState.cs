@@ -158,7 +158,7 @@ public class PopupMenuState : MenuState
 		Background.ShouldBeVisible = false;
 
 		// Repeats the icon condition from Setup so only an icon that was shown tweens out.
-		if (this._parameters.IconCollection != null && !string.IsNullOrEmpty(this._parameters.IconName))
+		if (this._parameters != null && this._parameters.IconCollection != null && !string.IsNullOrEmpty(this._parameters.IconName))
 		{
 			IconContainer.TweenOut();
 		}
