@@ -7,7 +7,9 @@ using Xunit;
 
 /// <summary>
 /// The pieces the menus and the shop are built from ([menu-pieces]): each job built in code the way a
-/// scene holds it and driven through the engine's frames, then the rules behind them.
+/// scene holds it and driven through the engine's frames, then the rules behind them, then the
+/// faults found in them: a real-time invoke made again while one waits, reward tokens added while
+/// others grow in.
 /// </summary>
 public class MenuPiecesTests
 {
@@ -530,5 +532,54 @@ public class MenuPiecesTests
 		lRenderer.sharedMaterial = new Material("");
 		lRenderer.sharedMaterial.mainTexture = new Texture2D() { name = pTextureName };
 		return lSprite;
+	}
+
+	// ----- Faults -----
+
+	/// <summary>
+	/// A message invoked in real time again while the first call still waits is sent once, when
+	/// the second call's time is up.
+	/// </summary>
+	[Fact]
+	public void InvokingInRealTimeAgainReplacesTheWaitingCall()
+	{
+		EngineHost.Reset();
+		SleepModeController lController = new GameObject("SleepMode").AddComponent<SleepModeController>();
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		lController.InvokeRealtime("AllowSleeping", 1f);
+		EngineHost.Run(0.5f);
+		lController.InvokeRealtime("AllowSleeping", 1f);
+		EngineHost.Run(0.7f);
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+		EngineHost.Run(0.5f);
+		Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
+	}
+
+	/// <summary>
+	/// Tokens added to the reward token queue while the last one is still growing in all reach
+	/// full size.
+	/// </summary>
+	[Fact]
+	public void RewardTokensAddedWhileOneGrowsInAllReachFullSize()
+	{
+		EngineHost.Reset();
+		RewardTokenQueue lQueue = new GameObject("Queue").AddComponent<RewardTokenQueue>();
+		GameObject lToken = new GameObject("QueuedToken");
+		EngineHost.MakeAsset(lToken);
+		lQueue.TokenPrefab = lToken.transform;
+		lQueue.TokenScale = Vector3.one;
+		lQueue.Spacing = 0.8f;
+		EngineHost.Step();
+
+		lQueue.ShowTokens(1);
+		EngineHost.Run(0.3f);
+		lQueue.ShowTokens(3);
+		EngineHost.Run(1f);
+
+		Assert.Equal(3, lQueue.transform.childCount);
+		foreach (Transform lChild in lQueue.transform)
+		{
+			Assert.Equal(Vector3.one, lChild.localScale);
+		}
 	}
 }

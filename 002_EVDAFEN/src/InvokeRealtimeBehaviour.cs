@@ -11,8 +11,9 @@ public class InvokeRealtimeBehaviour : MonoBehaviour
         Message = pMessage;
         TargetScript = pTargetScript;
         
-        // Stopping by name means a new call replaces a pending one instead of sending twice.
-        StopCoroutine("InvokeCooroutine");
+        // Stopping the pending wait (the only coroutine here) means a new call replaces it instead
+        // of sending twice.
+        StopAllCoroutines();
         StartCoroutine(InvokeCooroutine(pMessage, pSeconds));
     }
 
@@ -33,7 +34,7 @@ public class InvokeRealtimeBehaviour : MonoBehaviour
     
     public void CancelInvokeRealtime()
     {
-        StopCoroutine("InvokeCooroutine");
+        StopAllCoroutines();
         Dispose();
     }
     

@@ -54,7 +54,7 @@ public class RewardTokenQueue : MonoBehaviour
 			Go.killAllTweensWithTarget(_liveTokens[i]);
 
 			// Tokens still at zero scale are new or fully hidden, so they are placed at once and
-			// grown; the others slide to their new slot.
+			// grown; the others slide to their new slot and finish growing.
 			if(_liveTokens[i].localScale == Vector3.zero)
 			{
 				_liveTokens[i].localPosition = new Vector3(xPos+i*Spacing, 0, 0);
@@ -64,7 +64,8 @@ public class RewardTokenQueue : MonoBehaviour
 			else
 			{
 				Go.to(_liveTokens[i], 0.2f, new TweenConfig()
-					.localPosition(new Vector3(xPos+i*Spacing, 0, 0)));
+					.localPosition(new Vector3(xPos+i*Spacing, 0, 0))
+					.scale(TokenScale));
 			}
 		}
 
