@@ -36,7 +36,9 @@ public class RewardTokenQueue : MonoBehaviour
 
 		while(_liveTokens.Count < pCount)
 		{
-			Transform token = GenerateNewToken();
+			// A hidden token is taken back before a new one is made.
+			Transform token = _hiddenTokens.Count > 0 ? _hiddenTokens[_hiddenTokens.Count-1] : GenerateNewToken();
+			_hiddenTokens.Remove(token);
 
 			if(_liveTokens.Count > 0)
 			{

@@ -124,10 +124,9 @@ public class TransformBistate : MonoBehaviour
 
 		if (pState.SoundEffect != null)
 		{
-			// The sound waits for the State's own delay, not pDelay, so TweenInWithDelay can leave
-			// sound and motion out of step.
-			if (pState.TransitionDelay > 0f)
-				StartCoroutine(DelayedSoundEffect(pState.TransitionDelay, pState.SoundEffect));
+			// The sound waits for the same delay as the motion.
+			if (pDelay > 0f)
+				StartCoroutine(DelayedSoundEffect(pDelay, pState.SoundEffect));
 			else
 				Audio.Play(pState.SoundEffect);
 		}

@@ -22,6 +22,8 @@ public class TransformBistateParticleEffect : MonoBehaviour
 		{
 			_psystem = (ParticleSystem)Instantiate(ParticleSystemPrefab, transform.position, Quaternion.identity);
 			_psystem.playOnAwake = false;
+			// Play on awake has already started the copy during Instantiate.
+			_psystem.Stop();
 			_psystem.transform.parent = transform;
 			_psystem.transform.localPosition = Vector3.zero;
 		}

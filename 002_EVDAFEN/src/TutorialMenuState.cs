@@ -118,6 +118,7 @@ public class TutorialMenuState : MenuState
         if (_currentPage >= 0)
         {
             Pages[_currentPage].OnLeft();
+            _currentPage = -1;
         }
 
         TalkingHead.Hide();
