@@ -105,10 +105,16 @@ public class PlayerTests
 	{
 		string folder = NewReturningPlayer(false);
 		List<float> milestoneHeights = new List<float>();
+		float confettiOnScreen = -1f;
 		Assert.True(PlayUntilFloor(folder, false, 50, pContext =>
 		{
 			milestoneHeights.Clear();
-			((MilestoneDetector)Object.FindObjectsOfType(typeof(MilestoneDetector))[0]).MilestoneReached += (pMilestone, pHeight) => milestoneHeights.Add(pHeight);
+			((MilestoneDetector)Object.FindObjectsOfType(typeof(MilestoneDetector))[0]).MilestoneReached += (pMilestone, pHeight) =>
+			{
+				milestoneHeights.Add(pHeight);
+				Camera camera = pContext.TrackingCamera.GetComponentInChildren<Camera>();
+				confettiOnScreen = camera.WorldToScreenPoint(GameObject.Find("Confetti(Clone)").transform.position).y / Screen.height;
+			};
 		}));
 		Assert.Contains("\n  50\n", HostRun.Do("show").Replace("\r", string.Empty));
 		HostRun.Do("wait 0.5");
@@ -116,6 +122,8 @@ public class PlayerTests
 		float wallBottom = Assert.Single(milestoneHeights) + 12f;
 		Assert.True(Context.PickupGenerator.CoinPickups.Count(pCoin => pCoin.Position.y >= wallBottom - 0.1f && pCoin.Position.y <= wallBottom + 4.6f) >= 24);
 		Assert.All(GameObject.Find("Confetti(Clone)").GetComponentsInChildren<ParticleSystem>(), pParticles => Assert.True(pParticles.isPlaying));
+		// The confetti starts near the bottom of the view.
+		Assert.InRange(confettiOnScreen, 0f, 0.5f);
 	}
 
 	[Fact]

@@ -58,7 +58,7 @@ public class ConfettiGenerator : MonoBehaviour
 	/* Find the position in the world that corresponds to the bottom of the screen  */
 	protected float GetYPosAtBottomOfTheScreen()
 	{
-		// Uses Screen.height as the y, which is the top edge in screen space, not the bottom.
-		return GameCamera.ScreenToWorldPoint(new Vector3(0, Screen.height, GameCamera.transform.position.z)).y;
+		// Screen y 0 is the bottom edge in screen space.
+		return GameCamera.ScreenToWorldPoint(new Vector3(0, 0, GameCamera.transform.position.z)).y;
 	}
 }
