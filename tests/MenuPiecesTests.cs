@@ -6,8 +6,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The pieces the menus and the shop are built from ([menu-pieces]): each job built in code the way a
-/// scene holds it and driven through the engine's frames, then the rules behind them.
+/// The pieces the menus and the shop are built from ([menu-pieces]), their shines among them:
+/// each job built in code the way a scene holds it and driven through the engine's frames, then
+/// the rules behind them.
 /// </summary>
 public class MenuPiecesTests
 {
@@ -304,6 +305,40 @@ public class MenuPiecesTests
 		Assert.Equal("tophat", PlayerSkinManager.Instance.GetFrameSettings("huge_00").HatId);
 		Assert.True(lSprite.Body.isPlaying);
 		Assert.Equal(lSprite.Body.GetClipIdByName("huge"), lSprite.Body.playingClipId);
+	}
+
+	/// <summary>
+	/// A menu's shine (SimpleSun) faded out and then in at once is shown again.
+	/// </summary>
+	[Fact]
+	public void ASimpleSunFadedOutThenInAtOnceIsShown()
+	{
+		EngineHost.Reset();
+		GameObject lObject = new GameObject("Shine");
+		lObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(string.Empty);
+		SimpleSun lSun = lObject.AddComponent<SimpleSun>();
+		EngineHost.Step();
+
+		lSun.FadeOut(0f);
+		lSun.FadeIn(0f);
+		EngineHost.Step();
+		Assert.True(lObject.renderer.enabled);
+	}
+
+	/// <summary>
+	/// The settings' shine (NewSun) faded out and then in at once is shown again.
+	/// </summary>
+	[Fact]
+	public void ANewSunFadedOutThenInAtOnceIsShown()
+	{
+		EngineHost.Reset();
+		NewSun lSun = new GameObject("Shine").AddComponent<NewSun>();
+		EngineHost.Step();
+
+		lSun.FadeOut(0f);
+		lSun.FadeIn(0f);
+		EngineHost.Step();
+		Assert.True(lSun.renderer.enabled);
 	}
 
 	private static PlayerBodySprite MakeBodySprite(HatDatabase pHats)

@@ -529,9 +529,8 @@ public class NewSun : MonoBehaviour
 			// Material
 			if (_material!=null)
 			{				
-				// The enabled flag is based on the old MasterAlpha, because the new value is
-				// assigned only afterwards.
-				renderer.enabled=MasterAlpha>0.05f;
+				// The enabled flag follows the new alpha.
+				renderer.enabled=pValue>0.05f;
 					_material.color=new Color(_material.color.r,_material.color.g,_material.color.b,pValue);
 			}
 			

@@ -25,8 +25,8 @@ public class SimpleSun : MonoBehaviour
 
 	private void OnUpdateSunAlpha(float pValue)
 	{
-		// The enabled flag uses the previous alpha, so it lags the new value by one call.
-		renderer.enabled=_alpha>0.05f;
+		// The enabled flag follows the new alpha.
+		renderer.enabled=pValue>0.05f;
 		// renderer.material clones the material for this renderer, and RGB is always forced to
 		// white.
 		renderer.material.color=new Color(1,1,1,pValue);
