@@ -341,6 +341,28 @@ public class MenuPiecesTests
 		Assert.True(lSun.renderer.enabled);
 	}
 
+	/// <summary>
+	/// A sun turned to fullscreen clips its rays to the screen its camera sees, no longer to its
+	/// Size.
+	/// </summary>
+	[Fact]
+	public void ANewSunInFullscreenClipsItsRaysToTheScreen()
+	{
+		EngineHost.Reset();
+		Camera lCamera = new GameObject("Camera").AddComponent<Camera>();
+		lCamera.orthographicSize = 5f;
+		lCamera.transform.position = new Vector3(0f, 0f, -10f);
+		NewSun lSun = new GameObject("Shine").AddComponent<NewSun>();
+		lSun.Size = new Vector2(20f, 20f);
+		EngineHost.Step();
+		Assert.Contains(lSun.GetComponent<MeshFilter>().sharedMesh.vertices, pVertex => pVertex.x > 4.9f);
+
+		lSun.Fullscreen = true;
+		EngineHost.Step();
+		float lHalfWidth = 5f * Screen.width / Screen.height;
+		Assert.All(lSun.GetComponent<MeshFilter>().sharedMesh.vertices, pVertex => Assert.InRange(pVertex.x, -lHalfWidth - 0.001f, lHalfWidth + 0.001f));
+	}
+
 	private static PlayerBodySprite MakeBodySprite(HatDatabase pHats)
 	{
 		tk2dSpriteCollectionData lSprites = MakeCollection("body", "hat_cap", "hat_top");

@@ -395,6 +395,7 @@ public class NewSun : MonoBehaviour
 		// Modify our bounds size
 		_bounds.size=new Vector3(width,height,999);
 		_bounds.center=transform.TransformPoint(screenCenter);
+		_boundsExtents=new Vector2(width/2,height/2);
 	}
 
 	private void AddTriangles(int position,int a,int b,int c)
@@ -450,7 +451,7 @@ public class NewSun : MonoBehaviour
 		var cos=Mathf.Cos(angle);
 		var sin=Mathf.Sin(angle);
 		
-		// Only normal sun has boundaries
+		// Bounds are the Size, or the screen in fullscreen
 		if (_boundsExtents.x!=0 && _boundsExtents.y!=0)
 		{
 			// Get the lower bound by getting our offset and dividing it with sine/cos (no divide by zero)
