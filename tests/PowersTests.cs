@@ -8,8 +8,9 @@ using Xunit;
 /// Powerups, magnets and boosters in a round through the host's scenes ([powers] jobs): each powerup
 /// taken acting as written and ending, stronger at a higher upgrade level; a second power of one
 /// type replacing the first; each booster of the data acting; the stunts that watch powers and
-/// boosters completing. Then the rules the powers rest on. A pickup is put in the player's reach
-/// where it would otherwise have to be climbed to; the level is laid out from a fixed seed.
+/// boosters completing; a pickup placed again after its blink hid it shown again. Then the rules
+/// the powers rest on. A pickup is put in the player's reach where it would otherwise have to be
+/// climbed to; the level is laid out from a fixed seed.
 /// </summary>
 public class PowersTests
 {
@@ -421,6 +422,30 @@ public class PowersTests
 		Die();
 		Assert.Contains("state: StuntCashin", HostRun.Do("wait 1", "show"));
 		Assert.Equal(stunts.OrderBy(pId => pId), context.StuntManager.CompletedStunts.Select(pStunt => pStunt.Id).OrderBy(pId => pId));
+	}
+
+	/// <summary>
+	/// A pickup placed again while its blink before vanishing has hidden it is shown again.
+	/// </summary>
+	[Fact]
+	public void APickupPlacedAgainWhileBlinkedOutIsShown()
+	{
+		StartRound(Levels(Upgrades.BigCoin, 1));
+		GameContext context = Context;
+		Pickup pickup = (Pickup)Object.Instantiate(context.PickupGenerator.PowerupPickups.First(pPickup => pPickup.Type == Upgrades.BigCoin));
+		pickup.ResetAndPlace(context, Player.Movement.Position + new Vector2(0f, 100f), context.PickupGenerator.transform);
+		context.PickupGenerator.RegisterPickup(pickup);
+		HostRun.Do("wait 7.5");
+		for (int i = 0; i < 10 && pickup.renderer.enabled; i++)
+		{
+			HostRun.Do("wait 0.0166");
+		}
+		Assert.False(pickup.renderer.enabled);
+
+		pickup.ResetAndPlace(context, pickup.Position, context.PickupGenerator.transform);
+		HostRun.Do("wait 1");
+		Assert.False(pickup.HasBeenTaken);
+		Assert.True(pickup.renderer.enabled);
 	}
 
 	// ---- The rules the powers rest on ----

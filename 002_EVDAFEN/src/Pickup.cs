@@ -196,6 +196,8 @@ public abstract class Pickup : MonoBehaviour
 		_myTransform.localPosition = pPosition;
         _lastKnownPosition = pPosition;
         _creationTime = Time.time;
+        // A blink may have hidden it before it was taken or vanished.
+        this.transform.SetVisibleRecursively(true);
 
         if (WasReset != null)
         {
