@@ -170,6 +170,8 @@ public sealed class CoinPickup : Pickup
             _attractTarget = pTarget;
             _attractSpeed = 0.0f;
             _attractAcceleration = pAttractAcceleration;
+            // The blink stops while attracted, so a coin blinked out is shown again.
+            renderer.enabled = true;
 
             if (MagnetAttractTrail != null)
             {
