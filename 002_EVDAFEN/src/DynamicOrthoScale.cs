@@ -34,7 +34,7 @@ public class DynamicOrthoScale : MonoBehaviour
     {
         float ratio = (float)Screen.width / (float)Screen.height;
         // Only screens narrower than the reference are adjusted; for 9:16 (0.5625) the ortho size
-        // grows by 0.666/0.5625 ≈ 1.18, and wider screens keep the size they last had.
+        // grows by 0.666/0.5625 ≈ 1.18, and wider screens get the original size back.
         if (ratio < DesiredAspectRatio)
         {
             float scale = DesiredAspectRatio / ratio;
@@ -42,6 +42,13 @@ public class DynamicOrthoScale : MonoBehaviour
             ScissorRectangle rect = gameObject.GetComponent<ScissorRectangle>();
             if (rect != null)
                 rect.Scale = scale;
+        }
+        else
+        {
+            camera.orthographicSize = _originalOrthoSize;
+            ScissorRectangle rect = gameObject.GetComponent<ScissorRectangle>();
+            if (rect != null)
+                rect.Scale = 1.0f;
         }
     }
 }

@@ -39,5 +39,9 @@ public class DynamicPerspectiveScale : MonoBehaviour
 			// negative z.
 			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, _originalZ - _adjustment * (scale - 1));
         }
+        else
+        {
+            transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, _originalZ);
+        }
     }
 }
