@@ -108,18 +108,18 @@ public class UpgradePickupButton : MonoBehaviour
 			if (buttonPressed && !colliderHit)
 			{
 				// Mouse was down inside the button, and mouse is now outside, so cancel this click.
-				if (ButtonDownEvent != null)
+				if (ButtonUpEvent != null)
 				{
-					ButtonDownEvent(this);
+					ButtonUpEvent(this);
 				}
 				buttonPressed = false;
 			}
 			else if (!buttonPressed && colliderHit)
 			{
 				// Mouse was down outside the button, but now the button is pressed.
-				if (ButtonUpEvent != null)
+				if (ButtonDownEvent != null)
 				{
-					ButtonUpEvent(this);
+					ButtonDownEvent(this);
 				}
 				buttonPressed = true;
 			}
