@@ -242,6 +242,8 @@ public class PickupGenerator : MonoBehaviour, IPickupProvider
         // An empty layout never starts the powerup timer.
         if (pLayout is EmptyTowerLayout == false)
         {
+            // A game that ended below floor 10 left the handler subscribed.
+            GameContext.Player.Movement.Jumped -= OnPlayerJumped;
             GameContext.Player.Movement.Jumped += OnPlayerJumped;
 
             _hasBegunPickupTimer = false;
