@@ -63,8 +63,8 @@ public class CoinWallGenerator : MonoBehaviour
 			// With shortcut, spawn immediately over player's head
 			if (shortcutActive) {
 				// Shortcut moves the player fast, so the wall is placed at once with its own
-				// offset instead of after a delay.
-				PickupGenerator.GenerateCoinPattern(new Vector2(0f, pHeight + ShortcutPowerOffset), reward.Pattern);
+				// offset added instead of after a delay.
+				PickupGenerator.GenerateCoinPattern(new Vector2(0f, pHeight + Offset + ShortcutPowerOffset), reward.Pattern);
 			}
 			else {
 				// Delayed 0.2 s; the wall is disabled along with this object if it is deactivated
