@@ -212,6 +212,7 @@ public class WallWalkingPower : Power {
 		WalkSpeed = pSpeed;
 
 		_player.PickupCollector.CollectedCoin += OnCoinCollected;
+		_player.Movement.Died += OnPlayerDied;
 
 		// Half the tower width less the sprite half height, so the sprite edge touches the wall
 		// rather than its centre.
