@@ -344,7 +344,7 @@ public class NewSun : MonoBehaviour
 				_colors[count]=RayStartColor;
 				// Color is interpolated by the clipped length, so a ray shortened by the bounds
 				// also ends at a lower alpha.
-				_colors[count+1]=Color.Lerp(RayStartColor,RayEndColor,endD/(TotalSize-CenterSize));
+				_colors[count+1]=Color.Lerp(RayStartColor,RayEndColor,(endD-CenterSize)/(TotalSize-CenterSize));
 				
 				count+=2;
 			}
