@@ -6,10 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The pieces the menus and the shop are built from ([menu-pieces]): each job built in code the way a
-/// scene holds it and driven through the engine's frames, then the rules behind them, then the
-/// faults found in them: a real-time invoke made again while one waits, reward tokens added while
-/// others grow in.
+/// The pieces the menus and the shop are built from ([menu-pieces]), their shines among them:
+/// each job built in code the way a scene holds it and driven through the engine's frames, then
+/// the rules behind them, then the faults found in them: a real-time invoke made again while one
+/// waits, reward tokens added while others grow in.
 /// </summary>
 public class MenuPiecesTests
 {
@@ -306,6 +306,62 @@ public class MenuPiecesTests
 		Assert.Equal("tophat", PlayerSkinManager.Instance.GetFrameSettings("huge_00").HatId);
 		Assert.True(lSprite.Body.isPlaying);
 		Assert.Equal(lSprite.Body.GetClipIdByName("huge"), lSprite.Body.playingClipId);
+	}
+
+	/// <summary>
+	/// A menu's shine (SimpleSun) faded out and then in at once is shown again.
+	/// </summary>
+	[Fact]
+	public void ASimpleSunFadedOutThenInAtOnceIsShown()
+	{
+		EngineHost.Reset();
+		GameObject lObject = new GameObject("Shine");
+		lObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(string.Empty);
+		SimpleSun lSun = lObject.AddComponent<SimpleSun>();
+		EngineHost.Step();
+
+		lSun.FadeOut(0f);
+		lSun.FadeIn(0f);
+		EngineHost.Step();
+		Assert.True(lObject.renderer.enabled);
+	}
+
+	/// <summary>
+	/// The settings' shine (NewSun) faded out and then in at once is shown again.
+	/// </summary>
+	[Fact]
+	public void ANewSunFadedOutThenInAtOnceIsShown()
+	{
+		EngineHost.Reset();
+		NewSun lSun = new GameObject("Shine").AddComponent<NewSun>();
+		EngineHost.Step();
+
+		lSun.FadeOut(0f);
+		lSun.FadeIn(0f);
+		EngineHost.Step();
+		Assert.True(lSun.renderer.enabled);
+	}
+
+	/// <summary>
+	/// A sun turned to fullscreen clips its rays to the screen its camera sees, no longer to its
+	/// Size.
+	/// </summary>
+	[Fact]
+	public void ANewSunInFullscreenClipsItsRaysToTheScreen()
+	{
+		EngineHost.Reset();
+		Camera lCamera = new GameObject("Camera").AddComponent<Camera>();
+		lCamera.orthographicSize = 5f;
+		lCamera.transform.position = new Vector3(0f, 0f, -10f);
+		NewSun lSun = new GameObject("Shine").AddComponent<NewSun>();
+		lSun.Size = new Vector2(20f, 20f);
+		EngineHost.Step();
+		Assert.Contains(lSun.GetComponent<MeshFilter>().sharedMesh.vertices, pVertex => pVertex.x > 4.9f);
+
+		lSun.Fullscreen = true;
+		EngineHost.Step();
+		float lHalfWidth = 5f * Screen.width / Screen.height;
+		Assert.All(lSun.GetComponent<MeshFilter>().sharedMesh.vertices, pVertex => Assert.InRange(pVertex.x, -lHalfWidth - 0.001f, lHalfWidth + 0.001f));
 	}
 
 	private static PlayerBodySprite MakeBodySprite(HatDatabase pHats)

@@ -344,7 +344,7 @@ public class NewSun : MonoBehaviour
 				_colors[count]=RayStartColor;
 				// Color is interpolated by the clipped length, so a ray shortened by the bounds
 				// also ends at a lower alpha.
-				_colors[count+1]=Color.Lerp(RayStartColor,RayEndColor,endD/(TotalSize-CenterSize));
+				_colors[count+1]=Color.Lerp(RayStartColor,RayEndColor,(endD-CenterSize)/(TotalSize-CenterSize));
 				
 				count+=2;
 			}
@@ -395,6 +395,7 @@ public class NewSun : MonoBehaviour
 		// Modify our bounds size
 		_bounds.size=new Vector3(width,height,999);
 		_bounds.center=transform.TransformPoint(screenCenter);
+		_boundsExtents=new Vector2(width/2,height/2);
 	}
 
 	private void AddTriangles(int position,int a,int b,int c)
@@ -450,7 +451,7 @@ public class NewSun : MonoBehaviour
 		var cos=Mathf.Cos(angle);
 		var sin=Mathf.Sin(angle);
 		
-		// Only normal sun has boundaries
+		// Bounds are the Size, or the screen in fullscreen
 		if (_boundsExtents.x!=0 && _boundsExtents.y!=0)
 		{
 			// Get the lower bound by getting our offset and dividing it with sine/cos (no divide by zero)
@@ -529,9 +530,8 @@ public class NewSun : MonoBehaviour
 			// Material
 			if (_material!=null)
 			{				
-				// The enabled flag is based on the old MasterAlpha, because the new value is
-				// assigned only afterwards.
-				renderer.enabled=MasterAlpha>0.05f;
+				// The enabled flag follows the new alpha.
+				renderer.enabled=pValue>0.05f;
 					_material.color=new Color(_material.color.r,_material.color.g,_material.color.b,pValue);
 			}
 			
