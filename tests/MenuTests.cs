@@ -9,8 +9,9 @@ using Xunit;
 /// The menus through the host's scenes (jobs 3 to 7, the language and quitting), then the faults
 /// found in the rules they rest on: the daily reward kept over a restart, the lifetime cap of
 /// returning-player coins, powerup upgrades past the first level, forced boosters in a combination,
-/// Back after a stunt cashed in from the shop, leaving the stunt cash-in early, and the buyout
-/// screen's coin counter.
+/// Back after a stunt cashed in from the shop, leaving the stunt cash-in early, the buyout
+/// screen's coin counter, the booster screen's cost box, clothes the shop does not sell, a
+/// powerup row's lock after a level-up, and the results after a round without coins.
 /// </summary>
 public class MenuTests
 {
@@ -308,5 +309,80 @@ public class MenuTests
 		StartWithCoins(100);
 		Go("press More", "press StuntList", "press Skip1", "press BuyCoins");
 		Assert.Contains("30,000 COINS", Go());
+	}
+
+	/// <summary>
+	/// The booster screen's cost box comes in once a picked booster costs coins, and goes again
+	/// when it is put back.
+	/// </summary>
+	[Fact]
+	public void TheBoosterCostBoxComesInWhilePickedBoostersCostCoins()
+	{
+		StartWithCoins(1000);
+		Go("press Play");
+		Transform costBox = ((BoosterSelectMenuState)Context.MenuStateCollection.ActiveState).TotalCostBox.transform;
+		Assert.Equal(Vector3.zero, costBox.localScale);
+		Go("press booster_shortcut100");
+		Assert.Equal(Vector3.one, costBox.localScale);
+		Go("press booster_shortcut100");
+		Assert.Equal(Vector3.zero, costBox.localScale);
+	}
+
+	/// <summary>
+	/// A shirt the shop does not sell (so flagged in the clothes data before the game loads it) is
+	/// not listed on the clothes page, as a hat is not.
+	/// </summary>
+	[Fact]
+	public void AShirtTheShopDoesNotSellIsNotListed()
+	{
+		StartWithCoins(1000);
+		HostRun.Start(HostRun.DataFolder);
+		ClothesTabPage page = null;
+		for (int i = 0; i < 600 && page == null; i++)
+		{
+			HostRun.Do("wait 0.01");
+			page = (ClothesTabPage)UnityEngine.Object.FindObjectsOfType(typeof(ClothesTabPage)).FirstOrDefault();
+		}
+		Assert.Empty(page.InventoryList.Panels);
+		page.ClothesCostData.Shirts[1].AvailableInShop = false;
+		HostRun.Do("wait 3");
+		string clothes = Go("press More", "press Shop", "press ClothesTab");
+		Assert.Contains("WHITE SHIRT", clothes);
+		Assert.DoesNotContain("RED SHIRT", clothes);
+	}
+
+	/// <summary>
+	/// After a level-up the powerups page builds its rows anew; a row locked until the others are
+	/// upgraded opens on its lock text.
+	/// </summary>
+	[Fact]
+	public void APowerupRowBuiltAfterALevelUpOpensOnItsLockText()
+	{
+		StartWithCoins(1000);
+		Profile.UpgradeInventory.SetLevel(Upgrades.Umbrella, 1);
+		Go("press More", "press Shop", "back");
+		Profile.PlayerLevel = 1;
+		Assert.Contains("Upgrade your other power-ups first.", Go("press Shop", "press PowerupsTab", "press UMBRELLA"));
+	}
+
+	/// <summary>
+	/// A round that earned no coins still ends the results' coin count-up, so the shop button's
+	/// ball then shows what the player can buy.
+	/// </summary>
+	[Fact]
+	public void AfterARoundWithoutCoinsTheResultsShowTheShopBall()
+	{
+		StartWithCoins(1000);
+		UnityEngine.Random.seed = 1;
+		Go("press Play", "press Play", "wait 3");
+		Context.Player.Movement.PlaceOnFloor(Context.LevelGenerator.Floors.Where(f => f.OriginalLevel == 7).ElementAt(0));
+		HostRun.Do("tilt 0");
+		for (int i = 0; i < 60 && Context.IsGameRunning; i++)
+		{
+			HostRun.Do("wait 0.5");
+		}
+		Assert.Equal(0, Context.CoinsCollectedThisRound);
+		Assert.Contains("state: Postgame", Go("wait 4"));
+		Assert.True(((PostgameMenuState)Context.MenuStateCollection.ActiveState).MyStuffNotificationBall.GetComponent<NotificationBall>().IsVisible);
 	}
 }

@@ -272,11 +272,16 @@ public class BoosterSelectMenuState : MenuState
     private void UpdateTotalCost()
     {
         var cost = GetTotalCost();
-        // The old text stays when the cost is zero, presumably while the cost box is hidden.
+        // The old text stays when the cost is zero, while the cost box tweens out.
         if ( cost > 0 )
         {
             TotalCostText.text = TextUtility.FormatInteger( cost );
             TotalCostText.Commit();
+            TotalCostBox.TweenIn();
+        }
+        else
+        {
+            TotalCostBox.TweenOut();
         }
         // A negative offset makes the coin counter preview the balance left after paying.
         CoinCounter.CoinCountOffset = -cost;

@@ -98,6 +98,10 @@ public class ClothesTabPage : TabPage {
 		var toAdd = pData.Sorted((a, b) => a.GetCoinCost().CompareTo(b.GetCoinCost()));
 
 		foreach (var data in toAdd) {
+			// only show clothes available in the shop
+			if (!data.AvailableInShop) {
+				continue;
+			}
 			var panel = InventoryList.AddSubCaptionedItem(data.IconId, languageManager.GetText(data.NameStringId), string.Empty, languageManager.GetText(data.DescriptionStringId));
 			// Clothing icons come from the colorized collection so each shows its swatch color;
 			// hats keep the list's default icons.

@@ -123,6 +123,10 @@ public class PostgameCoinsAnimation : MonoBehaviour
 	protected void StartCountup()
 	{
 		_countupTimer = _countupTimerMax;
+
+		// With no coins to count up, Update never runs the timer, so the animation is done now.
+		if(_countupTimer <= 0 && Completed != null)
+			Completed();
 	}
 
 	protected GoSpline CreateMovementSpline()

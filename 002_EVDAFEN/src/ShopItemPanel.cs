@@ -52,8 +52,8 @@ public class ShopItemPanel : FoldoutListPanel {
 				ActionButton.gameObject.SetActive(false);
 			}
 		}
-		// The lock box starts hidden on every panel until a caller asks for it.
-		SetLockVisibility(false);
+		// A lock asked for before Start is kept; the closed panel hides it until opened.
+		SetLockVisibility(_isLockVisible);
 	}
 
 	public Vector2 GetOfferWallScreenPosition() {
