@@ -50,12 +50,13 @@ public class ActiveStuntsMenuState : MenuState
 
     void OnEnable()
     {
-        // The handler is added on every enable and never removed, since OnDisable is empty.
+        // The handler is added on every enable and removed again on disable.
         BackButton.gameObject.GetComponent<tk2dButton>().ButtonUpEvent += OnBackButton;
     }
 
     void OnDisable()
     {
+        BackButton.gameObject.GetComponent<tk2dButton>().ButtonUpEvent -= OnBackButton;
     }
 
     void OnBackButton( tk2dButton source )

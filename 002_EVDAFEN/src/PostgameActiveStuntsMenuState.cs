@@ -114,6 +114,8 @@ public class PostgameActiveStuntsMenuState : MenuState
 	
 	public override void LeaveState()
 	{
+		this.CancelInvoke("ShowContinueButton");
+		this.CancelInvoke("SparkleNewStunts");
 		this.Invoke("OnLeftState", TweenOutBistates());
 		this.ContinueButton.TweenOut();
 	}

@@ -64,8 +64,8 @@ public class PowerupUpgradeCostData : ScriptableObject
                 continue;
             }
 
-            // Next level is max level (or above?), so we're done
-            if(currentLevel >= powerupData.UpgradeLevels.Length - 1)
+            // Already at max level (or above?), so we're done
+            if(currentLevel >= powerupData.UpgradeLevels.Length)
             {
                 continue;
             }

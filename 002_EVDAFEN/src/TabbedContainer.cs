@@ -6,6 +6,8 @@ public class TabbedContainer :
     public TabStrip                     TabStrip;
     public TabPage[]                    TabPages;
 
+    private bool                        _isSwitchingPage;
+
     protected void Start()
     {
         this.TabStrip.ActiveTabIndexChanged += OnActiveTabIndexChanged;
@@ -28,14 +30,20 @@ public class TabbedContainer :
 
     public void SwitchToPage(int pPageIndex)
     {
+        _isSwitchingPage = true;
         this.TabStrip.ActiveTabIndex = pPageIndex;
+        _isSwitchingPage = false;
         this.UpdateVisiblePage();
         TabPages[pPageIndex].OnSwitchedTo();
     }
 
     protected void OnActiveTabIndexChanged(int pPageIndex)
     {
-        SwitchToPage(pPageIndex);
+        // A change made by SwitchToPage itself is switched to there.
+        if(!_isSwitchingPage)
+        {
+            SwitchToPage(pPageIndex);
+        }
     }
 
     protected void UpdateVisiblePage()
