@@ -7,8 +7,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game's data jobs: the profile saved and loaded, and the tower layout of a climb; then the
-/// rules they rest on (upgrade levels, pools, audio, punches, the stats columns).
+/// The game's data jobs: the profile saved and loaded, and the tower of a climb (its layout, the
+/// floor and background pieces it is built from, the level generated and recycled, a floor that
+/// falls after a shake); then the rules they rest on (upgrade levels, pools, audio, punches, the
+/// stats columns).
 /// </summary>
 public class GameDataTests
 {
@@ -130,6 +132,34 @@ public class GameDataTests
 		Assert.Equal(5 * 4.71f, layout.GetHeightAtFloorLevel(30, false), 3);
 		Assert.Equal(20, layout.GetFloorDescription(0f, false).WidthInSegments);
 		Assert.Equal(0, layout.GetFloorDescription(layout.GetHeightAtFloorLevel(27, false), false).WidthInSegments);
+	}
+
+	/// <summary>
+	/// High up, where each gimmick's section length has long reached its cap, a run of gimmick
+	/// floors is still no longer than the gimmicks' longest section (30, the maximum excluded).
+	/// </summary>
+	[Fact]
+	public void GimmickSectionsHighInTheTowerStayWithinTheirLongestLength()
+	{
+		UnityEngine.Random.seed = 2012;
+		ArcadeModeTowerLayout layout = new ArcadeModeTowerLayout();
+		layout.StartFloor = 1000;
+		int runStart = -1;
+		int runEnd = -1;
+		for (int level = 1000; level < 2000; ++level)
+		{
+			IFloorDescription floor = layout.GetFloorDescription(layout.GetHeightAtFloorLevel(level), false);
+			if (!string.IsNullOrEmpty(floor.Skin))
+			{
+				runStart = runStart < 0 ? level : runStart;
+				runEnd = level;
+			}
+			else if (floor.WidthInSegments > 0 && floor.WidthInSegments < 20)
+			{
+				Assert.True(runEnd - runStart < 29, "gimmick floors from " + runStart + " to " + runEnd);
+				runStart = runEnd = -1;
+			}
+		}
 	}
 
 	[Fact]

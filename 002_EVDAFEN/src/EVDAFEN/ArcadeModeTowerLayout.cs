@@ -221,7 +221,7 @@ namespace EVDAFEN
             else if (floorLevel < 1000)
             {
                 minWidth = 3;
-                maxWidth = Mathf.RoundToInt(Mathf.Lerp(6, 3, (float) (floorLevel - 500)/250f));
+                maxWidth = Mathf.RoundToInt(Mathf.Lerp(6, 3, (float) (floorLevel - 750)/250f));
             }
             else if (floorLevel < 1500)
             {
@@ -273,8 +273,8 @@ namespace EVDAFEN
                     // The section length cap grows linearly from BeginAtFloor to
                     // MaxSectionLengthAtFloor. For HorizontalMoving at floor 250: factor = 150 /
                     // 300 = 0.5, cap = (int)(5 + 0.5 * 25) = 17, length 5..16.
-                    var factor = (float) (pLevel - gimmickData.BeginAtFloor) /
-                                 (float) (gimmickData.MaxSectionLengthAtFloor - gimmickData.BeginAtFloor);
+                    var factor = Mathf.Clamp01((float) (pLevel - gimmickData.BeginAtFloor) /
+                                 (float) (gimmickData.MaxSectionLengthAtFloor - gimmickData.BeginAtFloor));
                     var maxSectionLength =
                         (int) (gimmickData.MinSectionLength +
                                (factor * (gimmickData.MaxSectionLength - gimmickData.MinSectionLength)));
