@@ -162,6 +162,43 @@ public class GameDataTests
 		}
 	}
 
+	/// <summary>
+	/// The engine's random value may be exactly 1; a floor piece is then still one of the choices.
+	/// </summary>
+	[Fact]
+	public void AFloorPieceIsChosenWhenTheRandomValueIsExactlyOne()
+	{
+		RestartGame(true);
+		Transform[] choices = { new GameObject("End A").transform, new GameObject("End B").transform };
+		FloorObjectBuilder builder = new FloorObjectBuilder();
+		builder.Begin(new GameObject("Floor").AddComponent<Floor>());
+		// The first value from this seed is exactly 1.
+		UnityEngine.Random.seed = 119176804;
+		builder.AddRandom(choices, 1);
+
+		Assert.Equal("End B(Clone)", Assert.Single(builder.End().SegmentMetadata).Segment.name);
+	}
+
+	/// <summary>
+	/// A skin whose halves make three with the shared ones: after a two-piece background only one
+	/// half is left to pick from, and the backgrounds still come, each pair of two halves.
+	/// </summary>
+	[Fact]
+	public void ASkinWithThreeBackgroundHalvesKeepsGivingBackgrounds()
+	{
+		RestartGame(true);
+		TowerSkinManifest skin = WorldData.MakeTowerSkins().Skins[0];
+		skin.BackgroundsHalf = new TowerSkinManifest.BackgroundEntry[] { skin.BackgroundsHalf[0] };
+		TowerPieceGenerator generator = new TowerPieceGenerator(WorldData.MakeStaticAssets(), skin);
+		UnityEngine.Random.seed = 1;
+		for (int i = 0; i < 20; i++)
+		{
+			BackgroundPiece piece = generator.GenerateBackground();
+			Assert.Equal(piece.Type == BackgroundPiece.BackgroundType.TwoPiece ? 2 : 1, piece.GetComponentsInChildren<BackgroundPiece>().Length);
+			generator.RecycleBackground(piece);
+		}
+	}
+
 	[Fact]
 	public void UpgradeLevelsAreFoundByDataTypeAndOnlyPowerupsCountAsUpgradedPowerups()
 	{

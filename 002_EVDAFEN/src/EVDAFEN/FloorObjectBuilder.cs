@@ -48,7 +48,7 @@ namespace EVDAFEN
 			}
 
 			// Choose one of our existing segment options
-			int choice = (int)(UnityEngine.Random.value * pChoices.Length);
+			int choice = Mathf.Min((int)(UnityEngine.Random.value * pChoices.Length), pChoices.Length - 1);
 			Add (UnityEngine.Object.Instantiate(pChoices[choice]) as Transform, pSegmentWidth);
 		}
 

@@ -109,8 +109,8 @@ namespace EVDAFEN
         public BackgroundPiece GenerateBackground()
         {
             _timeUntilFullBackgroundAvailable--;
-            // The two-piece path is only tried while half pieces remain available.
-            if (_availableHalfPieces.Count > 0 && (_timeUntilFullBackgroundAvailable > 0 || UnityEngine.Random.value <= 0.8f))
+            // The two-piece path is only tried while two half pieces remain available.
+            if (_availableHalfPieces.Count > 1 && (_timeUntilFullBackgroundAvailable > 0 || UnityEngine.Random.value <= 0.8f))
             {
                 // Pick two random pieces
                 return GenerateTwoPieceBackground();
