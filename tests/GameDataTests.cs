@@ -199,6 +199,46 @@ public class GameDataTests
 		}
 	}
 
+	/// <summary>
+	/// The tower the start menu stands before: its background reaches below the view.
+	/// </summary>
+	[Fact]
+	public void TheTowersBackgroundReachesBelowTheViewAtTheStart()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		GameContext context = (GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0];
+		float lowest = float.MaxValue;
+		foreach (BackgroundPiece piece in context.LevelGenerator.GetComponentsInChildren<BackgroundPiece>())
+		{
+			lowest = Mathf.Min(lowest, piece.transform.position.y);
+		}
+		float viewBottom = context.TrackingCamera.transform.position.y - context.TrackingCamera.GetComponentInChildren<Camera>().orthographicSize;
+
+		Assert.True(lowest <= viewBottom, "lowest background " + lowest + ", view from " + viewBottom);
+	}
+
+	/// <summary>
+	/// Floors left below the level's low bound are recycled, and each is reported as deleted.
+	/// </summary>
+	[Fact]
+	public void EachFloorRecycledBelowTheLowBoundIsReportedDeleted()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		LevelGenerator level = ((GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0]).LevelGenerator;
+		level.HighBound = 150f;
+		HostRun.Do("wait 0.1");
+		List<Floor> before = new List<Floor>(level.Floors);
+		List<Floor> deleted = new List<Floor>();
+		level.FloorDeleted += deleted.Add;
+		level.LowBound = 100f;
+		HostRun.Do("wait 0.1");
+
+		Assert.Equal(before.FindAll(pFloor => !level.Floors.Contains(pFloor)), deleted);
+		Assert.NotEmpty(deleted);
+	}
+
 	[Fact]
 	public void UpgradeLevelsAreFoundByDataTypeAndOnlyPowerupsCountAsUpgradedPowerups()
 	{

@@ -220,8 +220,8 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 		FullWidthFloorEvery25th = false;
 		
 		// Overrides the -20 just assigned, so the first background tile starts two and a half
-		// segments up; with a segment height of 8 that is 20.
-		_nextBackgroundHeight = StaticAssets.CommonBackgrounds.BackgroundSegmentHeight * 2.5f;
+		// segments down; with a segment height of 8 that is -20.
+		_nextBackgroundHeight = -StaticAssets.CommonBackgrounds.BackgroundSegmentHeight * 2.5f;
 	}
 	
 	void Update()
@@ -325,6 +325,11 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 			
 			// Remove from linked list
 			_floors.RemoveFirst();
+			
+			if(FloorDeleted != null)
+			{
+				FloorDeleted(f);
+			}
 		}
 		
 		while(_backgrounds.Count > 0 && _backgrounds.First.Value.transform.localPosition.y < pHeight)
@@ -357,8 +362,11 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 	protected bool GenerateBackground()
 	{
 		EVDAFEN.TowerPieceGenerator pg = GetPieceGeneratorForHeight(_nextBackgroundHeight);
-		// Assumes a generator exists for this height; a null here throws, unlike the floor path,
-		// which returns false.
+		// As on the floor path, a skin not loaded yet returns false and the height is retried.
+		if(pg == null)
+		{
+			return false;
+		}
 		BackgroundPiece p = pg.GenerateBackground();
 		float thisBackgroundHeight = pg.Skin.BackgroundSegmentHeight;
 
