@@ -239,6 +239,24 @@ public class GameDataTests
 		Assert.NotEmpty(deleted);
 	}
 
+	/// <summary>
+	/// A floor shaken once falls when the collapse reaches it after the shake.
+	/// </summary>
+	[Fact]
+	public void AFloorShakenOnceStillFallsLater()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		GameContext context = (GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0];
+		Floor floor = System.Linq.Enumerable.First(context.LevelGenerator.Floors, pFloor => pFloor.OriginalLevel > 5 && pFloor.Width > 0f);
+		floor.Shake(0.5f, 0.2f);
+		HostRun.Do("wait 1");
+		floor.StartFalling();
+		HostRun.Do("wait 1.5");
+
+		Assert.True(floor.IsFalling);
+	}
+
 	[Fact]
 	public void UpgradeLevelsAreFoundByDataTypeAndOnlyPowerupsCountAsUpgradedPowerups()
 	{

@@ -365,6 +365,10 @@ public sealed class Floor : MonoBehaviour
 			float shakeMagnitude = Mathf.Abs(_shakeMagnitude) * (_shakeMagnitude < 0 ? (1.0f - (_shakeTimer / _shakeDuration)) : (_shakeTimer / _shakeDuration));
 			shakeOffset = new Vector2(UnityEngine.Random.value - 0.5f, UnityEngine.Random.value - 0.5f) * shakeMagnitude;
 			needsMovement = true;
+		} else {
+			// Cleared a frame after a shake has run out, so it no longer holds off StartFalling; by
+			// then the fall's own preshake has switched to falling.
+			_shakeDuration = 0.0f;
 		}
 
 		if (needsMovement) {

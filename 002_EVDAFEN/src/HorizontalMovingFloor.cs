@@ -21,7 +21,7 @@ public class HorizontalMovingFloor : SpecialFloorBehavior
 
 		if (_movementCycleAmplitude > 0) {
 			// The starting phase is set from the floor's current left edge.
-			_movementCycleTime = _movementCyclePeriod * (_myFloor.Left - leftBound) / _movementCycleAmplitude;
+			_movementCycleTime = _movementCyclePeriod * Mathf.Asin(Mathf.Clamp((_myFloor.Left - _movementCenterPoint) / _movementCycleAmplitude, -1f, 1f)) / Mathf.PI;
 		}
 	}
 

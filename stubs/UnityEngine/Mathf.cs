@@ -14,6 +14,11 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
+		public static float Asin(float f)
+		{
+			return (float)Math.Asin(f);
+		}
+
 		public static float Clamp(float value, float min, float max)
 		{
 			if (value < min)
