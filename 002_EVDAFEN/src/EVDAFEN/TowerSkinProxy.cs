@@ -98,7 +98,7 @@ namespace EVDAFEN
         /// </summary>
         public bool HasError
         {
-            get { return _loader.HasError || _loader.Manifest == null; }
+            get { return _loader.HasError || (_loader.IsReady && _loader.Manifest == null); }
         }
 
         /// <summary>
