@@ -8,8 +8,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game's data jobs: the profile saved and loaded, and the tower layout of a climb; then the
-/// rules they rest on (upgrade levels, pools, audio, punches, the stats columns).
+/// The game's data jobs: the profile saved and loaded, and the tower of a climb (its layout, the
+/// floor and background pieces it is built from, the level generated and recycled, a floor that
+/// falls after a shake); then the rules they rest on (upgrade levels, pools, audio, punches, the
+/// stats columns).
 /// </summary>
 public class GameDataTests
 {
@@ -159,6 +161,129 @@ public class GameDataTests
 		Assert.Equal(5 * 4.71f, layout.GetHeightAtFloorLevel(30, false), 3);
 		Assert.Equal(20, layout.GetFloorDescription(0f, false).WidthInSegments);
 		Assert.Equal(0, layout.GetFloorDescription(layout.GetHeightAtFloorLevel(27, false), false).WidthInSegments);
+	}
+
+	/// <summary>
+	/// High up, where each gimmick's section length has long reached its cap, a run of gimmick
+	/// floors is still no longer than the gimmicks' longest section (30, the maximum excluded).
+	/// </summary>
+	[Fact]
+	public void GimmickSectionsHighInTheTowerStayWithinTheirLongestLength()
+	{
+		UnityEngine.Random.seed = 2012;
+		ArcadeModeTowerLayout layout = new ArcadeModeTowerLayout();
+		layout.StartFloor = 1000;
+		int runStart = -1;
+		int runEnd = -1;
+		for (int level = 1000; level < 2000; ++level)
+		{
+			IFloorDescription floor = layout.GetFloorDescription(layout.GetHeightAtFloorLevel(level), false);
+			if (!string.IsNullOrEmpty(floor.Skin))
+			{
+				runStart = runStart < 0 ? level : runStart;
+				runEnd = level;
+			}
+			else if (floor.WidthInSegments > 0 && floor.WidthInSegments < 20)
+			{
+				Assert.True(runEnd - runStart < 29, "gimmick floors from " + runStart + " to " + runEnd);
+				runStart = runEnd = -1;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The engine's random value may be exactly 1; a floor piece is then still one of the choices.
+	/// </summary>
+	[Fact]
+	public void AFloorPieceIsChosenWhenTheRandomValueIsExactlyOne()
+	{
+		RestartGame(true);
+		Transform[] choices = { new GameObject("End A").transform, new GameObject("End B").transform };
+		FloorObjectBuilder builder = new FloorObjectBuilder();
+		builder.Begin(new GameObject("Floor").AddComponent<Floor>());
+		// The first value from this seed is exactly 1.
+		UnityEngine.Random.seed = 119176804;
+		builder.AddRandom(choices, 1);
+
+		Assert.Equal("End B(Clone)", Assert.Single(builder.End().SegmentMetadata).Segment.name);
+	}
+
+	/// <summary>
+	/// A skin whose halves make three with the shared ones: after a two-piece background only one
+	/// half is left to pick from, and the backgrounds still come, each pair of two halves.
+	/// </summary>
+	[Fact]
+	public void ASkinWithThreeBackgroundHalvesKeepsGivingBackgrounds()
+	{
+		RestartGame(true);
+		TowerSkinManifest skin = WorldData.MakeTowerSkins().Skins[0];
+		skin.BackgroundsHalf = new TowerSkinManifest.BackgroundEntry[] { skin.BackgroundsHalf[0] };
+		TowerPieceGenerator generator = new TowerPieceGenerator(WorldData.MakeStaticAssets(), skin);
+		UnityEngine.Random.seed = 1;
+		for (int i = 0; i < 20; i++)
+		{
+			BackgroundPiece piece = generator.GenerateBackground();
+			Assert.Equal(piece.Type == BackgroundPiece.BackgroundType.TwoPiece ? 2 : 1, piece.GetComponentsInChildren<BackgroundPiece>().Length);
+			generator.RecycleBackground(piece);
+		}
+	}
+
+	/// <summary>
+	/// The tower the start menu stands before: its background reaches below the view.
+	/// </summary>
+	[Fact]
+	public void TheTowersBackgroundReachesBelowTheViewAtTheStart()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		GameContext context = (GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0];
+		float lowest = float.MaxValue;
+		foreach (BackgroundPiece piece in context.LevelGenerator.GetComponentsInChildren<BackgroundPiece>())
+		{
+			lowest = Mathf.Min(lowest, piece.transform.position.y);
+		}
+		float viewBottom = context.TrackingCamera.transform.position.y - context.TrackingCamera.GetComponentInChildren<Camera>().orthographicSize;
+
+		Assert.True(lowest <= viewBottom, "lowest background " + lowest + ", view from " + viewBottom);
+	}
+
+	/// <summary>
+	/// Floors left below the level's low bound are recycled, and each is reported as deleted.
+	/// </summary>
+	[Fact]
+	public void EachFloorRecycledBelowTheLowBoundIsReportedDeleted()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		LevelGenerator level = ((GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0]).LevelGenerator;
+		level.HighBound = 150f;
+		HostRun.Do("wait 0.1");
+		List<Floor> before = new List<Floor>(level.Floors);
+		List<Floor> deleted = new List<Floor>();
+		level.FloorDeleted += deleted.Add;
+		level.LowBound = 100f;
+		HostRun.Do("wait 0.1");
+
+		Assert.Equal(before.FindAll(pFloor => !level.Floors.Contains(pFloor)), deleted);
+		Assert.NotEmpty(deleted);
+	}
+
+	/// <summary>
+	/// A floor shaken once falls when the collapse reaches it after the shake.
+	/// </summary>
+	[Fact]
+	public void AFloorShakenOnceStillFallsLater()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		GameContext context = (GameContext)UnityEngine.Object.FindObjectsOfType(typeof(GameContext))[0];
+		Floor floor = System.Linq.Enumerable.First(context.LevelGenerator.Floors, pFloor => pFloor.OriginalLevel > 5 && pFloor.Width > 0f);
+		floor.Shake(0.5f, 0.2f);
+		HostRun.Do("wait 1");
+		floor.StartFalling();
+		HostRun.Do("wait 1.5");
+
+		Assert.True(floor.IsFalling);
 	}
 
 	[Fact]
