@@ -109,9 +109,9 @@ public class GamePseudoMenuState : MenuState
         if (IngameMusic.Length > 0)
         {
             int clip = _lastIngameMusicClip;
-            // Picks a clip other than the last one; with a single clip the loop is skipped and
-            // that clip repeats.
-            while (IngameMusic.Length > 1 && clip == _lastIngameMusicClip)
+            // Picks a clip other than the last one; a single clip is picked once and then
+            // repeats.
+            while (clip < 0 || (IngameMusic.Length > 1 && clip == _lastIngameMusicClip))
             {
                 clip = UnityEngine.Random.Range( 0, IngameMusic.Length );
             }
