@@ -11,7 +11,8 @@ using Xunit;
 /// over with the results chain and play again, the tutorial; with them the faults these jobs
 /// showed: no pause button in the first round, reward tokens recycled as they appeared, "play
 /// again" placing the player where the last round ended with the camera left behind, the line the
-/// tutorial started carried into the round. Then the rule the score rests on. A player who looks
+/// tutorial started carried into the round, a single in-round song never played, a stunt's
+/// speed-ups counted on from the last round. Then the rule the score rests on. A player who looks
 /// ahead (Climb) tilts the device; the level is laid out from a fixed seed.
 /// </summary>
 public class RoundFlowTests
@@ -337,6 +338,53 @@ public class RoundFlowTests
 		HostRun.Do("wait 3");
 		Assert.True(movement.Position.y > 0f);
 		Assert.True(context.IsGameRunning);
+	}
+
+	/// <summary>
+	/// With a single in-round song assigned, the first round plays it.
+	/// </summary>
+	[Fact]
+	public void ASingleInRoundSongPlaysInTheFirstRound()
+	{
+		HostRun.Start();
+		HostRun.Do("wait 3");
+		Profile.Stats.SessionsStarted = 1;
+		PlayerProfileRegistry.Instance.SaveProfiles();
+		HostRun.Start(HostRun.DataFolder);
+		HostRun.Do("wait 3");
+		AudioClip song = new AudioClip { name = "song", length = 60f };
+		Context.MenuStateCollection.transform.Find("Game").GetComponent<GamePseudoMenuState>().IngameMusic = new AudioClip[] { song };
+		HostRun.Do("press Play", "wait 1", "press Play", "wait 3");
+
+		AudioUnit music = Audio.GetAudioUnit("_music_");
+		Assert.NotNull(music);
+		Assert.Same(song, music.GetComponent<AudioSource>().clip);
+	}
+
+	/// <summary>
+	/// A stunt to reach a floor before the line's second speed-up, held over two rounds (as the
+	/// stunt manager holds it): the speed-ups of the first round don't count in the second, where
+	/// the floor reached after one speed-up completes it.
+	/// </summary>
+	[Fact]
+	public void AFloorBeforeTheCollapseStuntCountsEachRoundsSpeedUpsAfresh()
+	{
+		StartRound(1);
+		GameContext context = Context;
+		ReachFloorBeforeCollapseStunt stunt = new GameObject("Stunt").AddComponent<ReachFloorBeforeCollapseStunt>();
+		stunt.FloorToReach = 3;
+		stunt.CollapseIndex = 2;
+		stunt.StartGame(context);
+		context.GameStarting += () => stunt.StartGame(context);
+		context.RisingDeathLine.IncreaseDifficulty();
+		context.RisingDeathLine.IncreaseDifficulty();
+		Assert.Contains("state: Start", Go("press Pause", "press Quit", "wait 1"));
+
+		HostRun.Do("press Play", "wait 1", "press Play", "wait 3");
+		context.RisingDeathLine.IncreaseDifficulty();
+		Climb(10, () => context.HighestFloorLevelThisRound >= 3);
+		Assert.True(context.HighestFloorLevelThisRound >= 3);
+		Assert.True(stunt.IsCompleted);
 	}
 
 	/// <summary>
