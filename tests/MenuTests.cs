@@ -9,8 +9,8 @@ using Xunit;
 /// The menus through the host's scenes (jobs 3 to 7, the language and quitting), then the faults
 /// found in the rules they rest on: the daily reward kept over a restart, the lifetime cap of
 /// returning-player coins, powerup upgrades past the first level, forced boosters in a combination,
-/// Back after a stunt cashed in from the shop, leaving the stunt cash-in early, and the buyout
-/// screen's coin counter.
+/// Back after a stunt cashed in from the shop, the stunts reloaded beside the old ones, leaving the
+/// stunt cash-in early, and the buyout screen's coin counter.
 /// </summary>
 public class MenuTests
 {
@@ -290,6 +290,20 @@ public class MenuTests
 		Go("press Play", "press Shop", "press ClothesTab", "press TOP HAT", "press BUY", "press Back", "wait 1");
 		Assert.Contains("state: BoosterSelect", Go("back", "back", "back", "back"));
 		Assert.Contains("state: Start", Go("press Back"));
+	}
+
+	/// <summary>
+	/// Reloading the stunts from the profile (as the start menu's reset does) leaves only the
+	/// reloaded ones under the stunt manager, none of the old ones beside them.
+	/// </summary>
+	[Fact]
+	public void ReloadingTheStuntsLeavesOnlyTheReloadedOnes()
+	{
+		StartWithCoins(0);
+		StuntManager manager = Context.StuntManager;
+		manager.Reload();
+		HostRun.Do("wait 0.1");
+		Assert.Equal(manager.ActiveStunts, manager.GetComponentsInChildren<Stunt>(true));
 	}
 
 	[Fact]

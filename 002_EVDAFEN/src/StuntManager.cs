@@ -80,6 +80,11 @@ public class StuntManager : MonoBehaviour
 
 	public void Reload()
 	{
+		foreach (Stunt stunt in _activeStunts)
+		{
+			stunt.Completed -= OnStuntCompleted;
+			Destroy(stunt.gameObject);
+		}
 		_activeStunts.Clear();
 		LoadActiveStuntsFromProfile();
 	}
