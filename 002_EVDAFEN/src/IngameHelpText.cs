@@ -50,6 +50,7 @@ public class IngameHelpText : MonoBehaviour
 		if( startHeight < obj.OriginalHeight)
 		{
 			Stop();
+			return;
 		}
 
 		// Shows only on a landing, never on a timer, and only once per game because isShowing is
