@@ -74,14 +74,14 @@ public class StuntNotification : MonoBehaviour
 			return;
 		}
 
-		_isShowingNotification = true;
-
 		// Get next notification
 		Stunt stunt = _queue[0];
 		_queue.RemoveAt(0);
 
 		// Ignore despite queueing while tutorial is running...
 		if(!GameContext.StuntManager.HasShownTutorial) return;
+
+		_isShowingNotification = true;
 
 		string stuntText = string.Empty;
 
