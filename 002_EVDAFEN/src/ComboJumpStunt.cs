@@ -12,6 +12,8 @@ public class ComboJumpStunt : Stunt
 
     protected override void OnGameStarted()
     {
+        _lastLevel = 0;
+        _streakLength = 0;
         _gameContext.Player.Movement.LandedOnFloor += OnLandedOnFloor;
     }
 
@@ -41,8 +43,8 @@ public class ComboJumpStunt : Stunt
                 _streakLength = 0;
             }
 
-            // Starts at 0 each object life, so the first landing counts only if its level equals
-            // the interval.
+            // Starts at 0 each game, so the first landing counts only if its level equals the
+            // interval.
             _lastLevel = pFloor.OriginalLevel;
         }
     }

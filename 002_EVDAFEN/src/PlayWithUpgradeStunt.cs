@@ -20,6 +20,7 @@ public class PlayWithUpgradeStunt : Stunt
     {
         foreach(var neededUpgrade in NeededUpgrades)
         {
+            neededUpgrade.HasPickedUp = false;
             // Any upgrade below its level ends the check, and no pickup handler is hooked.
             if(PlayerProfileRegistry.Instance.ActiveProfile.UpgradeInventory.GetLevel(neededUpgrade.Upgrade) < neededUpgrade.MinimumLevel)
             {
@@ -48,8 +49,8 @@ public class PlayWithUpgradeStunt : Stunt
             {
                 if(neededUpgrade.Upgrade == pPickup)
                 {
-                    // The flag lives on the shared config object, so it persists past the round
-                    // and is never reset here.
+                    // The flag is cleared at each game start, so every pickup must come in the
+                    // same round.
                     neededUpgrade.HasPickedUp = true;
                 }
             }

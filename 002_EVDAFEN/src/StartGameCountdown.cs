@@ -77,6 +77,7 @@ public class StartGameCountdown : MonoBehaviour
 		CancelInvoke("ShowReady");
 		CancelInvoke("ShowGo");
 		CancelInvoke("StartGame");
+		GameContext.PauseChanged -= OnPauseChanged;
 
 		Remove();
 
