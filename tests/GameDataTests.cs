@@ -100,8 +100,9 @@ public class GameDataTests
 			RestartGame(false);
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-			Assert.InRange(saved, now - 60, now);
-			Assert.InRange(PlayerProfileRegistry.Instance.ActiveProfile.TimeSinceLastSession, TimeSpan.Zero, TimeSpan.FromMinutes(1));
+			// The saved time is rounded to the nearest second.
+			Assert.InRange(saved, now - 60, now + 1);
+			Assert.InRange(PlayerProfileRegistry.Instance.ActiveProfile.TimeSinceLastSession, TimeSpan.FromSeconds(-1), TimeSpan.FromMinutes(1));
 		}
 		finally
 		{
