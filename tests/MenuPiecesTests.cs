@@ -309,37 +309,26 @@ public class MenuPiecesTests
 	}
 
 	/// <summary>
-	/// A menu's shine (SimpleSun) faded out and then in at once is shown again.
+	/// A menu's shine (SimpleSun) and the settings' shine (NewSun), faded out and then in at once,
+	/// are shown again.
 	/// </summary>
 	[Fact]
-	public void ASimpleSunFadedOutThenInAtOnceIsShown()
+	public void SunsFadedOutThenInAtOnceAreShown()
 	{
 		EngineHost.Reset();
 		GameObject lObject = new GameObject("Shine");
 		lObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(string.Empty);
-		SimpleSun lSun = lObject.AddComponent<SimpleSun>();
+		SimpleSun lSimpleSun = lObject.AddComponent<SimpleSun>();
+		NewSun lNewSun = new GameObject("Shine").AddComponent<NewSun>();
 		EngineHost.Step();
 
-		lSun.FadeOut(0f);
-		lSun.FadeIn(0f);
+		lSimpleSun.FadeOut(0f);
+		lSimpleSun.FadeIn(0f);
+		lNewSun.FadeOut(0f);
+		lNewSun.FadeIn(0f);
 		EngineHost.Step();
 		Assert.True(lObject.renderer.enabled);
-	}
-
-	/// <summary>
-	/// The settings' shine (NewSun) faded out and then in at once is shown again.
-	/// </summary>
-	[Fact]
-	public void ANewSunFadedOutThenInAtOnceIsShown()
-	{
-		EngineHost.Reset();
-		NewSun lSun = new GameObject("Shine").AddComponent<NewSun>();
-		EngineHost.Step();
-
-		lSun.FadeOut(0f);
-		lSun.FadeIn(0f);
-		EngineHost.Step();
-		Assert.True(lSun.renderer.enabled);
+		Assert.True(lNewSun.renderer.enabled);
 	}
 
 	/// <summary>
