@@ -504,8 +504,7 @@ namespace JSON
 		}
 
         /// <summary>
-        /// Elements pass through the implicit conversions. An int goes through float first, so
-        /// 16777217 is stored as 16777216.
+        /// Elements pass through the implicit conversions.
         /// </summary>
         public static JValue FromEnumerable(IEnumerable<int> pValue)
         {
