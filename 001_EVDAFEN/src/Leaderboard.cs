@@ -102,7 +102,7 @@ namespace EVDAFEN
             }
 
             // Should return 0 if highscore, MaxValue if lowscore
-            return (int)ScoreSortDirection == (int)SortDirection.HighToLow ? 0 : int.MaxValue;
+            return ScoreSortDirection == SortDirection.HighToLow ? 0 : int.MaxValue;
         }
 
         private void SortAndTruncate()
