@@ -97,8 +97,7 @@ namespace EVDAFEN
                 return 0;
             }
 
-            int asInt = int.Parse(asString);
-            return asInt;
+            return int.Parse(asString);
         }
 
         public float GetFloat(string id)
@@ -109,8 +108,7 @@ namespace EVDAFEN
                 return 0.0f;
             }
 
-            float asFloat = float.Parse(asString);
-            return asFloat;
+            return float.Parse(asString);
         }
 
         public bool GetBool(string id)

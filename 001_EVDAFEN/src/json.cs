@@ -792,8 +792,7 @@ namespace JSON
 
 		public static implicit operator float(JValue pValue)
 		{
-			var dbl = (double)pValue;
-			return (float)dbl;
+			return (float)(double)pValue;
 		}
 
 		/// <summary>
