@@ -167,9 +167,9 @@ namespace EVDAFEN
 
         private void SaveValue(string pKey)
         {
-			string s = string.Format("{0}{1}{2}", secretKey, pKey, _variables[pKey]);
-			string hashkey = EVDAFEN.HashUtility.MD5Sum(s);
-            PlayerPrefs.SetString(GetSaveKey(pKey), hashkey + "|" + _variables[pKey]);
+			string hashInput = string.Format("{0}{1}{2}", secretKey, pKey, _variables[pKey]);
+			string hash = EVDAFEN.HashUtility.MD5Sum(hashInput);
+            PlayerPrefs.SetString(GetSaveKey(pKey), hash + "|" + _variables[pKey]);
         }
 
         private void Load()
@@ -190,27 +190,27 @@ namespace EVDAFEN
                 {
                     if (PlayerPrefs.HasKey(GetSaveKey(key)))
                     {
-                        string HashedAndValue = PlayerPrefs.GetString(GetSaveKey(key));
+                        string hashAndValue = PlayerPrefs.GetString(GetSaveKey(key));
 
-                        string savedhashkey;
+                        string savedHash;
                         string value;
-                        string computedHashKey;
-                        int separatorIndex = HashedAndValue.IndexOf('|');
+                        string computedHash;
+                        int separatorIndex = hashAndValue.IndexOf('|');
                         if (separatorIndex > 0)
                         {
-                            savedhashkey = HashedAndValue.Substring(0, separatorIndex);
-                            value = HashedAndValue.Substring(separatorIndex + 1);
-                            string s = string.Format("{0}{1}{2}", secretKey, key, value);
-                            computedHashKey = EVDAFEN.HashUtility.MD5Sum(s);
+                            savedHash = hashAndValue.Substring(0, separatorIndex);
+                            value = hashAndValue.Substring(separatorIndex + 1);
+                            string hashInput = string.Format("{0}{1}{2}", secretKey, key, value);
+                            computedHash = EVDAFEN.HashUtility.MD5Sum(hashInput);
                         }
                         else
                         {
-                            savedhashkey = string.Empty;
-                            computedHashKey = string.Empty;
-                            value = HashedAndValue;
+                            savedHash = string.Empty;
+                            computedHash = string.Empty;
+                            value = hashAndValue;
                         }
 
-                        if (computedHashKey == savedhashkey)
+                        if (computedHash == savedHash)
                         {
                             // Assume success - the data found matches the encryption at the save location
                             _variables.Add(key, value);
