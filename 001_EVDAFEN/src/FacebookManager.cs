@@ -244,11 +244,11 @@ namespace EVDAFEN
             // This can be null when login was started by Authorize with nothing queued.
             if (_pending == null)
                 return;
-            var pend = _pending;
+            var action = _pending;
             // _pending is cleared before TryPost, so a TryPost that throws or submits a new action
             // does not leave this one blocking the queue.
             _pending = null;
-            TryPost(pend);
+            TryPost(action);
         }
 
 		//------------------------------------------------------------

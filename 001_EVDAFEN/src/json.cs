@@ -56,9 +56,9 @@ namespace JSON
 			_type = Type.Object;
 		}
 
-		public JValue(List<JValue> pObject)
+		public JValue(List<JValue> pArray)
 		{
-			_value = pObject;
+			_value = pArray;
 			_type = Type.Array;
 		}
 

@@ -46,23 +46,23 @@ namespace EVDAFEN
 		{
 			get
 			{
-				GameObject findInstance = GameObject.Find("uFuga");
+				GameObject foundObject = GameObject.Find("uFuga");
 
-				if (findInstance != null)
+				if (foundObject != null)
 				{
-					_instance = findInstance.GetComponent<uFugaBehavior>();
+					_instance = foundObject.GetComponent<uFugaBehavior>();
 				}
 				else
 				{
 					if (_instance == null)
 					{
-						GameObject o = new GameObject("uFuga");
+						GameObject newObject = new GameObject("uFuga");
 
 						// Kept across scene loads so the name lookup above keeps finding the same
 						// object.
-						GameObject.DontDestroyOnLoad(o);
+						GameObject.DontDestroyOnLoad(newObject);
 
-						_instance = o.AddComponent(typeof(uFugaBehavior)) as uFugaBehavior;
+						_instance = newObject.AddComponent(typeof(uFugaBehavior)) as uFugaBehavior;
 						// The quit hook is attached only to objects created here, not to one found
 						// in the scene.
 						_instance.onApplicationQuit += onApplicationQuit;
