@@ -26,9 +26,9 @@ public class IngameHelpText : MonoBehaviour
 		GameContext.Player.Movement.PlacedOnFloor += OnPlacedOnFloor;
 	}
 
-	void OnPlacedOnFloor (Floor obj)
+	void OnPlacedOnFloor (Floor pFloor)
 	{
-		startHeight = obj.OriginalHeight;
+		startHeight = pFloor.OriginalHeight;
 		// Each placement and each game start adds the landing handler again; Stop removes only one
 		// subscription per call.
 		GameContext.Player.Movement.LandedOnFloor += OnLandedOnFloor;
@@ -43,11 +43,11 @@ public class IngameHelpText : MonoBehaviour
 		GameContext.Player.Movement.LandedOnFloor += OnLandedOnFloor;
 	}
 
-	void OnLandedOnFloor (Floor obj)
+	void OnLandedOnFloor (Floor pFloor)
 	{
 		// Comparison uses the floor's original height, so moving floors are judged by where they
 		// started.
-		if( startHeight < obj.OriginalHeight)
+		if( startHeight < pFloor.OriginalHeight)
 		{
 			Stop();
 			return;

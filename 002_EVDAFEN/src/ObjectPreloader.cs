@@ -35,14 +35,14 @@ public class ObjectPreloader : MonoBehaviour
 		_preloadContainer.camera.depth=-100;		// Don't draw
 		
 		// Add all the game objects, preload them
-		foreach(var go in GameObjects)
+		foreach(var prefab in GameObjects)
 		{
 			// Spawned 10 units forward, which puts the instances in front of the container's
 			// camera.
-			var newPrefab=(GameObject)Instantiate(go,Vector3.forward*10,Quaternion.identity);
-			newPrefab.transform.parent=_preloadContainer.transform;
+			var instance=(GameObject)Instantiate(prefab,Vector3.forward*10,Quaternion.identity);
+			instance.transform.parent=_preloadContainer.transform;
 
-			foreach(Transform child in newPrefab.transform)
+			foreach(Transform child in instance.transform)
 				child.localPosition=Vector3.zero;
 		}
 
@@ -50,11 +50,11 @@ public class ObjectPreloader : MonoBehaviour
 		_preloadContainer.transform.position=Vector3.right*-500;
 
 		// Preload particle system stuff
-		foreach(var pSystem in ParticleSystems)
+		foreach(var spec in ParticleSystems)
 		{
-			if (pSystem.ParticleSystem!=null && pSystem.Count>0)
+			if (spec.ParticleSystem!=null && spec.Count>0)
 			{
-				ParticleBurstManager.Instance.Preload(pSystem.ParticleSystem,pSystem.Count);
+				ParticleBurstManager.Instance.Preload(spec.ParticleSystem,spec.Count);
 			}
 		}
 	}

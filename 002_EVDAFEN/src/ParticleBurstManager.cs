@@ -61,9 +61,9 @@ public sealed class ParticleBurstManager : MonoBehaviour
 
 			// Force bursts that were triggered to actually fire in order to activate systems
 			while (data.PendingStageTwo.First != null) {
-				ParticleSystem pSys = data.PendingStageTwo.First.Value;
-				pSys.gameObject.SetActive(true);
-				data.InUse.AddFirst(pSys);
+				ParticleSystem system = data.PendingStageTwo.First.Value;
+				system.gameObject.SetActive(true);
+				data.InUse.AddFirst(system);
 				data.PendingStageTwo.RemoveFirst();
 			}
  

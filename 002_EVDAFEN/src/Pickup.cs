@@ -244,8 +244,8 @@ public abstract class Pickup : MonoBehaviour
                 else if (Lifetime >= timeout - 3.0f)
                 {
                     // Toggles at 15 Hz, which gives 7.5 blinks per second.
-                    bool isTransparent = (int)(Lifetime * 15.0f) % 2 == 0;
-                    this.transform.SetVisibleRecursively(isTransparent);
+                    bool isVisible = (int)(Lifetime * 15.0f) % 2 == 0;
+                    this.transform.SetVisibleRecursively(isVisible);
                 }
             }
         }
