@@ -192,16 +192,16 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 	void Start()
 	{
 		// Pre-cache any referenced skins
-		foreach(string s in PreloadTowerSkins)
+		foreach(string skinId in PreloadTowerSkins)
 		{
-			_pieceGeneratorCache.Get(_towerSkinLoader.GetSkin(s));
+			_pieceGeneratorCache.Get(_towerSkinLoader.GetSkin(skinId));
 		}
 		
 		// One pooling generator per special skin; Add throws if the same skin appears twice in the
 		// static assets.
-		foreach(FloorSkin s in StaticAssets.SpecialFloorSkins)
+		foreach(FloorSkin skin in StaticAssets.SpecialFloorSkins)
 		{
-			_specialFloorGenerators.Add(s, new EVDAFEN.PoolingFloorGenerator(StaticAssets, s));
+			_specialFloorGenerators.Add(skin, new EVDAFEN.PoolingFloorGenerator(StaticAssets, skin));
 		}	
 	}
 	
@@ -228,16 +228,16 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 	{
 		if(_isStarted)
 		{
-			float t = Time.realtimeSinceStartup;
+			float startTime = Time.realtimeSinceStartup;
 			// The time taken is measured but nothing is done with the result.
-			bool ret = GenerateToHeight(_highBound);
-			if(Time.realtimeSinceStartup - t > 0.001)
+			bool hasReachedHighBound = GenerateToHeight(_highBound);
+			if(Time.realtimeSinceStartup - startTime > 0.001)
 			{
 			}
 			
 			// Recycling and AllFloorsReady wait until both floors and background have reached the
 			// high bound, so listeners never see a partially built range.
-			if(ret)
+			if(hasReachedHighBound)
 			{
 				RecycleBelowHeight(_lowBound);
 				
@@ -334,18 +334,18 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 		
 		while(_backgrounds.Count > 0 && _backgrounds.First.Value.transform.localPosition.y < pHeight)
 		{
-			BackgroundPiece f = _backgrounds.First.Value;
+			BackgroundPiece background = _backgrounds.First.Value;
 			// Looks up the generator by the tile's own height, because the skin can change between
 			// height ranges and the tile must go back to the pool it came from.
-			EVDAFEN.TowerPieceGenerator pg = GetPieceGeneratorForHeight(f.transform.localPosition.y);
-			if(pg != null)
+			EVDAFEN.TowerPieceGenerator pieceGenerator = GetPieceGeneratorForHeight(background.transform.localPosition.y);
+			if(pieceGenerator != null)
 			{
-				pg.RecycleBackground(f);
+				pieceGenerator.RecycleBackground(background);
 			}
 			else
 			{
 				Debug.LogWarning("Failed to find generator to recycle background item; discarding it instead");
-				Destroy(f.gameObject);
+				Destroy(background.gameObject);
 			}
 			
 			// Remove from linked list
@@ -361,18 +361,18 @@ public class LevelGenerator : MonoBehaviour, EVDAFEN.IFloorProvider
 	/// </returns>
 	protected bool GenerateBackground()
 	{
-		EVDAFEN.TowerPieceGenerator pg = GetPieceGeneratorForHeight(_nextBackgroundHeight);
+		EVDAFEN.TowerPieceGenerator pieceGenerator = GetPieceGeneratorForHeight(_nextBackgroundHeight);
 		// As on the floor path, a skin not loaded yet returns false and the height is retried.
-		if(pg == null)
+		if(pieceGenerator == null)
 		{
 			return false;
 		}
-		BackgroundPiece p = pg.GenerateBackground();
-		float thisBackgroundHeight = pg.Skin.BackgroundSegmentHeight;
+		BackgroundPiece background = pieceGenerator.GenerateBackground();
+		float thisBackgroundHeight = pieceGenerator.Skin.BackgroundSegmentHeight;
 
 		// A null tile leaves _nextBackgroundHeight unchanged, so that height is retried on a later
 		// frame.
-		if(!AddBackgroundTile(p))
+		if(!AddBackgroundTile(background))
 		{
 			return false;
 		}
