@@ -108,17 +108,17 @@ public class GamePseudoMenuState : MenuState
 	{
         if (IngameMusic.Length > 0)
         {
-            int clip = _lastIngameMusicClip;
+            int clipIndex = _lastIngameMusicClip;
             // Picks a clip other than the last one; a single clip is picked once and then
             // repeats.
-            while (clip < 0 || (IngameMusic.Length > 1 && clip == _lastIngameMusicClip))
+            while (clipIndex < 0 || (IngameMusic.Length > 1 && clipIndex == _lastIngameMusicClip))
             {
-                clip = UnityEngine.Random.Range( 0, IngameMusic.Length );
+                clipIndex = UnityEngine.Random.Range( 0, IngameMusic.Length );
             }
             
-            Audio.PlayMusic( IngameMusic[clip] );
+            Audio.PlayMusic( IngameMusic[clipIndex] );
             
-            _lastIngameMusicClip = clip;
+            _lastIngameMusicClip = clipIndex;
         }
 	}
 

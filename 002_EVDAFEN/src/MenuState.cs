@@ -97,11 +97,11 @@ public abstract class MenuState : MonoBehaviour
 	protected float TweenOutBistates()
 	{
 	    var totalWaitTime = 0f;
-	    foreach( var t in GetComponentsInChildren<TransformBistate>() )
+	    foreach( var bistate in GetComponentsInChildren<TransformBistate>() )
 	    {
-	        if( ! t.ManualControl )
+	        if( ! bistate.ManualControl )
 	        {
-	            totalWaitTime = Mathf.Max( totalWaitTime, t.TweenOut() );
+	            totalWaitTime = Mathf.Max( totalWaitTime, bistate.TweenOut() );
 	        }
 	    }
 	    
@@ -111,11 +111,11 @@ public abstract class MenuState : MonoBehaviour
 	protected float TweenInBistates()
 	{
 	    var totalWaitTime = 0f;
-	    foreach( var t in GetComponentsInChildren<TransformBistate>() )
+	    foreach( var bistate in GetComponentsInChildren<TransformBistate>() )
 	    {
-	        if( ! t.ManualControl )
+	        if( ! bistate.ManualControl )
 	        {
-	            totalWaitTime = Mathf.Max( totalWaitTime, t.TweenIn() );
+	            totalWaitTime = Mathf.Max( totalWaitTime, bistate.TweenIn() );
 	        }
 	    }
 	    
