@@ -73,7 +73,7 @@ public class IngameHelpText : MonoBehaviour
 		isShowing = true;
 		tween.TweenIn();
 
-		tk2dTextMesh text = gameObject.GetComponentInChildren<tk2dTextMesh>() as tk2dTextMesh;
+		tk2dTextMesh text = gameObject.GetComponentInChildren<tk2dTextMesh>();
 		if(text != null){
 			// Touch players get the "_touch" variant of the string id.
 			text.text = LanguageManager.Instance.GetText("tu_tutorial_3"+ (PlayerProfileRegistry.Instance.ActiveProfile.UseTouchControl ? "_touch":string.Empty));

@@ -19,10 +19,8 @@ public class LookAtCreditsStunt : Stunt
 
         if(started.HasValue)
         {
-            DateTime startedTime = started.Value;
-
             // Done if the credits screen was seen after this goal began.
-            if(startedTime < PlayerProfileRegistry.Instance.ActiveProfile.LastTimeSeenCreditsScreen)
+            if(started.Value < PlayerProfileRegistry.Instance.ActiveProfile.LastTimeSeenCreditsScreen)
             {
                 Complete();
             }

@@ -62,8 +62,7 @@ public class MyStuffFoldoutList : FoldoutList {
 	}
 
 	public ShopItemPanel AddLevelItem(string pIconId, string pCaption, string pDescription) {
-		ShopItemPanel lPanel = InternalAddItemPanel(pIconId, pCaption, pDescription);
-		return lPanel;
+		return InternalAddItemPanel(pIconId, pCaption, pDescription);
 	}
 
 	protected ShopItemPanel InternalAddItemPanel(string pIconId, string pCaption, string pDescription) {

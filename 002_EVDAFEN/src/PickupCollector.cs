@@ -109,7 +109,7 @@ public class PickupCollector : MonoBehaviour
 
 		// Taking a pickup can change the lists, so the ones in reach are found first.
 		_inReach.Clear();
-		foreach (Pickup pickup in ((IPickupProvider)context.PickupGenerator).Pickups)
+		foreach (Pickup pickup in context.PickupGenerator.Pickups)
 		{
 			if (pickup != null && pickup.CanBeTaken && DistanceToPath(pickup.transform.position, from, centre) <= pickup.CollisionRadius)
 			{
