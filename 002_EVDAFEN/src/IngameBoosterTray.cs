@@ -26,7 +26,6 @@ public class IngameBoosterTray : MonoBehaviour {
 			tk2dSprite lIcon = Instantiate(IconPrefab) as tk2dSprite;
 			lIcon.spriteId = lIcon.collection.GetSpriteIdByName(lMetadata.IconSmallName);
 			lIcon.transform.parent = transform;
-			// Add throws if EnabledBoosters lists the same id twice.
 			_activeIcons.Add(lId, lIcon);
 		}
 		
