@@ -445,7 +445,7 @@ public class PickupGenerator : MonoBehaviour, IPickupProvider
 
         int floor = this._towerLayout.GetFloorLevelAtHeight(pPosition.y);
 
-        double trippleProbability = 0;
+        double tripleProbability = 0;
         double doubleProbability = 0;
 
         if (floor >= data.DoubleMinimumFloor)
@@ -454,7 +454,7 @@ public class PickupGenerator : MonoBehaviour, IPickupProvider
         }
         if (floor >= data.TripleMinimumFloor)
         {
-            trippleProbability = data.TripleProbability;
+            tripleProbability = data.TripleProbability;
         }
 
         int value = 0;
@@ -462,11 +462,11 @@ public class PickupGenerator : MonoBehaviour, IPickupProvider
 
         // A single roll decides the value. With triple 0.1 and double 0.2, rolls below 0.1 give 3,
         // below 0.3 give 2, and the rest give 1.
-        if (random < trippleProbability)
+        if (random < tripleProbability)
         {
             value = 3;
         }
-        else if (random < trippleProbability + doubleProbability)
+        else if (random < tripleProbability + doubleProbability)
         {
             value = 2;
         }
@@ -539,13 +539,13 @@ public class PickupGenerator : MonoBehaviour, IPickupProvider
         if (_coinPool != null && _coinPool.CanTake && pFloor.OriginalLevel >= _generateCoinsOnNextFloor)
         {
             // The formation is centered horizontally on the floor, 1.4 above it.
-            Vector2 height = new Vector2((pFloor.Left + pFloor.Right) / 2f, pFloor.Height + 1.4f);
+            Vector2 formationCenter = new Vector2((pFloor.Left + pFloor.Right) / 2f, pFloor.Height + 1.4f);
             CoinFormation coinFormation;
             if (_towerLayout.GetCoinFormationForFloor(pFloor, out coinFormation))
             {
-                foreach (Vector2 vector2 in coinFormation.Positions)
+                foreach (Vector2 offset in coinFormation.Positions)
                 {
-                    GenerateCoin(height + vector2);
+                    GenerateCoin(formationCenter + offset);
                 }
             }
 

@@ -175,7 +175,7 @@ public class RewardTokenCashinMenuState : MenuState
   private void GiveReward(RewardTokenDatabase.Reward pReward)
   {
     var lm = EVDAFEN.LanguageManager.Instance;
-    var str = string.Empty;
+    var rewardText = string.Empty;
     
     var doShowIcon = true;
     var doPlaySound = true;
@@ -187,7 +187,7 @@ public class RewardTokenCashinMenuState : MenuState
           // ItemIdOrCount holds a number for Coins and BonusRewardTokens and an item id for
           // boosters. A non-numeric value throws FormatException.
           var coins = int.Parse(pReward.ItemIdOrCount);
-          str = lm.GetText(pReward.ItemStringId, coins);
+          rewardText = lm.GetText(pReward.ItemStringId, coins);
           
           ItemIcon.SwitchCollectionAndSprite(pReward.IconCollection, pReward.IconCollection.GetSpriteIdByName(pReward.IconId));
           EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.GiveCoins(coins);
@@ -197,7 +197,7 @@ public class RewardTokenCashinMenuState : MenuState
       case RewardTokenDatabase.RewardType.BonusRewardTokens:
         {
           var tokens = int.Parse(pReward.ItemIdOrCount);
-          str = lm.GetText(pReward.ItemStringId, tokens);
+          rewardText = lm.GetText(pReward.ItemStringId, tokens);
           
           ItemIcon.SwitchCollectionAndSprite(pReward.IconCollection, pReward.IconCollection.GetSpriteIdByName(pReward.IconId));
           // Adding tokens here extends the current session. The tap-to-continue check then offers
@@ -209,7 +209,7 @@ public class RewardTokenCashinMenuState : MenuState
         }
       case RewardTokenDatabase.RewardType.Booster:
         {
-          str = lm.GetText(pReward.ItemStringId);
+          rewardText = lm.GetText(pReward.ItemStringId);
           
           ItemIcon.SwitchCollectionAndSprite(pReward.IconCollection, pReward.IconCollection.GetSpriteIdByName(pReward.IconId));
           EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.BoosterInventory.GiveForcedUseBoosters(pReward.ItemIdOrCount, 1);
@@ -218,7 +218,7 @@ public class RewardTokenCashinMenuState : MenuState
         }
       case RewardTokenDatabase.RewardType.InstantKickback:
         {
-          str = lm.GetText(pReward.ItemStringId);
+          rewardText = lm.GetText(pReward.ItemStringId);
           
           ItemIcon.SwitchCollectionAndSprite(pReward.IconCollection, pReward.IconCollection.GetSpriteIdByName(pReward.IconId));
           EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.BoosterInventory.GiveForcedUseBoosters(pReward.ItemIdOrCount, 1);
@@ -232,14 +232,14 @@ public class RewardTokenCashinMenuState : MenuState
           // When every collectible is owned, the player gets nothing, with no icon and no sound.
           if(collectible == null)
           {
-            str = lm.GetText("rt_reward_nothing");
+            rewardText = lm.GetText("rt_reward_nothing");
             
             doShowIcon = false;
             doPlaySound = false;
           }
           else
           {
-            str = lm.GetText(pReward.ItemStringId);
+            rewardText = lm.GetText(pReward.ItemStringId);
           
             ItemIcon.SwitchCollectionAndSprite(pReward.IconCollection, pReward.IconCollection.GetSpriteIdByName(collectible.RewardTokenIconId));
             EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.CollectibleInventory.GiveCollectible(collectible.Id);
@@ -248,7 +248,7 @@ public class RewardTokenCashinMenuState : MenuState
         }
       default:
         {
-          str = lm.GetText("rt_reward_nothing");
+          rewardText = lm.GetText("rt_reward_nothing");
 
           doShowIcon = false;
           break;
@@ -263,7 +263,7 @@ public class RewardTokenCashinMenuState : MenuState
     
     Debug.Log("Reward " + pReward.Type + " " + pReward.ItemIdOrCount + " " + pReward.ItemStringId);
     
-    ItemNameText.text = str.ToUpper();
+    ItemNameText.text = rewardText.ToUpper();
     ItemNameText.Commit();
     ItemNameText.GetComponent<TransformBistate>().TweenIn();
 
@@ -298,11 +298,11 @@ public class RewardTokenCashinMenuState : MenuState
 
   private bool OwnAllButSelf(string selfId, string[] ids)
   {
-    var colInv = EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.CollectibleInventory;
+    var inventory = EVDAFEN.PlayerProfileRegistry.Instance.ActiveProfile.CollectibleInventory;
     
     foreach(var id in ids)
     {
-      if(selfId != id && colInv.HasCollectible(id) == false)
+      if(selfId != id && inventory.HasCollectible(id) == false)
       {
         return false;
       }

@@ -47,7 +47,7 @@ public class RewardTokenMovement : MonoBehaviour
             float sineFactor = Mathf.Min(timeSinceStart * 0.5f, 1.0f);
 
             // Requires the pickup to have a GameContext with a player while active.
-            Vector2 player_pos = _myPickup.GameContext.Player.Movement.Position;
+            Vector2 playerPosition = _myPickup.GameContext.Player.Movement.Position;
 
             _myTransform.localPosition = new Vector3
             (
@@ -58,7 +58,7 @@ public class RewardTokenMovement : MonoBehaviour
 
             // Once the token is more than 9 units above the player it decelerates at 60 per
             // second, never dropping below VerticalSpeed.
-            if (_myTransform.localPosition.y > player_pos.y + 9.0f)
+            if (_myTransform.localPosition.y > playerPosition.y + 9.0f)
             {
                 _actualVerticalSpeed = Mathf.Max(VerticalSpeed, _actualVerticalSpeed - 60.0f * Time.deltaTime);
             }
