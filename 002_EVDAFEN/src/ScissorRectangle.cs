@@ -17,34 +17,34 @@ public class ScissorRectangle: MonoBehaviour
 		// by about 1.78.
 		float orthoScale = pScale * Screen.width/Screen.height;
 
-		Rect clampedRectangle = new Rect(0.5f + (pRectangle.x-0.5f) / orthoScale, 0.5f + (pRectangle.y-0.5f) / pScale,
+		Rect scaledRectangle = new Rect(0.5f + (pRectangle.x-0.5f) / orthoScale, 0.5f + (pRectangle.y-0.5f) / pScale,
 			                           pRectangle.width / orthoScale, pRectangle.height / pScale);
 
 		// The clamped copy keeps the viewport inside 0..1; the camera rect still gets the
 		// unclamped one.
-		Rect eMyClampedRectangle = clampedRectangle;
-		if(eMyClampedRectangle.x < 0.0f)
+		Rect clampedRectangle = scaledRectangle;
+		if(clampedRectangle.x < 0.0f)
 		{
-			eMyClampedRectangle.width += eMyClampedRectangle.x;
-			eMyClampedRectangle.x = 0.0f;
+			clampedRectangle.width += clampedRectangle.x;
+			clampedRectangle.x = 0.0f;
 		}
-		if(eMyClampedRectangle.y < 0.0f)
+		if(clampedRectangle.y < 0.0f)
 		{
-			eMyClampedRectangle.height += eMyClampedRectangle.y;
-			eMyClampedRectangle.y = 0.0f;
+			clampedRectangle.height += clampedRectangle.y;
+			clampedRectangle.y = 0.0f;
 		}
-		eMyClampedRectangle.width = Mathf.Min(1.0f - eMyClampedRectangle.x, eMyClampedRectangle.width);
-		eMyClampedRectangle.height = Mathf.Min(1.0f - eMyClampedRectangle.y, eMyClampedRectangle.height);
+		clampedRectangle.width = Mathf.Min(1.0f - clampedRectangle.x, clampedRectangle.width);
+		clampedRectangle.height = Mathf.Min(1.0f - clampedRectangle.y, clampedRectangle.height);
 		
 		// Reads the projection for the full viewport so the crop is applied to the unscaled
 		// matrix.
 		pCamera.rect = new Rect(0f, 0f, 1f, 1f);
 		pCamera.ResetProjectionMatrix();
 		Matrix4x4 orthoMatrix = pCamera.projectionMatrix;
-		pCamera.rect = clampedRectangle;
+		pCamera.rect = scaledRectangle;
 		
-		Matrix4x4 matrixScale = Matrix4x4.TRS(new Vector3(1 / eMyClampedRectangle.width - 1, 1 / eMyClampedRectangle.height - 1, 0f), Quaternion.identity, new Vector3(1 / eMyClampedRectangle.width, 1 / eMyClampedRectangle.height, 1f));
-		Matrix4x4 matrixTranslate = Matrix4x4.TRS(new Vector3(-eMyClampedRectangle.x * 2 / eMyClampedRectangle.width, -eMyClampedRectangle.y * 2 / eMyClampedRectangle.height, 0f), Quaternion.identity, Vector3.one);
+		Matrix4x4 matrixScale = Matrix4x4.TRS(new Vector3(1 / clampedRectangle.width - 1, 1 / clampedRectangle.height - 1, 0f), Quaternion.identity, new Vector3(1 / clampedRectangle.width, 1 / clampedRectangle.height, 1f));
+		Matrix4x4 matrixTranslate = Matrix4x4.TRS(new Vector3(-clampedRectangle.x * 2 / clampedRectangle.width, -clampedRectangle.y * 2 / clampedRectangle.height, 0f), Quaternion.identity, Vector3.one);
 		
 		// Scales and shifts the projection so content keeps its screen position while only the
 		// rectangle is drawn.
