@@ -47,11 +47,11 @@ public class RankProgress : MonoBehaviour
 		_meterWidth = -ProgressSprite.transform.localPosition.x * 2f;
 	}
 	
-	public void SetProgressFromPoints(int StuntPoints, int pLevel, int pRank, RankDatabase RankDatabase)
+	public void SetProgressFromPoints(int pStuntPoints, int pLevel, int pRank, RankDatabase pRankDatabase)
 	{
-		_rankDatabase = RankDatabase;
+		_rankDatabase = pRankDatabase;
 		_playerLevel[From] = pLevel;
-		_progress[From] = GetProgressFromPoints(StuntPoints, pLevel, pRank, RankDatabase);
+		_progress[From] = GetProgressFromPoints(pStuntPoints, pLevel, pRank, pRankDatabase);
 		
 		SetProgress(_progress[From]);
 		BarOverlayMaterial.color = new Color(1f, 1f, 1f, 0f);
@@ -65,36 +65,36 @@ public class RankProgress : MonoBehaviour
 	/// thresholds 100 and 200 and 150 points at level 1 that gives 1.5. A negative level skips the
 	/// fraction and returns the level itself.
 	/// </summary>
-	public float GetProgressFromPoints(int StuntPoints, int pLevel, int pRank, RankDatabase RankDatabase)
+	public float GetProgressFromPoints(int pStuntPoints, int pLevel, int pRank, RankDatabase pRankDatabase)
 	{
-		float pProgress = 0f;
+		float progress = 0f;
 		if(pLevel >= 0)
  		{
- 			int pXp1	 = 0;
+ 			int previousXp	 = 0;
  			if (pLevel > 0)
  			{
- 				pXp1 = RankDatabase.GetXpToLevelUpFromLevel(pLevel-1);
+ 				previousXp = pRankDatabase.GetXpToLevelUpFromLevel(pLevel-1);
  			}
- 			var pXp2 = RankDatabase.GetXpToLevelUpFromLevel(pLevel);
+ 			var nextXp = pRankDatabase.GetXpToLevelUpFromLevel(pLevel);
  			// Equal thresholds would divide by zero and give infinity or NaN.
- 			pProgress = (float)(StuntPoints - pXp1)/(float)(pXp2 - pXp1);
+ 			progress = (float)(pStuntPoints - previousXp)/(float)(nextXp - previousXp);
  		}
-		return pProgress + pLevel;
+		return progress + pLevel;
 	}
 	
 	/// <summary>
 	/// A zero duration jumps straight to the target on the next Update; a negative one never starts
 	/// the animation.
 	/// </summary>
-	public void AnimateTo(int StuntPoints, int pLevel, int pRank, float pDuration, RankDatabase RankDatabase)
+	public void AnimateTo(int pStuntPoints, int pLevel, int pRank, float pDuration, RankDatabase pRankDatabase)
 	{
 		_animationStart = Time.time;
 		_animationDuration = pDuration;
-		_rankDatabase = RankDatabase;
+		_rankDatabase = pRankDatabase;
 		
 		_playerLevel[To] = pLevel;
 		_playerRank[To] = pRank;
-		_progress[To] = GetProgressFromPoints(StuntPoints, pLevel, pRank, RankDatabase);
+		_progress[To] = GetProgressFromPoints(pStuntPoints, pLevel, pRank, pRankDatabase);
 		
 		StarParticles.Play(true);
 		// Star particles are keyed to spawn points from this call onward, so this must run before
@@ -175,12 +175,12 @@ public class RankProgress : MonoBehaviour
 		AnimateStarParticles();
 	}
 	
-	private void SetText(int pLevel, RankDatabase RankDatabase)
+	private void SetText(int pLevel, RankDatabase pRankDatabase)
 	{
 		EVDAFEN.LanguageManager lang = EVDAFEN.LanguageManager.Instance;
 		if(LevelNameText != null) 
 		{ 
-			string newText = lang.GetText(RankDatabase.GetLevelRankStringId(pLevel)).ToUpper();
+			string newText = lang.GetText(pRankDatabase.GetLevelRankStringId(pLevel)).ToUpper();
 			if(LevelNameText.text != newText)
 			{
 				LevelNameText.text = newText; 
@@ -204,11 +204,11 @@ public class RankProgress : MonoBehaviour
 		UpdateOverlay(scale);
 	}
 	
-	public void SetTextFromLevel(int pLevel, RankDatabase RankDatabase)
+	public void SetTextFromLevel(int pLevel, RankDatabase pRankDatabase)
 	{
 		_playerLevel[From] = pLevel;
 		_playerRank[From] = 0;
-		SetText(pLevel, RankDatabase);
+		SetText(pLevel, pRankDatabase);
 	}
 	
 	/// <summary>
@@ -259,13 +259,13 @@ public class RankProgress : MonoBehaviour
 			_meterOverlay.layer = ProgressSprite.gameObject.layer;
 			_meterOverlay.AddComponent<MeshRenderer>();
 			_meterOverlay.renderer.sharedMaterial = BarOverlayMaterial;
-			MeshFilter _meshFilter = _meterOverlay.AddComponent<MeshFilter>();
-			Mesh _mesh = new Mesh();
-			_mesh.vertices = ProgressSprite.GetComponent<MeshFilter>().sharedMesh.vertices;
-			_mesh.triangles = ProgressSprite.GetComponent<MeshFilter>().sharedMesh.triangles;
-			_mesh.uv = new Vector2[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
-			_mesh.colors = new Color[] { new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f), new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f) };
-			_meshFilter.sharedMesh = _mesh;
+			MeshFilter meshFilter = _meterOverlay.AddComponent<MeshFilter>();
+			Mesh mesh = new Mesh();
+			mesh.vertices = ProgressSprite.GetComponent<MeshFilter>().sharedMesh.vertices;
+			mesh.triangles = ProgressSprite.GetComponent<MeshFilter>().sharedMesh.triangles;
+			mesh.uv = new Vector2[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
+			mesh.colors = new Color[] { new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f), new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f) };
+			meshFilter.sharedMesh = mesh;
 		}
 		
 		_meterOverlay.transform.localScale = pScale;
