@@ -56,7 +56,7 @@ public class PowerupUpgradeCostData : ScriptableObject
             }
 
             // The current level doubles as the index of the next level's cost in UpgradeLevels.
-            int currentLevel = (int) pProfile.UpgradeInventory.GetLevel(powerupData.UpgradeId);
+            int currentLevel = pProfile.UpgradeInventory.GetLevel(powerupData.UpgradeId);
 
             // We're looking for fully upgraded combo powers, so skip basic combo powers
             if(!powerupData.isTowerUpgrade && startLevel == 0 && currentLevel == 1)

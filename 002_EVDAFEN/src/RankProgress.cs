@@ -142,7 +142,7 @@ public class RankProgress : MonoBehaviour
 			int animatedLevel = _playerLevel[From] + Mathf.FloorToInt((_playerLevel[To] - _playerLevel[From]) * animationPercent);
 			
 			SetProgress(animatedProgress);
-			SetText((int)animatedLevel, _rankDatabase);
+			SetText(animatedLevel, _rankDatabase);
 			
 			// Exact equality holds only if the curve evaluates to exactly 1 at its end; otherwise
 			// the animation never finishes.
