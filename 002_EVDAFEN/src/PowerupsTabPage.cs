@@ -49,7 +49,7 @@ public class PowerupsTabPage : TabPage
             return;
         }
 
-        LanguageManager LanguageManager = LanguageManager.Instance;
+        LanguageManager languageManager = LanguageManager.Instance;
 
         if (pData.UpgradeId == Upgrades.SubHeader)
         {
@@ -57,7 +57,7 @@ public class PowerupsTabPage : TabPage
             return;
         }
 
-        ShopItemPanel panel = this.InventoryList.AddLevelItem(pData.IconId, LanguageManager.GetText(pData.NameStringId), string.Empty);
+        ShopItemPanel panel = this.InventoryList.AddLevelItem(pData.IconId, languageManager.GetText(pData.NameStringId), string.Empty);
         panel.MaxLevel = pData.UpgradeLevels.Length;
         panel.ActionButtonClicked += OnBuyButtonClicked;
         panel.Extra = pData;

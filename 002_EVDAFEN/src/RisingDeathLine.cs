@@ -86,7 +86,7 @@ public class RisingDeathLine : MonoBehaviour
     protected bool _hasStopped;
 
     protected int _lastSection;
-    protected float _isPausedUntilTime;
+    protected float _pausedUntilTime;
     protected float _smoothedFloorCollapseOffset;
 
     private EVDAFEN.ScalarTweener _floorCollapseLineTweener = new EVDAFEN.ScalarTweener();
@@ -124,7 +124,7 @@ public class RisingDeathLine : MonoBehaviour
     }
 
     void PauseDeathLine() {
-        _isPausedUntilTime = Time.time + PauseTimeOnNewSection;
+        _pausedUntilTime = Time.time + PauseTimeOnNewSection;
     }
 
     void OnGameStarted() {
@@ -148,7 +148,7 @@ public class RisingDeathLine : MonoBehaviour
 
         _lastSection = 0;
 
-        _isPausedUntilTime = 0f;
+        _pausedUntilTime = 0f;
         
         SpeedFactor = 1f;
         
@@ -200,7 +200,7 @@ public class RisingDeathLine : MonoBehaviour
     void Update () {
         // Pausing stops the tweens, the difficulty timer and the rise, and the camera bound is not
         // updated.
-        bool isUpdatePaused = GameContext.IsPaused || _hasStopped || _isPausedUntilTime > Time.time;
+        bool isUpdatePaused = GameContext.IsPaused || _hasStopped || _pausedUntilTime > Time.time;
 
         if (!isUpdatePaused)
         {
@@ -262,7 +262,7 @@ public class RisingDeathLine : MonoBehaviour
             // that distance, instantly or smoothly.
             if (_hasStartedRising && _deathLineHeight < maxHeight)
             {
-                float dy = _deathLineHeight;
+                float previousHeight = _deathLineHeight;
 
                 if (MaximumHeightRubberbandFactor <= 0)
                     _deathLineHeight = maxHeight;
@@ -271,7 +271,7 @@ public class RisingDeathLine : MonoBehaviour
 
                 // If we rubberband down, move the floor collapse line down a bit as well
                 if (_smoothedFloorCollapseOffset > FloorCollapseOffset)
-                    _smoothedFloorCollapseOffset = Mathf.Max(FloorCollapseOffset, _smoothedFloorCollapseOffset - (_deathLineHeight - dy));
+                    _smoothedFloorCollapseOffset = Mathf.Max(FloorCollapseOffset, _smoothedFloorCollapseOffset - (_deathLineHeight - previousHeight));
             }
 
             GameContext.TrackingCamera.LowBound = Mathf.Max(MinimumCameraHeight, _deathLineHeight + CameraMargin);

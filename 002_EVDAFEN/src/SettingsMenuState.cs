@@ -211,7 +211,7 @@ public class SettingsMenuState : MenuState
 			"Language changed",
 			"Language has been changed. Please restart game.", 
 			"OK",
-			butan => {}
+			button => {}
 		);
 	}
 	
