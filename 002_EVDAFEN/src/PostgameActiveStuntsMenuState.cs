@@ -101,12 +101,12 @@ public class PostgameActiveStuntsMenuState : MenuState
 		yield return new WaitForSeconds(0f);
 		yield return new WaitForSeconds(delay);
 		
-		yield return new WaitForSeconds(LeftSquiggly(0.1f, objTransform, new Vector3(0.75f, 1.25f, 1f), EaseType.CircOut));
-		yield return new WaitForSeconds(LeftSquiggly(InbetweenTweenDelay, objTransform, new Vector3(1.1f, 0.8f, 1f), EaseType.BounceOut));
-		yield return new WaitForSeconds(LeftSquiggly(0.5f, objTransform, Vector3.one, EaseType.BackOut));
+		yield return new WaitForSeconds(StartScaleTween(0.1f, objTransform, new Vector3(0.75f, 1.25f, 1f), EaseType.CircOut));
+		yield return new WaitForSeconds(StartScaleTween(InbetweenTweenDelay, objTransform, new Vector3(1.1f, 0.8f, 1f), EaseType.BounceOut));
+		yield return new WaitForSeconds(StartScaleTween(0.5f, objTransform, Vector3.one, EaseType.BackOut));
 	}
 
-	private static float LeftSquiggly(float pTime, Transform pTransform, Vector3 pScale, EaseType pEase)
+	private static float StartScaleTween(float pTime, Transform pTransform, Vector3 pScale, EaseType pEase)
 	{
 		Go.to(pTransform, pTime, new TweenConfig { easeType = pEase }.scale(pScale, false));
 		return pTime;

@@ -45,7 +45,7 @@ public class PostgameMenuState : MenuState
   
   private EVDAFEN.PlayerProfile _myProfile;
   
-  private bool handState;
+  private bool _tweenHandInNext;
   private bool _showHand;
     
   void Start()
@@ -401,7 +401,7 @@ public class PostgameMenuState : MenuState
   
     var animationTime = 0.0f;
 
-    if(handState)
+    if(_tweenHandInNext)
     {
       animationTime = HandAnimation.TweenIn();
     }
@@ -410,7 +410,7 @@ public class PostgameMenuState : MenuState
       animationTime = HandAnimation.TweenOut();
     }
     
-    handState = !handState;
+    _tweenHandInNext = !_tweenHandInNext;
     
     Invoke("PlayHand", animationTime);
   }

@@ -49,11 +49,9 @@ public class PregameStuntInfo : MonoBehaviour
 		transform.localPosition = new Vector3(transform.localPosition.x, _inHeight-OffscreenDistance, transform.localPosition.z);
 	}
 
-	protected void OnPauseChanged(bool pWasPaused)
+	protected void OnPauseChanged(bool pIsPaused)
 	{
-		// The parameter is named as the old state but is used as the new one: paused hides,
-		// unpaused shows.
-		GameObjectUtility.SetVisibleRecursively(transform, !pWasPaused);
+		GameObjectUtility.SetVisibleRecursively(transform, !pIsPaused);
 	}
 
 	protected IEnumerator StartSequence()
