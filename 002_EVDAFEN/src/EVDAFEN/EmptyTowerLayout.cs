@@ -74,7 +74,7 @@ namespace EVDAFEN
                 return 50;
             }
         }
-        public int GetCoinTypeCountForHeight (float originalHeight)
+        public int GetCoinTypeCountForHeight (float pHeight)
         {
             return 1;
         }

@@ -232,23 +232,23 @@ namespace EVDAFEN
         public int ShowedInputTipTimes;
         public bool SwitchedControls;
 
-        public void RoundCompleted(int _topFloorThisRound, int _scoreThisRound, int _topComboThisRound, int _coinsCollectedThisRound)
+        public void RoundCompleted(int pTopFloorThisRound, int pScoreThisRound, int pTopComboThisRound, int pCoinsCollectedThisRound)
 		{
 			// Records only ever rise. A round below the record leaves it unchanged.
-			_alltimeHighestFloor = Mathf.Max(_alltimeHighestFloor, _topFloorThisRound);
-			_alltimeHighestScore = Mathf.Max(_alltimeHighestScore, _scoreThisRound);
-			_alltimeHighestCombos = Mathf.Max(_alltimeHighestCombos, _topComboThisRound);
-			_alltimeHighestCoins = Mathf.Max(_alltimeHighestCoins, _coinsCollectedThisRound);
+			_alltimeHighestFloor = Mathf.Max(_alltimeHighestFloor, pTopFloorThisRound);
+			_alltimeHighestScore = Mathf.Max(_alltimeHighestScore, pScoreThisRound);
+			_alltimeHighestCombos = Mathf.Max(_alltimeHighestCombos, pTopComboThisRound);
+			_alltimeHighestCoins = Mathf.Max(_alltimeHighestCoins, pCoinsCollectedThisRound);
 			_alltimeTimesPlayed++;
 
 			// A round counts as a personal best when it equals any record after the update, so
 			// tying an earlier best also resets the counter. Example: best floor 50, round floor
 			// 50 gives 0.
 			bool isActualPB = false;
-			if (AlltimeHighestFloor == _topFloorThisRound) isActualPB = true;
-			if (AlltimeHighestScore == _scoreThisRound) isActualPB = true;
-			if (AlltimeHighestCombos == _topComboThisRound) isActualPB = true;
-			if (AlltimeHighestCoins == _coinsCollectedThisRound) isActualPB = true;
+			if (AlltimeHighestFloor == pTopFloorThisRound) isActualPB = true;
+			if (AlltimeHighestScore == pScoreThisRound) isActualPB = true;
+			if (AlltimeHighestCombos == pTopComboThisRound) isActualPB = true;
+			if (AlltimeHighestCoins == pCoinsCollectedThisRound) isActualPB = true;
 			
 			if (isActualPB) TimesPlayedWithoutAchievingPersonalBest = 0; else TimesPlayedWithoutAchievingPersonalBest++;
 		}

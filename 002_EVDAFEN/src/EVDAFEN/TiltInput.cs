@@ -28,14 +28,14 @@ namespace EVDAFEN {
         /// <summary>
         /// Most recent finger first; the newest touch steers.
         /// </summary>
-        List<int> fingerOrder = new List<int>();
+        List<int> _fingerOrder = new List<int>();
 		
 		public float LatestTouchValue;
         
-        private void RemoveFingerId(int fingerId) {
-            for (int i = fingerOrder.Count - 1; i >= 0; --i) {
-                if (fingerOrder[i] == fingerId) {
-                    fingerOrder.RemoveAt(i);
+        private void RemoveFingerId(int pFingerId) {
+            for (int i = _fingerOrder.Count - 1; i >= 0; --i) {
+                if (_fingerOrder[i] == pFingerId) {
+                    _fingerOrder.RemoveAt(i);
                 }
             }
         }
@@ -51,7 +51,7 @@ namespace EVDAFEN {
 						case TouchPhase.Began:
 							// Removing first prevents a duplicate id if Began repeats.
 							RemoveFingerId (touch.fingerId);
-							fingerOrder.Insert (0, touch.fingerId);
+							_fingerOrder.Insert (0, touch.fingerId);
 						break;
 						
 						case TouchPhase.Canceled:
@@ -63,9 +63,9 @@ namespace EVDAFEN {
                 
                 d = 0f;
 				
-				if (fingerOrder.Count > 0) {
+				if (_fingerOrder.Count > 0) {
 					for (int i = 0; i < Input.touchCount; ++i) {
-						if (Input.GetTouch(i).fingerId == fingerOrder [0]) {
+						if (Input.GetTouch(i).fingerId == _fingerOrder [0]) {
 							// Left half of the screen steers left, right half right.
 							if (Input.GetTouch(i).position.x < Screen.width / 2)
 								d = -1f;
