@@ -260,13 +260,13 @@ public sealed class Floor : MonoBehaviour
 		Shake(1.0f, 0.3f); // Preshake
 		// Dust is spawned only when the player is less than 22 units above the floor.
 		if (_gameContext.Player.Movement.Position.y - Height < 22.0f) {
-			Vector3 pspawnPos = new Vector3(Left + 0.5f, Height);
+			Vector3 spawnPos = new Vector3(Left + 0.5f, Height);
 			if (_skin.ShakeParticles != null) {
-				while (pspawnPos.x < Right) {
-					ParticleBurstManager.Instance.Burst(_skin.ShakeParticles, pspawnPos);
+				while (spawnPos.x < Right) {
+					ParticleBurstManager.Instance.Burst(_skin.ShakeParticles, spawnPos);
 					// Bursts are a quarter of the width apart, starting half a unit in from the
 					// left edge.
-					pspawnPos.x += _width / 4;
+					spawnPos.x += _width / 4;
 				}
 			}
 		}

@@ -103,12 +103,12 @@ namespace EVDAFEN
 				"GET",
 				new Action<object>((object pResult) =>
 				{
-					Hashtable pResultObject = pResult as Hashtable;
-					if (pResultObject != null) {
+					Hashtable resultObject = pResult as Hashtable;
+					if (resultObject != null) {
 						// We need to keep track of our own id to get our own highest floor.
 						_myself = new Friend() {
-							Id = (string)pResultObject["id"],
-							FullName = (string)pResultObject["name"]
+							Id = (string)resultObject["id"],
+							FullName = (string)resultObject["name"]
 							};
 						// The user is kept in the same list as friends, so AllFriends and
 						// FriendsByScore include them.
@@ -122,11 +122,11 @@ namespace EVDAFEN
 				"GET",
 				new Action<object>((object pResult) =>
 				{
-					Hashtable pResultObject = pResult as Hashtable;
-					if (pResultObject != null) {
+					Hashtable resultObject = pResult as Hashtable;
+					if (resultObject != null) {
 						// Throws if "data" is missing or not an ArrayList; each element must be a
 						// Hashtable.
-						ArrayList friendsArray = (ArrayList)pResultObject["data"];
+						ArrayList friendsArray = (ArrayList)resultObject["data"];
 						foreach (Hashtable friend in friendsArray) {
 							Friend thisFriend = new Friend() {
 								Id = (string)friend["id"],

@@ -177,13 +177,13 @@ public class PopupMenuState : MenuState
 			return;
 		}
 
-		bool pConsumedCall = false;
+		bool consumedCall = false;
 		if (this._parameters != null && this._parameters.ButtonCallback != null)
 		{
-			pConsumedCall = this._parameters.ButtonCallback(pIndex);
+			consumedCall = this._parameters.ButtonCallback(pIndex);
 		}
 
-		if (!pConsumedCall)
+		if (!consumedCall)
 		{
 			this.MenuStateCollection.ExitPopupState();
 		}

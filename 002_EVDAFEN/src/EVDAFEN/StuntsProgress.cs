@@ -142,12 +142,12 @@ namespace EVDAFEN
 			JValue progress = JValue.EmptyObject;
 			foreach (var prog in _stuntProgress)
 			{
-				 JValue pItem = JValue.EmptyObject;
-				pItem["progress"] = prog.Value.ProgressValue;
-				pItem["gamesPlayed"] = prog.Value.GamesPlayed;
-				pItem["started"] = (int)prog.Value.Started.ToUnixTime();
+				 JValue progressItem = JValue.EmptyObject;
+				progressItem["progress"] = prog.Value.ProgressValue;
+				progressItem["gamesPlayed"] = prog.Value.GamesPlayed;
+				progressItem["started"] = (int)prog.Value.Started.ToUnixTime();
 
-				progress[prog.Key] = pItem;
+				progress[prog.Key] = progressItem;
 			}
 			globalSerialized["progress"] = progress;
 			
