@@ -18,10 +18,10 @@ namespace EVDAFEN
             public int First;
             public int Interval;
 
-            internal void Serialize(SimpleJSerializer s)
+            internal void Serialize(SimpleJSerializer pSerializer)
             {
-                s.Serialize("first", ref First);
-                s.Serialize("interval", ref Interval);
+                pSerializer.Serialize("first", ref First);
+                pSerializer.Serialize("interval", ref Interval);
             }
         }
 
@@ -29,9 +29,9 @@ namespace EVDAFEN
             public int Coins;
             public System.Collections.Generic.List<string> Items;
 
-            internal void Serialize(SimpleJSerializer s) {
-                s.Serialize("coins", ref Coins);
-                s.Serialize<string>("items", ref Items);
+            internal void Serialize(SimpleJSerializer pSerializer) {
+                pSerializer.Serialize("coins", ref Coins);
+                pSerializer.Serialize<string>("items", ref Items);
             }
         }
 
@@ -168,32 +168,32 @@ namespace EVDAFEN
         /// One method serves both load and save, so key names stay matched. The private fields are
         /// stored with the server values so Preload can decide when to refresh.
         /// </summary>
-        private void Serialize(SimpleJSerializer s)
+        private void Serialize(SimpleJSerializer pSerializer)
         {
-            s.Serialize("_lastUpdated", ref _lastUpdatedTimestamp);
-            s.Serialize("_lastInstalledVersion", ref _lastInstalledVersionString);
+            pSerializer.Serialize("_lastUpdated", ref _lastUpdatedTimestamp);
+            pSerializer.Serialize("_lastInstalledVersion", ref _lastInstalledVersionString);
 
-            s.Serialize("moregames", ref ShowMoreGamesButton);
-            s.Serialize("moregames_url", ref MoreGamesURL);
-            s.Serialize("callhome_freq", ref _daysBetweenUpdates);
+            pSerializer.Serialize("moregames", ref ShowMoreGamesButton);
+            pSerializer.Serialize("moregames_url", ref MoreGamesURL);
+            pSerializer.Serialize("callhome_freq", ref _daysBetweenUpdates);
 
-            Interstitials_Menu.Serialize(s.GetChildSerializer("ads_menu"));
-            Interstitials_PlayAgain.Serialize(s.GetChildSerializer("ads_pa"));
-            FeaturedOffers_Menu.Serialize(s.GetChildSerializer("fo_menu"));
-            FeaturedOffers_PlayAgain.Serialize(s.GetChildSerializer("fo_pa"));
-            InstallReward.Serialize(s.GetChildSerializer("install_reward"));
+            Interstitials_Menu.Serialize(pSerializer.GetChildSerializer("ads_menu"));
+            Interstitials_PlayAgain.Serialize(pSerializer.GetChildSerializer("ads_pa"));
+            FeaturedOffers_Menu.Serialize(pSerializer.GetChildSerializer("fo_menu"));
+            FeaturedOffers_PlayAgain.Serialize(pSerializer.GetChildSerializer("fo_pa"));
+            InstallReward.Serialize(pSerializer.GetChildSerializer("install_reward"));
 
             // VersionNumber travels as a string in both directions.
-            if (s.Mode == SimpleJSerializer.SerializationMode.SerializeFromJSON)
+            if (pSerializer.Mode == SimpleJSerializer.SerializationMode.SerializeFromJSON)
             {
                 string latestVersion = string.Empty;
-                s.Serialize("latest_live_version", ref latestVersion);
+                pSerializer.Serialize("latest_live_version", ref latestVersion);
                 LatestLiveVersion = new VersionNumber(latestVersion);
             }
-            else if (s.Mode == SimpleJSerializer.SerializationMode.SerializeToJSON)
+            else if (pSerializer.Mode == SimpleJSerializer.SerializationMode.SerializeToJSON)
             {
                 string latestVersion = LatestLiveVersion.ToString();
-                s.Serialize("latest_live_version", ref latestVersion);
+                pSerializer.Serialize("latest_live_version", ref latestVersion);
             }
         }
 

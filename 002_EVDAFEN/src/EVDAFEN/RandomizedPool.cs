@@ -38,13 +38,13 @@ namespace EVDAFEN
 			// An empty pool returns null, and the balance is not changed.
 			if (IsEmpty) return null;
 			var index=Random.Range(0,_storage.Count);
-			var temp=_storage[index];
+			var item=_storage[index];
 			// Swaps with the last item and then removes from the end, giving O(1) removal; the
 			// order of the remaining items is not kept.
 			_storage[index]=_storage[_storage.Count-1];
 			_storage.RemoveAt(_storage.Count-1);
 			_balanceCounter++;
-			return temp;
+			return item;
 		}
 
 		/// <summary>

@@ -146,14 +146,14 @@ namespace EVDAFEN
 			if (_mode==SerializationMode.SerializeToJSON)
 			{
 				// It makes no sense to serialize to a non-empty object, create a new one
-				var t=JValue.EmptyObject;
+				var jsonObject=JValue.EmptyObject;
 				foreach(var kvp in pValue)
 				{
 					// Keys and values are stored as strings through ToString, which is why reading
 					// converts them back with Convert.ChangeType.
-					t.Add(kvp.Key.ToString(),kvp.Value.ToString());
+					jsonObject.Add(kvp.Key.ToString(),kvp.Value.ToString());
 				}
-				_target[pKey]=t;
+				_target[pKey]=jsonObject;
 			}
 			else
 			{
@@ -179,10 +179,10 @@ namespace EVDAFEN
 			if (_mode==SerializationMode.SerializeToJSON)
 			{
 				// It makes no sense to serialize to a non-empty array, create a new one
-				var t=JValue.EmptyArray;
+				var jsonArray=JValue.EmptyArray;
 				for(int i=0;i<pValue.Count;i++)
-					t.Add(new JValue(pValue[i]));
-				_target[pKey]=t;
+					jsonArray.Add(new JValue(pValue[i]));
+				_target[pKey]=jsonArray;
 			}
 			else
 			{
@@ -190,8 +190,8 @@ namespace EVDAFEN
 				// A missing or non-array value gives an empty list rather than an error.
 				if (_target[pKey].IsArray)
 				{
-					foreach(var i in _target[pKey])
-						pValue.Add((T)Convert.ChangeType((string)i,typeof(T)));
+					foreach(var element in _target[pKey])
+						pValue.Add((T)Convert.ChangeType((string)element,typeof(T)));
 				}
 			}
 		}

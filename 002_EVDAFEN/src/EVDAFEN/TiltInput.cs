@@ -42,7 +42,7 @@ namespace EVDAFEN {
         
         public override float HorizontalAxis {
             get {
-                float d = 0f;
+                float axis = 0f;
 
                 for (int i = 0; i < Input.touchCount; ++i) {
                     Touch touch = Input.GetTouch(i);
@@ -61,16 +61,16 @@ namespace EVDAFEN {
                     }
                 }
                 
-                d = 0f;
+                axis = 0f;
 				
 				if (_fingerOrder.Count > 0) {
 					for (int i = 0; i < Input.touchCount; ++i) {
 						if (Input.GetTouch(i).fingerId == _fingerOrder [0]) {
 							// Left half of the screen steers left, right half right.
 							if (Input.GetTouch(i).position.x < Screen.width / 2)
-								d = -1f;
+								axis = -1f;
 							else
-								d = 1f;
+								axis = 1f;
 							
 							break;
 						}
@@ -78,9 +78,9 @@ namespace EVDAFEN {
 				}
 				
 				// Holds touch steering alone, before keyboard input is added.
-				LatestTouchValue = d;
-				d += Input.GetAxis ("Horizontal");
-                return Mathf.Clamp(d, -1, 1);
+				LatestTouchValue = axis;
+				axis += Input.GetAxis ("Horizontal");
+                return Mathf.Clamp(axis, -1, 1);
             }
         }
     }
