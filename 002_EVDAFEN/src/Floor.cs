@@ -96,8 +96,7 @@ public sealed class Floor : MonoBehaviour
 		get
 		{
 			if (_segmentModelParent == null) {
-				var folder = new GameObject("Model");
-				_segmentModelParent = folder.transform;
+				_segmentModelParent = new GameObject("Model").transform;
 				_segmentModelParent.parent = this.transform;
 			}
 			
@@ -169,8 +168,7 @@ public sealed class Floor : MonoBehaviour
 		if (_floorLabelSign != null) {
 			_floorLabelSign.parent = this.transform;
 			if (_floorLabel == null) {
-				var labelHolder = new GameObject("Label");
-				_floorLabel = labelHolder.AddComponent<tk2dTextMesh>();
+				_floorLabel = new GameObject("Label").AddComponent<tk2dTextMesh>();
 				_floorLabel.font = pLabelFont;
 				_floorLabel.Spacing = 0.01f;
 				_floorLabel.anchor = TextAnchor.MiddleCenter;

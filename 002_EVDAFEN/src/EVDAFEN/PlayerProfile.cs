@@ -164,7 +164,7 @@ namespace EVDAFEN
 		
 		public PlayerCustomizationSettings GetCustomizationSettings()
 		{
-			var settings = new PlayerCustomizationSettings()
+			return new PlayerCustomizationSettings()
 			{
 				HatId = EquippedHat,
 				SkinColorIndex = EquippedSkinColorIndex,
@@ -172,9 +172,6 @@ namespace EVDAFEN
 				PantsColorIndex = EquippedPantsColorIndex,
 				SkinId = "GenericMale"
 			};
-
-			return settings;
-
 		}
 
 		#endregion

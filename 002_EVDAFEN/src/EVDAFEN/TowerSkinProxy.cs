@@ -45,7 +45,7 @@ namespace EVDAFEN
             {
                 // This class is not a MonoBehaviour, so the coroutine runs on the shared uFuga
                 // instance and stops if that object is destroyed.
-                var co = uFuga.Instance.StartCoroutine(WaitForReady_Coroutine(pOnReady));
+                uFuga.Instance.StartCoroutine(WaitForReady_Coroutine(pOnReady));
             }
         }
 
