@@ -44,8 +44,8 @@ namespace EVDAFEN
 
         public bool HasHat(string pHatId)
         {
-            // This hat id is always owned without being given.
-            return pHatId == "haroldcap" || _ownedHats.Contains(pHatId);
+            // The default hat is always owned without being given.
+            return pHatId == PlayerProfile.DefaultHat || _ownedHats.Contains(pHatId);
         }
 
         public void GiveShirtColor(int pColorIndex)
