@@ -47,8 +47,8 @@ namespace EVDAFEN
         {
             // A missing resource only logs a warning and leaves the database empty instead of
             // throwing.
-            UnityEngine.Object manifest_res = UnityEngine.Resources.Load("Booster Database");
-            if(manifest_res == null)
+            UnityEngine.Object manifestResource = UnityEngine.Resources.Load("Booster Database");
+            if(manifestResource == null)
             {
                 UnityEngine.Debug.LogWarning("Could not load booster database");
             }
@@ -56,7 +56,7 @@ namespace EVDAFEN
             {
                 // If the asset is not a BoosterDatabaseManifest the cast gives null, which also
                 // yields an empty database.
-                _manifest = manifest_res as BoosterDatabaseManifest;
+                _manifest = manifestResource as BoosterDatabaseManifest;
             }
         }
 

@@ -96,13 +96,13 @@ namespace EVDAFEN
                 throw new ArgumentOutOfRangeException("pCount");
             }
 
-            int boosters_left;
+            int boostersLeft;
 
-            if(_forceUseBoosters.TryGetValue(pBoosterId, out boosters_left))
+            if(_forceUseBoosters.TryGetValue(pBoosterId, out boostersLeft))
             {
                 // Example: 2 forced and 3 owned, removing 3 removes the forced entry and leaves 2
                 // owned.
-                if(boosters_left > pCount)
+                if(boostersLeft > pCount)
                 {
                     _forceUseBoosters[pBoosterId] -= pCount;
                     pCount = 0;
@@ -110,13 +110,13 @@ namespace EVDAFEN
                 else
                 {
                     _forceUseBoosters.Remove(pBoosterId);
-                    pCount -= boosters_left;
+                    pCount -= boostersLeft;
                 }
             }
 
-            if(_ownedBoosters.TryGetValue(pBoosterId, out boosters_left))
+            if(_ownedBoosters.TryGetValue(pBoosterId, out boostersLeft))
             {
-                if(boosters_left > pCount)
+                if(boostersLeft > pCount)
                 {
                     _ownedBoosters[pBoosterId] -= pCount;
                 }
@@ -131,11 +131,11 @@ namespace EVDAFEN
 
         public JSON.JValue Serialize()
         {
-            JSON.JValue save_data = JSON.JValue.EmptyObject;
+            JSON.JValue saveData = JSON.JValue.EmptyObject;
 
             foreach(KeyValuePair<string, int> entry in _ownedBoosters)
             {
-                save_data[entry.Key] = entry.Value;
+                saveData[entry.Key] = entry.Value;
             }
 
             JSON.JValue forced = JSON.JValue.EmptyObject;
@@ -146,9 +146,9 @@ namespace EVDAFEN
 
             // Forced-use counts are nested under a reserved key, so a booster with the id
             // "_force_use" could not be saved as an owned booster.
-            save_data["_force_use"] = forced;
+            saveData["_force_use"] = forced;
 
-            return save_data;
+            return saveData;
         }
 
         public void Deserialize(JSON.JValue pJson)

@@ -19,11 +19,11 @@ namespace EVDAFEN
 			
 			if (_currentActivity == null)
 			{
-				var UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 				
-				if (UnityPlayer != null)
+				if (unityPlayer != null)
 				{
-					_currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+					_currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				}
 			}
 			
@@ -54,11 +54,11 @@ namespace EVDAFEN
 	#if !UNITY_EDITOR
 					try
 					{
-						using (AndroidJavaObject WifiManager = GetAndroidService("wifi"))
+						using (AndroidJavaObject wifiManager = GetAndroidService("wifi"))
 						{
-							if (WifiManager != null)
+							if (wifiManager != null)
 							{
-								_macAddress = WifiManager.Call<AndroidJavaObject>("getConnectionInfo")
+								_macAddress = wifiManager.Call<AndroidJavaObject>("getConnectionInfo")
 												.Call<String>("getMacAddress");
 							}
 						}
@@ -86,11 +86,11 @@ namespace EVDAFEN
 	#if !UNITY_EDITOR
 					try
 					{
-						using (AndroidJavaObject TelephonyManager = GetAndroidService("phone"))
+						using (AndroidJavaObject telephonyManager = GetAndroidService("phone"))
 						{
-							if (TelephonyManager != null)
+							if (telephonyManager != null)
 							{
-								_imei = TelephonyManager.Call<String>("getDeviceId");
+								_imei = telephonyManager.Call<String>("getDeviceId");
 							}
 						}
 					}
