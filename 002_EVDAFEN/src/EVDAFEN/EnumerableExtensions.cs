@@ -25,8 +25,8 @@ namespace EVDAFEN
 		{
 			List<T> result = new List<T>();
 			
-			foreach (T obj in pEnumerable)
-				result.Add(obj);
+			foreach (T item in pEnumerable)
+				result.Add(item);
 			
 			return result;
 		}

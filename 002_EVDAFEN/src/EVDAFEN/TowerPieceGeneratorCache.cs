@@ -25,13 +25,13 @@ namespace EVDAFEN
 
         public TowerPieceGenerator Get(TowerSkinManifest pSkin)
         {
-            TowerPieceGenerator gen = null;
-            if (!_cache.TryGetValue(pSkin, out gen))
+            TowerPieceGenerator generator = null;
+            if (!_cache.TryGetValue(pSkin, out generator))
             {
-                gen = new TowerPieceGenerator(_staticAssets, pSkin);
-                _cache.Add(pSkin, gen);
+                generator = new TowerPieceGenerator(_staticAssets, pSkin);
+                _cache.Add(pSkin, generator);
             }
-            return gen;
+            return generator;
         }
 
         public TowerPieceGenerator Get(TowerSkinProxy pSkin)

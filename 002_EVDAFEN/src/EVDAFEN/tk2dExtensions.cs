@@ -63,7 +63,7 @@ namespace EVDAFEN
 		private static void WordWrapInternal(string pText, tk2dTextMesh pTargetMesh, float pMaximumLineWidth,
 			StringBuilder pBuilder)
 		{
-			float maxLineWidth = pMaximumLineWidth;
+			float remainingLineWidth = pMaximumLineWidth;
 			
 			string[] words = pText.Split(new char[] { ' ', '\t', '\n' });
 			float spaceLength = GetStringLength(pTargetMesh.font, pTargetMesh.Spacing, " ");
@@ -74,15 +74,15 @@ namespace EVDAFEN
 				
 				// A word that does not fit starts a new line; even a single word longer than the
 				// line is placed whole on that line.
-				if (wordLength + spaceLength > maxLineWidth)
+				if (wordLength + spaceLength > remainingLineWidth)
 				{
 					pBuilder.Append('\n');
 					// The new line's remaining width leaves out the space added after the word.
-					maxLineWidth = pMaximumLineWidth - wordLength;
+					remainingLineWidth = pMaximumLineWidth - wordLength;
 				}
 				else
 				{
-					maxLineWidth -= wordLength + spaceLength;
+					remainingLineWidth -= wordLength + spaceLength;
 				}
 				// Each word is followed by a space, and the outer Trim removes only the last one.
 				pBuilder.Append(word).Append(" ");
