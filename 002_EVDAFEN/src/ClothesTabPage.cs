@@ -364,16 +364,16 @@ public class ClothesTabPage : TabPage {
 	}
 	
 	protected int GetEquippedIndexForSlot(ClothesCostData.ClothingSlot pSlot) {
-		var clothes = PlayerProfileRegistry.Instance.ActiveProfile;
+		var profile = PlayerProfileRegistry.Instance.ActiveProfile;
 		switch (pSlot) {
 		case ClothesCostData.ClothingSlot.Pants:
-			return clothes.EquippedPantsColorIndex;
+			return profile.EquippedPantsColorIndex;
 
 		case ClothesCostData.ClothingSlot.Shirt:
-			return clothes.EquippedShirtColorIndex;
+			return profile.EquippedShirtColorIndex;
 
 		case ClothesCostData.ClothingSlot.Skin:
-			return clothes.EquippedSkinColorIndex;
+			return profile.EquippedSkinColorIndex;
 
 		default:
 			return -1;
@@ -399,18 +399,18 @@ public class ClothesTabPage : TabPage {
 	}
 	
 	protected void EquipSlot(ClothesCostData.ClothingSlot pSlot, int pIndex) {
-		var clothes = PlayerProfileRegistry.Instance.ActiveProfile;
+		var profile = PlayerProfileRegistry.Instance.ActiveProfile;
 		switch (pSlot) {
 			case ClothesCostData.ClothingSlot.Pants:
-				clothes.EquippedPantsColorIndex = pIndex;
+				profile.EquippedPantsColorIndex = pIndex;
 
 				break;
 			case ClothesCostData.ClothingSlot.Shirt:
-				clothes.EquippedShirtColorIndex = pIndex;
+				profile.EquippedShirtColorIndex = pIndex;
 
 				break;
 			case ClothesCostData.ClothingSlot.Skin:
-				clothes.EquippedSkinColorIndex = pIndex;
+				profile.EquippedSkinColorIndex = pIndex;
 
 				break;
 		}
