@@ -183,21 +183,21 @@ public class CreditsMenuState : MenuState
 
     protected void CreatePrefab( tk2dTextMesh pPrefab, string pString, float y, float pWordWrapWidth = 0f)
     {
-        var t = Instantiate(pPrefab) as tk2dTextMesh;
-        t.transform.parent = DraggableContainer.transform;
-        t.transform.localPosition = new Vector3(0, y, 0);
+        var textMesh = Instantiate(pPrefab) as tk2dTextMesh;
+        textMesh.transform.parent = DraggableContainer.transform;
+        textMesh.transform.localPosition = new Vector3(0, y, 0);
         
-        t.text = pString;
+        textMesh.text = pString;
         
         if ( pWordWrapWidth > 0f )
         {
-            t.WordWrap( pWordWrapWidth );
+            textMesh.WordWrap( pWordWrapWidth );
         }
         else
         {
-            t.ScaleToFit( 9f );
+            textMesh.ScaleToFit( 9f );
             // Only this branch calls Commit; the wrapped branch relies on WordWrap.
-            t.Commit();
+            textMesh.Commit();
         }
     }
 

@@ -5,11 +5,11 @@ public class DetectLeaks : MonoBehaviour {
  void OnGUI()
  {
  // Only Texture2D objects are counted, so every entry gets the same type name.
- Object[] os = GameObject.FindObjectsOfType(typeof(Texture2D));
+ Object[] textures = GameObject.FindObjectsOfType(typeof(Texture2D));
  Dictionary<string, int> dict = new Dictionary<string, int>();
- foreach (Object o in os)
+ foreach (Object texture in textures)
  {
- string typeName = o.GetType().ToString();
+ string typeName = texture.GetType().ToString();
  if (dict.ContainsKey(typeName))
  dict[typeName] += 1;
  else
