@@ -34,12 +34,12 @@ public class DailyRewardMenuState : MenuState
 		for( int i = 0; i < Rewards.Length; i++ )
 		{
 			// A button is made for each tier and stays hidden until the state is entered.
-			var button = (GameObject)Instantiate(Rewards[i].ButtonPrefab.gameObject, Vector3.zero, Quaternion.identity);
-			button.transform.parent = transform;
-			var script = button.GetComponent<DailyRewardButton>();
-			Rewards[i].Button = script;
+			var buttonObject = (GameObject)Instantiate(Rewards[i].ButtonPrefab.gameObject, Vector3.zero, Quaternion.identity);
+			buttonObject.transform.parent = transform;
+			var button = buttonObject.GetComponent<DailyRewardButton>();
+			Rewards[i].Button = button;
 			
-			script.Hide();
+			button.Hide();
 		}
 
 		UpdateButtons();
@@ -70,7 +70,7 @@ public class DailyRewardMenuState : MenuState
 				}
 			}
 			
-			var button_state = LanguageManager.Instance.GetText( "dr_collect" );
+			var buttonText = LanguageManager.Instance.GetText( "dr_collect" );
 			
 			DailyRewardButton.State state;
 			
@@ -92,7 +92,7 @@ public class DailyRewardMenuState : MenuState
 				state,
 				Rewards[i].CoinCount.ToString(),
 				desc.ToUpper(),
-				button_state.ToUpper(),
+				buttonText.ToUpper(),
 				Rewards[i].SmallIcon,
 				Rewards[i].LargeIcon
 			);
@@ -158,7 +158,7 @@ public class DailyRewardMenuState : MenuState
 	
 	void GiveRewardAndContinue( int pRewardTier)
 	{
-		var pp = PlayerProfileRegistry.Instance.ActiveProfile;
+		var profile = PlayerProfileRegistry.Instance.ActiveProfile;
 		
 		if (pRewardTier >= 0 && pRewardTier < Rewards.Length)
 		{
@@ -167,10 +167,10 @@ public class DailyRewardMenuState : MenuState
 			Debug.Log(string.Format("Rewarding player with reward tier {0}!", pRewardTier));
 
 			if (reward.CoinCount > 0)
-				pp.GiveBonusCoins(reward.CoinCount);
+				profile.GiveBonusCoins(reward.CoinCount);
 
 			if(reward.BoosterCount > 0)
-				pp.BoosterInventory.GiveForcedUseBoosters(reward.BoosterId, reward.BoosterCount);
+				profile.BoosterInventory.GiveForcedUseBoosters(reward.BoosterId, reward.BoosterCount);
 		}
 		
 		// Cleared and saved even when the tier is out of range, so the reward screen is not
