@@ -33,8 +33,7 @@ public class CreditsMenuState : MenuState
         // Reaching the bottom of the credits records when the player last saw this screen.
         PlayerProfileRegistry.Instance.ActiveProfile.LastTimeSeenCreditsScreen = DateTime.Now;
         var delay = 0.0f;
-        var all = GetComponentsInChildren<ParticleSystem>();
-        foreach (var particleSystem in all)
+        foreach (var particleSystem in GetComponentsInChildren<ParticleSystem>())
         {
             var localP = particleSystem;
             // Each particle system starts 0.1 s after the previous one; localP gives each lambda
@@ -93,8 +92,7 @@ public class CreditsMenuState : MenuState
 
     void OnEVDAFENButton()
     {
-        var url = "http://www.gamestudio.example/?src=it2";
-        UnityEngine.Application.OpenURL(url);
+        UnityEngine.Application.OpenURL("http://www.gamestudio.example/?src=it2");
     }
 
     public void Build()

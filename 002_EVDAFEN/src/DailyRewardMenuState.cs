@@ -146,9 +146,7 @@ public class DailyRewardMenuState : MenuState
 	{
 		// Example: 3 days played with 5 tiers gives tier 2; 0 days gives -1, which grants no
 		// reward.
-		int rewardTier = Mathf.Min(PlayerProfileRegistry.Instance.ActiveProfile.ConsecutiveDaysPlayed, Rewards.Length) - 1;
-		
-		return rewardTier;
+		return Mathf.Min(PlayerProfileRegistry.Instance.ActiveProfile.ConsecutiveDaysPlayed, Rewards.Length) - 1;
 	}
 	
 	void OnClaimButton(DailyRewardButton btn)
