@@ -19,7 +19,7 @@ public class CoinPatternSpawner : MonoBehaviour
 	/// </summary>
 	protected const float CoinVanishTime = 6.5f;
 	
-	protected int _pNum;
+	protected int _coinsSinceBurst;
 
 	public void SpawnPattern(CoinPattern pPattern, Vector3 pPosition, float pDelay)
 	{
@@ -38,7 +38,7 @@ public class CoinPatternSpawner : MonoBehaviour
 		}
 		
 		// One spawn burst plays for every four coins, counted across rows.
-		_pNum = 0;
+		_coinsSinceBurst = 0;
 	}
 	
 	protected void Update()
@@ -66,15 +66,15 @@ public class CoinPatternSpawner : MonoBehaviour
 					CoinPickup coin = PickupGenerator.GenerateCoinWithValue(pos, entry.Level);
 					coin.VanishAfterSeconds(CoinVanishTime);
 					
-					if(SpawnEffectPrefab != null && _pNum == 0)
+					if(SpawnEffectPrefab != null && _coinsSinceBurst == 0)
 					{
 						ParticleBurstManager.Instance.Burst(SpawnEffectPrefab, pos);
 					}
 					
-					_pNum++;
-					if(_pNum >= 4)
+					_coinsSinceBurst++;
+					if(_coinsSinceBurst >= 4)
 					{
-						_pNum=0;
+						_coinsSinceBurst=0;
 					}
 				}
 				while(_spawnQueuePosition < _pattern.Entries.Length && Mathf.Abs(_pattern.Entries[_spawnQueuePosition].Position.y - entry.Position.y) < 0.01F);
