@@ -22,7 +22,7 @@ public class CoinPatternGenerator : MonoBehaviour
 	protected void Start()
 	{
 		GameContext.CoinPatternActivated += OnCoinPatternActivated;
-		GameContext.CoinPatternDeactivated += OnCoinPatternDectivated;
+		GameContext.CoinPatternDeactivated += OnCoinPatternDeactivated;
 		GameContext.GameStarting += OnGameRestarted;
 		
 		int maxType = 0;
@@ -100,7 +100,7 @@ public class CoinPatternGenerator : MonoBehaviour
 	/// <param name='pPattern'>
 	/// P pattern.
 	/// </param>
-	protected void OnCoinPatternDectivated(PowerupSpecialCoinPattern pPattern)
+	protected void OnCoinPatternDeactivated(PowerupSpecialCoinPattern pPattern)
 	{
 		_activePatternsMask &= ~(1 << ((int)pPattern & 0x1F /* Prevents shifting warnings */));
 	}
