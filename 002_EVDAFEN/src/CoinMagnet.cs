@@ -57,7 +57,7 @@ public class CoinMagnet : Power
 		}
 
 		Vector2 centre = (Vector2)_player.transform.position + new Vector2(0f, _player.Sprite.HalfHeight);
-		foreach (CoinPickup coin in ((IPickupProvider)_player.GameContext.PickupGenerator).CoinPickups)
+		foreach (CoinPickup coin in _player.GameContext.PickupGenerator.CoinPickups)
 		{
 			if (coin.CanBeTaken && ((Vector2)coin.transform.position - centre).magnitude <= AttractRadius)
 			{
