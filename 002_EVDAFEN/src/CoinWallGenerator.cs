@@ -42,7 +42,7 @@ public class CoinWallGenerator : MonoBehaviour
 	}
 
 	/* For learning coin walls below the current player's level,
-	   picks a random coin wall entry from the defined RewardDb
+	   picks a random coin wall entry from the defined RewardDatabase
 	   and generates it at an offset over the player's current height */
 	protected void OnMilestoneReached(int pMilestone, float pHeight)
 	{
