@@ -33,8 +33,7 @@ public class CreditsMenuState : MenuState
         // Reaching the bottom of the credits records when the player last saw this screen.
         PlayerProfileRegistry.Instance.ActiveProfile.LastTimeSeenCreditsScreen = DateTime.Now;
         var delay = 0.0f;
-        var all = GetComponentsInChildren<ParticleSystem>();
-        foreach (var particleSystem in all)
+        foreach (var particleSystem in GetComponentsInChildren<ParticleSystem>())
         {
             var localP = particleSystem;
             // Each particle system starts 0.1 s after the previous one; localP gives each lambda
@@ -93,8 +92,7 @@ public class CreditsMenuState : MenuState
 
     void OnEVDAFENButton()
     {
-        var url = "http://www.gamestudio.example/?src=it2";
-        UnityEngine.Application.OpenURL(url);
+        UnityEngine.Application.OpenURL("http://www.gamestudio.example/?src=it2");
     }
 
     public void Build()
@@ -183,21 +181,21 @@ public class CreditsMenuState : MenuState
 
     protected void CreatePrefab( tk2dTextMesh pPrefab, string pString, float y, float pWordWrapWidth = 0f)
     {
-        var t = Instantiate(pPrefab) as tk2dTextMesh;
-        t.transform.parent = DraggableContainer.transform;
-        t.transform.localPosition = new Vector3(0, y, 0);
+        var textMesh = Instantiate(pPrefab) as tk2dTextMesh;
+        textMesh.transform.parent = DraggableContainer.transform;
+        textMesh.transform.localPosition = new Vector3(0, y, 0);
         
-        t.text = pString;
+        textMesh.text = pString;
         
         if ( pWordWrapWidth > 0f )
         {
-            t.WordWrap( pWordWrapWidth );
+            textMesh.WordWrap( pWordWrapWidth );
         }
         else
         {
-            t.ScaleToFit( 9f );
+            textMesh.ScaleToFit( 9f );
             // Only this branch calls Commit; the wrapped branch relies on WordWrap.
-            t.Commit();
+            textMesh.Commit();
         }
     }
 
