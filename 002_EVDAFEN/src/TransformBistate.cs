@@ -37,17 +37,17 @@ public class TransformBistate : MonoBehaviour
 
 		// Target values are baked in here, so edits to a State or a corner offset change only take
 		// effect after ApplyChanges.
-		TweenConfig pConfig = new TweenConfig()
+		TweenConfig config = new TweenConfig()
 		{
 			easeType = TweenCompat.ConvertEaseType(pState.TransitionEaseType),
 			propertyUpdateType = IgnoreTimeScale ? UpdateType.TimeScaleIndependentUpdate : UpdateType.Update
 		};
 
-		pConfig.localPosition(pState.Position + GetOffset(pState), false);
-		pConfig.localEulerAngles(pState.Rotation.eulerAngles, false);
-		pConfig.scale(pState.Scale, false);
+		config.localPosition(pState.Position + GetOffset(pState), false);
+		config.localEulerAngles(pState.Rotation.eulerAngles, false);
+		config.scale(pState.Scale, false);
 
-		pState.GoKitTweenConfig = pConfig;
+		pState.GoKitTweenConfig = config;
 	}
 
 	public void ApplyChanges()
@@ -203,28 +203,28 @@ public class TransformBistate : MonoBehaviour
 	/// </summary>
 	protected Vector3 GetOffset(State pState)
 	{
-		Vector3 pCornerOffset = TransformBistateOffsetManager.CornerOffset;
-		Vector3 pOffset = Vector3.zero;
+		Vector3 cornerOffset = TransformBistateOffsetManager.CornerOffset;
+		Vector3 offset = Vector3.zero;
 
 		if (pState.Anchor == PositionAnchor.TopLeft ||
 			pState.Anchor == PositionAnchor.TopCenter ||
 			pState.Anchor == PositionAnchor.TopRight)
-			pOffset.y += pCornerOffset.y;
+			offset.y += cornerOffset.y;
 		else if (pState.Anchor == PositionAnchor.BottomLeft ||
 			pState.Anchor == PositionAnchor.BottomCenter ||
 			pState.Anchor == PositionAnchor.BottomRight)
-			pOffset.y -= pCornerOffset.y;
+			offset.y -= cornerOffset.y;
 
 		if (pState.Anchor == PositionAnchor.BottomRight ||
 			pState.Anchor == PositionAnchor.CenterRight ||
 			pState.Anchor == PositionAnchor.TopRight)
-			pOffset.x += pCornerOffset.x;
+			offset.x += cornerOffset.x;
 		else if (pState.Anchor == PositionAnchor.BottomLeft ||
 			pState.Anchor == PositionAnchor.CenterLeft ||
 			pState.Anchor == PositionAnchor.TopLeft)
-			pOffset.x -= pCornerOffset.x;
+			offset.x -= cornerOffset.x;
 
-		return pOffset;
+		return offset;
 	}
 
 	public enum PositionAnchor

@@ -54,14 +54,14 @@ public class TrophyCase : MonoBehaviour
 			theTrophy.transform.parent = transform;
 			theTrophy.transform.localPosition = Vector3.zero;
 
-			tk2dButton pButton = theTrophy.GetComponent<tk2dButton>();
-			if (pButton != null)
+			tk2dButton button = theTrophy.GetComponent<tk2dButton>();
+			if (button != null)
 			{
 				// The collectible id is stored in the button name, and the press handler reads it
 				// back.
-				pButton.name = theData.Id;
-				pButton.viewCamera = CameraUtility.GetFirstCameraFor(theTrophy.gameObject);
-				pButton.ButtonPressedEvent += OnTrophyPressed;
+				button.name = theData.Id;
+				button.viewCamera = CameraUtility.GetFirstCameraFor(theTrophy.gameObject);
+				button.ButtonPressedEvent += OnTrophyPressed;
 			}
 
 			_trophies.Add(theTrophy);
@@ -95,50 +95,50 @@ public class TrophyCase : MonoBehaviour
 
 	private void LayoutTrophies()
 	{
-		int pMaxTrophiesPerRow = MaxTrophiesPerRow;
+		int trophiesPerRow = MaxTrophiesPerRow;
 
 		// Shrinks the row width to the smallest that still fits in the same row count, to balance
 		// rows. Example: 7 trophies and a maximum of 5 give 2 rows, then 4 per row. An empty list
 		// or a zero maximum gives a bad result.
-		int pRowCount = ((_trophies.Count - 1) / pMaxTrophiesPerRow) + 1;
-		while ((pMaxTrophiesPerRow * pRowCount) >= _trophies.Count)
-			pMaxTrophiesPerRow--;
+		int rowCount = ((_trophies.Count - 1) / trophiesPerRow) + 1;
+		while ((trophiesPerRow * rowCount) >= _trophies.Count)
+			trophiesPerRow--;
 
-		pMaxTrophiesPerRow++;
+		trophiesPerRow++;
 
-		int pTrophyIndex = 0;
+		int trophyIndex = 0;
 
 		// Assumes SortedCollectibles matches the order and count used in Rebuild.
 		foreach (CollectibleDatabase.CollectibleData theData in CollectibleDatabase.SortedCollectibles)
 		{
-			int pColumnNumber = pTrophyIndex % pMaxTrophiesPerRow;
-			int pRowNumber = pTrophyIndex / pMaxTrophiesPerRow;
+			int columnIndex = trophyIndex % trophiesPerRow;
+			int rowIndex = trophyIndex / trophiesPerRow;
 
-			int pCurrentRowTrophies = Mathf.Min(pMaxTrophiesPerRow, _trophies.Count - (pRowNumber * pMaxTrophiesPerRow));
+			int trophiesInRow = Mathf.Min(trophiesPerRow, _trophies.Count - (rowIndex * trophiesPerRow));
 
 			// Each later row spreads 10% wider and sits further forward in z.
-			float pTrophyX = TrophySpacing.x * (1.0f + (pRowNumber * 0.1f));
-			_trophies[pTrophyIndex].transform.localPosition = new Vector3(
-				(float)TrophyBasePosition.x + ((float)pColumnNumber - (pCurrentRowTrophies - 1) * 0.5f) * pTrophyX,
-				(float)TrophyBasePosition.y + (float)pRowNumber * TrophySpacing.y,
-				-pRowNumber);
+			float spacingX = TrophySpacing.x * (1.0f + (rowIndex * 0.1f));
+			_trophies[trophyIndex].transform.localPosition = new Vector3(
+				(float)TrophyBasePosition.x + ((float)columnIndex - (trophiesInRow - 1) * 0.5f) * spacingX,
+				(float)TrophyBasePosition.y + (float)rowIndex * TrophySpacing.y,
+				-rowIndex);
 
 			if (PlayerProfileRegistry.Instance.ActiveProfile.CollectibleInventory.HasCollectible(theData.Id))
 			{
-				_trophies[pTrophyIndex].color = new Color(1, 1, 1, 1);
+				_trophies[trophyIndex].color = new Color(1, 1, 1, 1);
 
 				if (Debug.isDebugBuild)
-					_trophies[pTrophyIndex].color = new Color(1, 1, 1, 1);
+					_trophies[trophyIndex].color = new Color(1, 1, 1, 1);
 			}
 			else
 			{
-				_trophies[pTrophyIndex].color = new Color(1, 1, 1, 0);
+				_trophies[trophyIndex].color = new Color(1, 1, 1, 0);
 
 				if (Debug.isDebugBuild)
-					_trophies[pTrophyIndex].color = new Color(1, 1, 1, 0.25f);
+					_trophies[trophyIndex].color = new Color(1, 1, 1, 0.25f);
 			}
 
-			pTrophyIndex++;
+			trophyIndex++;
 		}
 	}
 }

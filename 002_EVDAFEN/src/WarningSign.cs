@@ -18,15 +18,15 @@ public class WarningSign : MonoBehaviour
 		_startPosition = transform.localPosition;
 		// The rest position is whatever the object had in Awake. It enters from y -16 and exits to
 		// y 16.
-		TweenConfig pInConfig = new TweenConfig() { easeType = EaseType.QuadOut }
+		TweenConfig inConfig = new TweenConfig() { easeType = EaseType.QuadOut }
 			.localPosition(_startPosition, false);
-		TweenConfig pOutConfig = new TweenConfig() { easeType = EaseType.QuadIn }
+		TweenConfig outConfig = new TweenConfig() { easeType = EaseType.QuadIn }
 			.localPosition(new Vector3(_startPosition.x, 16f, _startPosition.z), false);
 
-		TweenFlow pFlow = new TweenFlow()
-			.insert(0f, new Tween(transform, 0.3f, pInConfig, null));
+		TweenFlow flow = new TweenFlow()
+			.insert(0f, new Tween(transform, 0.3f, inConfig, null));
 		// Out starts at 1.8 s, so the sign holds about 1.5 s after its 0.3 s entry.
-		_tween = pFlow.insert(1.8f, new Tween(transform, 0.3f, pOutConfig, null));
+		_tween = flow.insert(1.8f, new Tween(transform, 0.3f, outConfig, null));
 		// Kept alive so Show can restart it many times.
 		_tween.autoRemoveOnComplete = false;
 		Go.addTween(_tween);
