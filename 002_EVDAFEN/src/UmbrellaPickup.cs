@@ -29,22 +29,22 @@ public class UmbrellaPickup : Pickup
 
         // Only one umbrella can be active: any existing one is switched off and destroyed before a
         // fresh one is attached.
-        UmbrellaPower existing_umbrella = pTakingPlayer.GetComponentInChildren<UmbrellaPower>();
-        if (existing_umbrella != null)
+        UmbrellaPower umbrella = pTakingPlayer.GetComponentInChildren<UmbrellaPower>();
+        if (umbrella != null)
         {
-            existing_umbrella.SwitchOff();
-            GameObject.Destroy(existing_umbrella.gameObject);
+            umbrella.SwitchOff();
+            GameObject.Destroy(umbrella.gameObject);
         }
 
-        existing_umbrella = Instantiate(PowerupPrefab) as UmbrellaPower;
-        existing_umbrella.transform.parent = pTakingPlayer.transform;
+        umbrella = Instantiate(PowerupPrefab) as UmbrellaPower;
+        umbrella.transform.parent = pTakingPlayer.transform;
 
         // Parameters come from the entry for the current upgrade level.
         UmbrellaUpgradeData data = GetUpgradeData(UpgradeData);
 
         // Conflicting powers are removed from the player before the new umbrella is switched on.
-        existing_umbrella.RemoveCollidingPowerFromPlayer(pTakingPlayer);
-        existing_umbrella.SwitchOn(pTakingPlayer, data.Height, data.Speed, data.MediumMagnet, true);
+        umbrella.RemoveCollidingPowerFromPlayer(pTakingPlayer);
+        umbrella.SwitchOn(pTakingPlayer, data.Height, data.Speed, data.MediumMagnet, true);
     }
 
     protected override void OnRestart()

@@ -34,35 +34,35 @@ public class WallWalkingPickup : Pickup
         {
             // Unlike the umbrella, an existing wall walking power is reused and switched on again
             // rather than replaced.
-            WallWalkingPower existing_wallwalking = pTakingPlayer.GetComponentInChildren<WallWalkingPower>();
-            if (existing_wallwalking == null)
+            WallWalkingPower wallWalking = pTakingPlayer.GetComponentInChildren<WallWalkingPower>();
+            if (wallWalking == null)
             {
-                existing_wallwalking = Instantiate(PowerupPrefab) as WallWalkingPower;
-                existing_wallwalking.transform.parent = pTakingPlayer.transform;
-                existing_wallwalking.transform.localPosition = Vector3.zero;
+                wallWalking = Instantiate(PowerupPrefab) as WallWalkingPower;
+                wallWalking.transform.parent = pTakingPlayer.transform;
+                wallWalking.transform.localPosition = Vector3.zero;
             }
 
             WallWalkingUpgradeData data = GetUpgradeData(UpgradeData);
 
-            existing_wallwalking.RemoveCollidingPowerFromPlayer(pTakingPlayer);
+            wallWalking.RemoveCollidingPowerFromPlayer(pTakingPlayer);
             // The coin spawn mode is 2 for red coins, 1 for normal coins and 0 for none; red coins
             // take priority when both flags are set.
-            existing_wallwalking.SwitchOn(pTakingPlayer, data.Duration, data.Speed, data.SpawnRedCoins ? 2 : (data.SpawnCoins ? 1 : 0));
+            wallWalking.SwitchOn(pTakingPlayer, data.Duration, data.Speed, data.SpawnRedCoins ? 2 : (data.SpawnCoins ? 1 : 0));
 
             if (data.MediumMagnet)
             {
                 // The magnet and the coin multiplier are tied to the wall walking power's
                 // lifetime, so they end when it ends.
                 CoinMagnet magnet = CoinMagnet.Activate(pTakingPlayer, CoinMagnetEffectPrefab);
-                magnet.TieToLifetime(existing_wallwalking);
+                magnet.TieToLifetime(wallWalking);
             }
 
             if (data.DoubleCoinValue)
             {
-                CoinMultiplierPower coin_multiplier = Instantiate(CoinValueEffectPrefab) as CoinMultiplierPower;
-                coin_multiplier.transform.parent = pTakingPlayer.transform;
-                coin_multiplier.SwitchOn(pTakingPlayer);
-                coin_multiplier.TieToLifetime(existing_wallwalking);
+                CoinMultiplierPower coinMultiplier = Instantiate(CoinValueEffectPrefab) as CoinMultiplierPower;
+                coinMultiplier.transform.parent = pTakingPlayer.transform;
+                coinMultiplier.SwitchOn(pTakingPlayer);
+                coinMultiplier.TieToLifetime(wallWalking);
             }
         }
     }
