@@ -57,9 +57,9 @@ public class ShopItemPanel : FoldoutListPanel {
 	}
 
 	public Vector2 GetOfferWallScreenPosition() {
-		float ActionButtonWidth = (ActionButton.collider as BoxCollider).size.x;
+		float buttonWidth = (ActionButton.collider as BoxCollider).size.x;
 		// Uses the button's left edge, half the collider width left of its centre.
-		Vector3 lCoords = ActionButton.viewCamera.WorldToScreenPoint(ActionButton.transform.position - new Vector3(ActionButtonWidth/2.0f, 0, 0));
+		Vector3 lCoords = ActionButton.viewCamera.WorldToScreenPoint(ActionButton.transform.position - new Vector3(buttonWidth/2.0f, 0, 0));
 		// WorldToScreenPoint measures y from the bottom; flipping it gives a top-left origin
 		// screen position.
 		lCoords.y = Screen.height - lCoords.y;

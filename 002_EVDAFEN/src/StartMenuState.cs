@@ -223,27 +223,27 @@ public class StartMenuState : MenuState
 		Vector3 shift = new Vector3(0f, distance * 0.2f, 0f);
 		
 		// Signed rather than absolute, so the camera moves the way the foldout does.
-		float newFloorPositionY = (ExtraOptionsFoldout.InState.Position.y - ExtraOptionsFoldout.OutState.Position.y) * 0.8f;
+		float cameraDrop = (ExtraOptionsFoldout.InState.Position.y - ExtraOptionsFoldout.OutState.Position.y) * 0.8f;
 		Vector3 currentCamLocalPos = GameCamera.transform.localPosition;
 		
 		
-		float time1 = ExtraOptionsFoldout.InState.TransitionTime;
+		float slideTime = ExtraOptionsFoldout.InState.TransitionTime;
 
-		Go.to(GameCamera.transform, time1,
+		Go.to(GameCamera.transform, slideTime,
 			new TweenConfig().localPosition(new Vector3(
 				currentCamLocalPos.x,
-				GameCameraOffset - newFloorPositionY,
+				GameCameraOffset - cameraDrop,
 				currentCamLocalPos.z
 				), false)
 			.setEaseType(TweenCompat.ConvertEaseType(ExtraOptionsFoldout.InState.TransitionEaseType))
 		);
 		
-		Go.to(Logo.transform, time1,
+		Go.to(Logo.transform, slideTime,
 			new TweenConfig().localPosition(Logo.InState.Position + upshift, false)
 			.setEaseType(TweenCompat.ConvertEaseType(ExtraOptionsFoldout.InState.TransitionEaseType))
 		);
 		
-		Go.to(ClickToPlay.transform, time1,
+		Go.to(ClickToPlay.transform, slideTime,
 			new TweenConfig().localPosition(ClickToPlay.InState.Position + shift, false)
 			.setEaseType(TweenCompat.ConvertEaseType(ExtraOptionsFoldout.InState.TransitionEaseType))
 		);
@@ -268,9 +268,9 @@ public class StartMenuState : MenuState
 		ExtraOptionsFoldout.TweenOut();
 		
 		Vector3 currentCamLocalPos = GameCamera.transform.localPosition;
-		float time1 = ExtraOptionsFoldout.InState.TransitionTime;
+		float slideTime = ExtraOptionsFoldout.InState.TransitionTime;
 		
-		Go.to(GameCamera.transform, time1,
+		Go.to(GameCamera.transform, slideTime,
 			new TweenConfig().localPosition(new Vector3(
 				currentCamLocalPos.x,
 				GameCameraOffset,
@@ -279,11 +279,11 @@ public class StartMenuState : MenuState
 			.setEaseType(TweenCompat.ConvertEaseType(ExtraOptionsFoldout.InState.TransitionEaseType))
 		);
 		
-		Go.to(Logo.transform, time1,
+		Go.to(Logo.transform, slideTime,
 			new TweenConfig().localPosition(Logo.InState.Position, false)
 			.setEaseType(TweenCompat.ConvertEaseType(ExtraOptionsFoldout.InState.TransitionEaseType))
 		);
-		Go.to(ClickToPlay.transform, time1,
+		Go.to(ClickToPlay.transform, slideTime,
 			new TweenConfig().localPosition(ClickToPlay.InState.Position, false)
 			.setEaseType(TweenCompat.ConvertEaseType(ExtraOptionsFoldout.InState.TransitionEaseType))
 		);

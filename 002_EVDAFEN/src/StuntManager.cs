@@ -372,11 +372,11 @@ public class StuntManager : MonoBehaviour
 
 		// Disallow stunts which are more complete than others.
 		int minCompleteCount = int.MaxValue;
-		foreach (Stunt stunt2 in Database.Stunts)
+		foreach (Stunt otherStunt in Database.Stunts)
 		{
-			if (!progress.HasActiveStunt(stunt2.Id) && stunt2.IsAvailable)
+			if (!progress.HasActiveStunt(otherStunt.Id) && otherStunt.IsAvailable)
 			{
-				minCompleteCount = Mathf.Min(minCompleteCount, progress.GetCompleteCount(stunt2.Id));
+				minCompleteCount = Mathf.Min(minCompleteCount, progress.GetCompleteCount(otherStunt.Id));
 			}
 		}
 

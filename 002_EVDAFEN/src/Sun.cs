@@ -67,8 +67,8 @@ public class Sun : MonoBehaviour
 				_colors = new Color[_trueResolution + 3];
 			}
 			
-			Vector3 CenterPointRight = (Quaternion.AngleAxis(RightAngle, transform.forward) * transform.right).normalized;
-			Vector3 CenterPointLeft = (Quaternion.AngleAxis(LeftAngle, transform.forward) * transform.right).normalized;
+			Vector3 rightDirection = (Quaternion.AngleAxis(RightAngle, transform.forward) * transform.right).normalized;
+			Vector3 leftDirection = (Quaternion.AngleAxis(LeftAngle, transform.forward) * transform.right).normalized;
 			
 			//raycast arms
 			float RightSpreadAngle = RightAngle + SpreadAngle;
@@ -78,8 +78,8 @@ public class Sun : MonoBehaviour
 			float angleStep = (RightSpreadAngle - LeftSpreadAngle) / (float)(_trueResolution - 1);	
 			
 			_vertices[0] = CenterPoint;
-			_vertices[1] = CenterPoint + CenterPointRight * CenterSize;
-			_vertices[2] = CenterPoint + CenterPointLeft * CenterSize;
+			_vertices[1] = CenterPoint + rightDirection * CenterSize;
+			_vertices[2] = CenterPoint + leftDirection * CenterSize;
 			
 			RaycastHit hit = new RaycastHit();
 			for(int i = 3; i < _vertices.Length; ++i)

@@ -121,9 +121,9 @@ public class TrackingCamera : MonoBehaviour
 		// Update tracking
 		if (TrackingObject != null && !IsPaused)
 		{
-	        var tt = TrackingHeight;
+	        var targetHeight = TrackingHeight;
             var translatedHeight = Height;
-            var distanceToTarget = Mathf.Abs(tt - Height);
+            var distanceToTarget = Mathf.Abs(targetHeight - Height);
 
             // Dead zone: once settled, the camera only follows again after the target moves
             // FollowDeadZone away.
@@ -132,7 +132,7 @@ public class TrackingCamera : MonoBehaviour
             }
 
             if (_shouldMoveTowardsTarget) {
-                translatedHeight = Mathf.Lerp(Height, tt, Smoothing * Time.deltaTime);
+                translatedHeight = Mathf.Lerp(Height, targetHeight, Smoothing * Time.deltaTime);
 
                 // Settles within 0.1 units, only when a dead zone is set.
                 if (distanceToTarget <= 0.1f && FollowDeadZone > 0) {

@@ -35,8 +35,8 @@ public class TutorialMenuState : MenuState
             float physicalInch = 0.0f;
             if (Screen.dpi > 0.0f)
             {
-                float inchCount = Mathf.Max(Screen.width, Screen.height);
-                physicalInch = inchCount / Screen.dpi;
+                float longSidePixels = Mathf.Max(Screen.width, Screen.height);
+                physicalInch = longSidePixels / Screen.dpi;
                 
                 if (physicalInch >= 5.0f)
                 {

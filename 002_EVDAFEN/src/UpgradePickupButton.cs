@@ -27,14 +27,14 @@ public class UpgradePickupButton : MonoBehaviour
 		// the main camera.
 		if (viewCamera == null)
 		{
-			Transform f = transform;
-			while (f && f.camera == null)
+			Transform ancestor = transform;
+			while (ancestor && ancestor.camera == null)
 			{
-				f = f.parent;
+				ancestor = ancestor.parent;
 			}
-			if (f && f.camera != null)
+			if (ancestor && ancestor.camera != null)
 			{
-				viewCamera = f.camera;
+				viewCamera = ancestor.camera;
 			}
 			if (viewCamera == null && tk2dCamera.inst)
 			{
