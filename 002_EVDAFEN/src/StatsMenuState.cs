@@ -89,7 +89,7 @@ public class StatsMenuState : MenuState
 		LanguageManager language = LanguageManager.Instance;
 		TwoColumnLayout stats = new TwoColumnLayout();
 		PlayerProfile profile = PlayerProfileRegistry.Instance.ActiveProfile;
-		PlayerStats pstats = profile.Stats;
+		PlayerStats playerStats = profile.Stats;
 		
 		stats.AddBreak();
 		stats.Add("stats_profile");
@@ -99,22 +99,22 @@ public class StatsMenuState : MenuState
 
 		stats.AddBreak();
 		stats.Add("stats_most");
-		stats.Add("stats_mostpowerups_singlegame", pstats.PowerupsPickedUpSingleGame);
+		stats.Add("stats_mostpowerups_singlegame", playerStats.PowerupsPickedUpSingleGame);
 		stats.Add("stats_mostcoins_singlegame", profile.AlltimeHighestCoins);
-		stats.Add("stats_mostrewardtokens_singlegame", pstats.RewardTokensPickedUpSingleGame);
+		stats.Add("stats_mostrewardtokens_singlegame", playerStats.RewardTokensPickedUpSingleGame);
 		
 		// Optional records appear only once they are non-zero, so unused features add no empty
 		// rows.
-		stats.AddIfNonZero("stats_mostcoins_magnet", pstats.MostCoinsUsingMagnet);
-		stats.AddIfNonZero("stats_mostcoins_wallwalk", pstats.MostCoinsUsingWallwalk);
-		stats.AddIfNonZero("stats_mostcoins_umbrella", pstats.MostCoinsUsingUmbrella);
+		stats.AddIfNonZero("stats_mostcoins_magnet", playerStats.MostCoinsUsingMagnet);
+		stats.AddIfNonZero("stats_mostcoins_wallwalk", playerStats.MostCoinsUsingWallwalk);
+		stats.AddIfNonZero("stats_mostcoins_umbrella", playerStats.MostCoinsUsingUmbrella);
 		
-		stats.AddIfNonZero("stats_highest_nocoins", pstats.HighestFloorWithoutCoins);
-		stats.Add("stats_highest_fall", pstats.HighestFall);
-		stats.Add("stats_streak_1", pstats.LongestJumpStreakSingle);
-		stats.Add("stats_streak_2", pstats.LongestJumpStreakDouble);
-		stats.Add("stats_streak_3", pstats.LongestJumpStreakTriple);
-		stats.Add("stats_streak_4", pstats.LongestJumpStreakQuadruple);
+		stats.AddIfNonZero("stats_highest_nocoins", playerStats.HighestFloorWithoutCoins);
+		stats.Add("stats_highest_fall", playerStats.HighestFall);
+		stats.Add("stats_streak_1", playerStats.LongestJumpStreakSingle);
+		stats.Add("stats_streak_2", playerStats.LongestJumpStreakDouble);
+		stats.Add("stats_streak_3", playerStats.LongestJumpStreakTriple);
+		stats.Add("stats_streak_4", playerStats.LongestJumpStreakQuadruple);
 		
 		stats.AddBreak();
 		
@@ -124,7 +124,7 @@ public class StatsMenuState : MenuState
 		// shown even if set.
 		for (; ; ++speedup)
 		{
-			int floor = pstats.GetHighestFloorOnSpeedupRecord(speedup);
+			int floor = playerStats.GetHighestFloorOnSpeedupRecord(speedup);
 			
 			if (floor == 0) break;
 			
@@ -134,26 +134,26 @@ public class StatsMenuState : MenuState
 		stats.AddBreak();
 		
 		stats.Add("stats_alltime");
-		stats.Add("stats_sessions_started", pstats.SessionsStarted);
-		stats.Add("stats_sessions_quit", pstats.SessionsQuit);
-		stats.Add("stats_alltimejumps", pstats.TimesJumped);
-		stats.Add("stats_alltimeclimbed", pstats.FloorsClimbed);
+		stats.Add("stats_sessions_started", playerStats.SessionsStarted);
+		stats.Add("stats_sessions_quit", playerStats.SessionsQuit);
+		stats.Add("stats_alltimejumps", playerStats.TimesJumped);
+		stats.Add("stats_alltimeclimbed", playerStats.FloorsClimbed);
 		stats.Add("stats_alltimecoins", profile.AlltimeCoinsCollected);
 		stats.Add("stats_alltimespent", profile.AlltimeCoinsSpent);
-		stats.Add("stats_alltimepowerups", pstats.PowerupsPickedUp);
-		stats.Add("stats_alltimerewardtokens", pstats.RewardTokensPickedUp);
+		stats.Add("stats_alltimepowerups", playerStats.PowerupsPickedUp);
+		stats.Add("stats_alltimerewardtokens", playerStats.RewardTokensPickedUp);
 		
-		stats.AddIfNonZero("stats_alltime_kickbacks", pstats.BoosterUsesKickback);
-		stats.AddIfNonZero("stats_alltime_rockets", pstats.BoosterUsesRocket);
-		stats.AddIfNonZero("stats_alltime_doublecoins", pstats.BoosterUsesDoubleCoins);
-		stats.AddIfNonZero("stats_alltime_coinucopias", pstats.BoosterUsesCoinucopia);
-		stats.AddIfNonZero("stats_alltime_powershowers", pstats.BoosterUsesPowerShower);
-		stats.AddIfNonZero("stats_alltime_quickfixes", pstats.BoosterUsesQuickFix);
+		stats.AddIfNonZero("stats_alltime_kickbacks", playerStats.BoosterUsesKickback);
+		stats.AddIfNonZero("stats_alltime_rockets", playerStats.BoosterUsesRocket);
+		stats.AddIfNonZero("stats_alltime_doublecoins", playerStats.BoosterUsesDoubleCoins);
+		stats.AddIfNonZero("stats_alltime_coinucopias", playerStats.BoosterUsesCoinucopia);
+		stats.AddIfNonZero("stats_alltime_powershowers", playerStats.BoosterUsesPowerShower);
+		stats.AddIfNonZero("stats_alltime_quickfixes", playerStats.BoosterUsesQuickFix);
 		
 		// Averages are 0 with no sessions, which avoids dividing by zero. 300 coins over 4
 		// sessions shows 75.
-		stats.Add("stats_avgcoins", pstats.SessionsStarted > 0 ? (float)profile.AlltimeCoinsCollected / (float)pstats.SessionsStarted : 0);
-		stats.Add("stats_avgfloors", pstats.SessionsStarted > 0 ? (float)pstats.FloorsClimbed / (float)pstats.SessionsStarted : 0);
+		stats.Add("stats_avgcoins", playerStats.SessionsStarted > 0 ? (float)profile.AlltimeCoinsCollected / (float)playerStats.SessionsStarted : 0);
+		stats.Add("stats_avgfloors", playerStats.SessionsStarted > 0 ? (float)playerStats.FloorsClimbed / (float)playerStats.SessionsStarted : 0);
 		stats.Add("stats_stuntscompleted", profile.StuntsProgress.CompletedStuntsCount);
 		
 		stats.AddBreak();
