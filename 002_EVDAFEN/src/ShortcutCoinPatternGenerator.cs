@@ -72,7 +72,7 @@ public class WallWalkingCoinPatternGenerator : ICoinPatternProvider
 
 	private const float Interval = 23.55F;
 	
-	private bool StartOnRightSide = false;
+	private bool _startOnRightSide = false;
 	
 	public float NextGenerationAtHeight { get { return _definition.NextGenerationAtHeight; } }
 	public float EndHeight { get { return _definition.EndHeight; } }
@@ -93,12 +93,12 @@ public class WallWalkingCoinPatternGenerator : ICoinPatternProvider
 	public void GenerateCoins()
 	{
 		int rowCount = 1;
-		StartOnRightSide = Random.value < 0.5F;
+		_startOnRightSide = Random.value < 0.5F;
 		
 		float slope = 0.5F;
 		float baseOffset = 0.0F;
 		
-		if(StartOnRightSide)
+		if(_startOnRightSide)
 		{
 			// The base offset is 0, so multiplying leaves it 0; only the slope direction changes
 			// with the side.

@@ -11,7 +11,7 @@ public class StuntListItem : MonoBehaviour
 
     private TransformBistate _tween;
     private Vector3 _originalTweenOutPosition;
-    private Vector3 _TweenOutPosition;
+    private Vector3 _mirroredTweenOutPosition;
     private Stunt _stunt;
 	private bool _originalTweenIsManual;
 	
@@ -21,7 +21,7 @@ public class StuntListItem : MonoBehaviour
 	 	// at 5 gives -5.
 	 	_originalTweenOutPosition = Tween.OutState.Position;		
 		var offset = Tween.OutState.Position - Tween.InState.Position;
-		_TweenOutPosition = Tween.InState.Position - offset;
+		_mirroredTweenOutPosition = Tween.InState.Position - offset;
 		
 		_originalTweenIsManual = Tween.ManualControl;
 	}
@@ -84,7 +84,7 @@ public class StuntListItem : MonoBehaviour
 	
 	private void SetOutPosition()
 	{
-		Tween.OutState.Position = _TweenOutPosition;
+		Tween.OutState.Position = _mirroredTweenOutPosition;
 		Tween.ApplyChanges();
 	}
 	

@@ -73,11 +73,11 @@ public class UpgradePickupButton : MonoBehaviour
 		UpdateText();
 	}
 
-	private bool buttonDown = false;
+	private bool _buttonDown = false;
 
 	void Update()
 	{
-		if (!buttonDown)
+		if (!_buttonDown)
 		{
 			if (Input.GetMouseButtonDown(0)) {
 				Ray r = viewCamera.ScreenPointToRay(Input.mousePosition);
@@ -98,7 +98,7 @@ public class UpgradePickupButton : MonoBehaviour
 	/// </summary>
 	private IEnumerator coHandleButtonPress()
 	{
-		buttonDown = true;
+		_buttonDown = true;
 		bool buttonPressed = true;
 		while (Input.GetMouseButton(0))
 		{
@@ -145,6 +145,6 @@ public class UpgradePickupButton : MonoBehaviour
 				ButtonPressedEvent(this);
 			}
 		}
-		buttonDown = false;
+		_buttonDown = false;
 	}
 }
