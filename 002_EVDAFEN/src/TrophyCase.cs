@@ -119,8 +119,8 @@ public class TrophyCase : MonoBehaviour
 			// Each later row spreads 10% wider and sits further forward in z.
 			float spacingX = TrophySpacing.x * (1.0f + (rowIndex * 0.1f));
 			_trophies[trophyIndex].transform.localPosition = new Vector3(
-				(float)TrophyBasePosition.x + ((float)columnIndex - (trophiesInRow - 1) * 0.5f) * spacingX,
-				(float)TrophyBasePosition.y + (float)rowIndex * TrophySpacing.y,
+				TrophyBasePosition.x + ((float)columnIndex - (trophiesInRow - 1) * 0.5f) * spacingX,
+				TrophyBasePosition.y + (float)rowIndex * TrophySpacing.y,
 				-rowIndex);
 
 			if (PlayerProfileRegistry.Instance.ActiveProfile.CollectibleInventory.HasCollectible(theData.Id))
