@@ -34,8 +34,7 @@ public class StuntCashinMenuState : MenuState
         {
             throw new ArgumentException("pExtraParameter must be of type PostGameParameters");
         }
-        float timeBistateIn = TweenInBistates();
-        Invoke("OnEnteredState", timeBistateIn);
+        Invoke("OnEnteredState", TweenInBistates());
 
         // The first stunt is shown after the list item's own tween-in delay; each later one is
         // chained from TweenOutStunt.
@@ -203,13 +202,11 @@ public class StuntCashinMenuState : MenuState
 
     private void ShowTutorialStep()
     {
-        StuntCashinMenuState thisObject = this;
-
         // Returning false from the popup callback is part of the popup's contract, and its meaning
         // is not set here.
         Func<int, bool> okPopupCallback = delegate(int button)
         {
-            thisObject.DoContinue();
+            DoContinue();
 
             return false;
         };

@@ -64,9 +64,7 @@ public class TransformBistate : MonoBehaviour
 
 	public float TweenInWithDelay(float pDelay)
 	{
-		float fullTime = TweenTo(InState, pDelay);
-
-		return fullTime;
+		return TweenTo(InState, pDelay);
 	}
 
 	/// <summary>
