@@ -408,7 +408,7 @@ public class StartMenuState : MenuState
 	
 	protected void OnCoinCounterClicked()
 	{
-		MenuStateCollection.SwitchToState("MyStuff", 3);
+		MenuStateCollection.SwitchToState("MyStuff", MyStuffMenuState.CoinTabPageIndex);
 	}
 	
 	protected void OnResetButtonClicked()
