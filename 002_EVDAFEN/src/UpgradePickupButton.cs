@@ -27,14 +27,14 @@ public class UpgradePickupButton : MonoBehaviour
 		// the main camera.
 		if (viewCamera == null)
 		{
-			Transform f = transform;
-			while (f && f.camera == null)
+			Transform ancestor = transform;
+			while (ancestor && ancestor.camera == null)
 			{
-				f = f.parent;
+				ancestor = ancestor.parent;
 			}
-			if (f && f.camera != null)
+			if (ancestor && ancestor.camera != null)
 			{
-				viewCamera = f.camera;
+				viewCamera = ancestor.camera;
 			}
 			if (viewCamera == null && tk2dCamera.inst)
 			{
@@ -73,11 +73,11 @@ public class UpgradePickupButton : MonoBehaviour
 		UpdateText();
 	}
 
-	private bool buttonDown = false;
+	private bool _buttonDown = false;
 
 	void Update()
 	{
-		if (!buttonDown)
+		if (!_buttonDown)
 		{
 			if (Input.GetMouseButtonDown(0)) {
 				Ray r = viewCamera.ScreenPointToRay(Input.mousePosition);
@@ -98,7 +98,7 @@ public class UpgradePickupButton : MonoBehaviour
 	/// </summary>
 	private IEnumerator coHandleButtonPress()
 	{
-		buttonDown = true;
+		_buttonDown = true;
 		bool buttonPressed = true;
 		while (Input.GetMouseButton(0))
 		{
@@ -145,6 +145,6 @@ public class UpgradePickupButton : MonoBehaviour
 				ButtonPressedEvent(this);
 			}
 		}
-		buttonDown = false;
+		_buttonDown = false;
 	}
 }
