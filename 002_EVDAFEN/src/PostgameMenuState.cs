@@ -550,7 +550,7 @@ public class PostgameMenuState : MenuState
   
   void OnCoinButtonClicked()
   {
-    MenuStateCollection.SwitchToState("MyStuff", 3);
+    MenuStateCollection.SwitchToState("MyStuff", MyStuffMenuState.CoinTabPageIndex);
   }
   
   void OnFacebookButton()
