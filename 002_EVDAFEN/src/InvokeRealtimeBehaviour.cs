@@ -14,10 +14,10 @@ public class InvokeRealtimeBehaviour : MonoBehaviour
         // Stopping the pending wait (the only coroutine here) means a new call replaces it instead
         // of sending twice.
         StopAllCoroutines();
-        StartCoroutine(InvokeCooroutine(pMessage, pSeconds));
+        StartCoroutine(InvokeCoroutine(pMessage, pSeconds));
     }
 
-    private IEnumerator InvokeCooroutine(string pMessage, float pSeconds)
+    private IEnumerator InvokeCoroutine(string pMessage, float pSeconds)
     {
         // Real time is used, so the wait is unaffected by Time.timeScale.
         float timeToCall = Time.realtimeSinceStartup + pSeconds;
